@@ -1,0 +1,81 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Hit points are kept in step across both devices. Local damage sends the remaining total under
+/// this object's name, and each device rolls its own drop.
+/// </summary>
+[Serializable]
+public class DestructableObjectMP : MonoBehaviour
+{
+	public float TotalHitPoints;
+	public Transform Explosion;
+	public Transform[] PickUp;
+	private float HitPoints;
+
+	public DestructableObjectMP()
+	{
+		TotalHitPoints = 10;
+	}
+
+	public virtual void Start()
+	{
+		HitPoints = TotalHitPoints;
+	}
+
+	public virtual void TakeRemoteDamage(string hp)
+	{
+	    // The value received is absolute, so a repeated message leaves the same total instead of
+	    // subtracting again.
+	    HitPoints = float.Parse(hp);
+	    ResolveDamage();
+	}
+
+	public virtual void TakeDamage(float damageAmount)
+	{
+		HitPoints -= damageAmount;
+		GameKitBinding.sendData(((UnityEngine.Object)this).name, "TakeRemoteDamage", HitPoints.ToString(), true);
+		this.ResolveDamage();
+	}
+
+	public virtual void ResolveDamage()
+	{
+		((Component)this).BroadcastMessage("FlashObjectMaterial");
+		int roll;
+		int pickUpIndex = default(int);
+		// Written as !(x > 0), so zero, negative values and NaN all destroy the object.
+		if (!(HitPoints > 0))
+		{
+			UnityEngine.Object.Instantiate(this.Explosion, ((Component)this).transform.position, Quaternion.identity);
+			// Range(0, 100) yields 0..99. Rolls 0–60 pick index 0 (61%), 61–90 index 1 (30%) and
+			// 91–99 index 2 (9%). PickUp needs at least three entries.
+			roll = UnityEngine.Random.Range(0, 100);
+			if (roll <= 60)
+			{
+				pickUpIndex = 0;
+			}
+			if (roll > 60 && roll <= 90)
+			{
+				pickUpIndex = 1;
+			}
+			if (roll > 90)
+			{
+				pickUpIndex = 2;
+			}
+			Transform pickUp = (Transform)UnityEngine.Object.Instantiate(this.PickUp[pickUpIndex], ((Component)this).transform.position, Quaternion.identity);
+			Transform indicator;
+			Vector3 position = pickUp.position;
+			position.y = position.y + 2;
+			pickUp.position = position;
+			// The pointer is detached and reset before Destroy so it survives the object's
+			// removal.
+			indicator = ((Component)this).transform.Find("TargetIndicator(Clone)");
+			if (indicator != null)
+			{
+				((Component)indicator).transform.parent = null;
+				((Component)indicator).SendMessage("Reset");
+			}
+			UnityEngine.Object.Destroy(((Component)this).gameObject);
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[System.Serializable]
+public class HelperIcon : MonoBehaviour {
+
+	public HelperIcon()
+	{
+	}
+
+	/// <summary>
+	/// Editor-only marker; the icon file is looked up by this name in the project's gizmo icons.
+	/// </summary>
+	public virtual void OnDrawGizmos()
+	{
+		Gizmos.DrawIcon(transform.position, "helper.tif");
+	}
+}
