@@ -1,22 +1,6 @@
 using System;
 using UnityEngine;
 
-public enum TimerType
-	{
-		CountUp,
-		CountDown,
-	}
-
-public enum DisplayType
-	{
-		Seconds,
-		Tenths,
-		Hundreths,
-		MinutesWithSeconds,
-		MinutesWithTenths,
-		MinutesWithHundreths,
-	}
-
 [Serializable]
 public class TextTimer : MonoBehaviour 
 {

@@ -1,0 +1,325 @@
+// Stand-in for Unity's animation, audio, rendering, camera, immediate GUI, networking and device types. Animation
+// clips carry the events the host gives them and fire them as the clip passes their time; rendering draws nothing
+// (art is a blank placeholder); audio is silent; WWW is a real HTTP GET.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+		public object parameter;
+		public AnimationEvent(float time, string functionName, object parameter = null) { this.time = time; this.functionName = functionName; this.parameter = parameter; }
+	}
+
+	public class AnimationClip : Object
+	{
+		public float length = 1f;
+		public WrapMode wrapMode;
+		public readonly List<AnimationEvent> events = new List<AnimationEvent>();
+		public AnimationClip() { }
+		public AnimationClip(string name, float length = 1f, WrapMode wrap = WrapMode.Once) { this.name = name; this.length = length; wrapMode = wrap; }
+		public void AddEvent(AnimationEvent e) => events.Add(e);
+	}
+
+	public class AnimationState
+	{
+		internal AnimationClip clip;
+		public float time, speed = 1, weight = 1;
+		public bool enabled;
+		public WrapMode wrapMode;
+		public string name => clip.name;
+		public float length => clip.length;
+		public float normalizedTime { get => time / clip.length; set => time = value * clip.length; }
+	}
+
+	public class Animation : Behaviour
+	{
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		public AnimationClip[] clips = new AnimationClip[0];
+		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		AnimationState current;
+		readonly Queue<string> queued = new Queue<string>();
+
+		internal override void Cloned() { states = new Dictionary<string, AnimationState>(); current = null; }
+		AnimationState State(string name)
+		{
+			if (states.TryGetValue(name, out AnimationState s)) return s;
+			AnimationClip c = clips.FirstOrDefault(k => k && k.name == name) ?? (clip && clip.name == name ? clip : null);
+			if (c == null) return null;
+			return states[name] = new AnimationState { clip = c, wrapMode = c.wrapMode };
+		}
+		public AnimationState this[string name] => State(name);
+		public void AddClip(AnimationClip c, string name) { c.name = name; clips = clips.Append(c).ToArray(); }
+		public int GetClipCount() => clips.Length;
+		public bool isPlaying => current != null && current.enabled;
+		public bool IsPlaying(string name) => isPlaying && current.name == name;
+		public bool Play() => clip ? Play(clip.name) : false;
+		public bool Play(PlayMode mode) => Play();
+		public bool Play(string name, PlayMode mode = PlayMode.StopSameLayer)
+		{
+			AnimationState s = State(name);
+			if (s == null) { Debug.LogError("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
+			queued.Clear();
+			if (current != null) current.enabled = false;
+			current = s; s.time = 0; s.enabled = true;
+			FireAt(0, 0, true);
+			return true;
+		}
+		public void CrossFade(string name) => CrossFade(name, 0.3f);
+		public void CrossFade(string name, float fade) => CrossFade(name, fade, PlayMode.StopSameLayer);
+		public void CrossFade(string name, float fade, PlayMode mode)
+		{
+			if (IsPlaying(name)) { queued.Clear(); return; }
+			Play(name);
+		}
+		public AnimationState CrossFadeQueued(string name) => CrossFadeQueued(name, 0.3f);
+		public AnimationState CrossFadeQueued(string name, float fade) => CrossFadeQueued(name, fade, QueueMode.CompleteOthers);
+		public AnimationState CrossFadeQueued(string name, float fade, QueueMode mode)
+		{
+			AnimationState s = State(name);
+			if (s == null) { Debug.LogError("The animation state " + name + " could not be played because it couldn't be found!"); return null; }
+			if (mode == QueueMode.PlayNow || !isPlaying) Play(name); else queued.Enqueue(name);
+			return s;
+		}
+		public AnimationState PlayQueued(string name) => CrossFadeQueued(name, 0);
+		public void Stop() { if (current != null) current.enabled = false; current = null; queued.Clear(); }
+		public void Sample() { }
+
+		void FireAt(float from, float to, bool inclusive)
+		{
+			foreach (AnimationEvent e in current.clip.events.ToList())
+				if ((inclusive ? e.time >= from : e.time > from) && e.time <= to)
+					if (!Engine.Deliver(gameObject, e.functionName, e.parameter, e.parameter != null))
+						Debug.LogError("AnimationEvent '" + e.functionName + "' has no receiver!");
+		}
+		internal override void Tick(float dt)
+		{
+			if (!enabled || current == null || !current.enabled) return;
+			AnimationState s = current;
+			float from = s.time;
+			s.time += dt * s.speed;
+			float len = Math.Max(s.clip.length, 1e-4f);
+			if (s.time < len) { FireAt(from, s.time, false); return; }
+			FireAt(from, len, false);
+			if (current != s) return;
+			if (s.wrapMode == WrapMode.Loop && queued.Count == 0) { s.time %= len; FireAt(0, s.time, true); return; }
+			if (queued.Count > 0) { string next = queued.Dequeue(); var rest = queued.ToList(); Play(next); foreach (string r in rest) queued.Enqueue(r); return; }
+			if (s.wrapMode == WrapMode.Loop) { s.time %= len; return; }
+			if (s.wrapMode != WrapMode.ClampForever) s.enabled = false; else s.time = len;
+		}
+	}
+
+	public class AudioClip : Object { public float length = 1; }
+	public class AudioSource : Behaviour
+	{
+		public float volume = 1, pitch = 1;
+		public bool loop, mute, playOnAwake;
+		public AudioClip clip;
+		float until = -1;
+		public bool isPlaying => Time.time < until;
+		public void Play() => until = Time.time + (clip ? clip.length : 0.5f);
+		public void Play(ulong delay) => Play();
+		public void Stop() => until = -1;
+		public void PlayOneShot(AudioClip c) { }
+		public void PlayOneShot(AudioClip c, float v) { }
+	}
+
+	public class Shader : Object { public static Shader Find(string n) => new Shader { name = n }; }
+
+	public class Material : Object
+	{
+		public Shader shader;
+		readonly Dictionary<string, object> props = new Dictionary<string, object>();
+		public Material() { }
+		public Material(Shader s) { shader = s; }
+		public Material(Material m) { name = m.name; shader = m.shader; foreach (var p in m.props) props[p.Key] = p.Value; }
+		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+		public void SetFloat(string n, float v) => props[n] = v;
+		public float GetFloat(string n) => props.TryGetValue(n, out object v) && v is float f ? f : 0;
+		public void SetColor(string n, Color v) => props[n] = v;
+		public Color GetColor(string n) => props.TryGetValue(n, out object v) && v is Color c ? c : Color.white;
+		public void SetTexture(string n, Texture v) => props[n] = v;
+		public Texture GetTexture(string n) => props.TryGetValue(n, out object v) ? v as Texture : null;
+		public bool HasProperty(string n) => props.ContainsKey(n);
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true, castShadows, receiveShadows;
+		Material[] mats = { new Material() };
+		bool own;
+		/// <summary>The drawn box's size in the object's local space.</summary>
+		public Vector3 size = Vector3.one;
+		internal override void Cloned() { own = false; }
+		public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { mats = new[] { value }; own = false; } }
+		public Material[] sharedMaterials { get => mats; set { mats = value; own = false; } }
+		public Material material { get { Own(); return mats.Length > 0 ? mats[0] : null; } set { mats = new[] { value }; own = true; } }
+		public Material[] materials { get { Own(); return mats; } set { mats = value; own = true; } }
+		void Own() { if (own) return; own = true; mats = mats.Select(m => m == null ? null : new Material(m)).ToArray(); }
+		public Bounds bounds
+		{
+			get { Vector3 s = transform.lossyScale; return new Bounds(transform.position, new Vector3(Math.Abs(s.x * size.x), Math.Abs(s.y * size.y), Math.Abs(s.z * size.z))); }
+		}
+	}
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { }
+	public class TrailRenderer : Renderer { public float time, startWidth, endWidth; }
+	public class LineRenderer : Renderer { }
+
+	public struct Particle { public Vector3 position, velocity; public float size, energy; public Color color; }
+	public class ParticleEmitter : Component
+	{
+		public bool emit = true, enabled = true;
+		public float minSize = 1, maxSize = 1, minEnergy = 1, maxEnergy = 1;
+		public Particle[] particles = new Particle[0];
+		public int particleCount => particles.Length;
+		public void Emit() => Emit(1);
+		public void Emit(int count) => particles = particles.Concat(Enumerable.Range(0, count).Select(_ => new Particle { position = transform.position, size = maxSize, energy = maxEnergy })).ToArray();
+		public void ClearParticles() => particles = new Particle[0];
+	}
+	public class ParticleRenderer : Renderer { public float maxParticleSize = 0.25f; }
+	public class ParticleAnimator : Component { public bool autodestruct; }
+
+	public class Texture : Object { public int width = 1, height = 1; }
+	public enum TextureFormat { RGB24 = 3, ARGB32 = 5, RGBA32 = 4 }
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat f, bool mip) : this(width, height) { }
+		public void ReadPixels(Rect r, int x, int y) { }
+		public void Apply() { }
+		public byte[] EncodeToPNG() => BlankPng();
+		/// <summary>A blank placeholder PNG: one white pixel.</summary>
+		public static byte[] BlankPng() => Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC");
+	}
+
+	public class TextAsset : Object
+	{
+		public byte[] bytes;
+		public TextAsset() { bytes = new byte[0]; }
+		public TextAsset(byte[] data) { bytes = data; }
+		public string text => System.Text.Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
+	}
+
+	public class Light : Behaviour { public float intensity = 1; public Color color = Color.white; }
+
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, orthographicSize = 5, depth;
+		public bool orthographic;
+		public int cullingMask = ~0;
+		public Rect rect = new Rect(0, 0, 1, 1);
+		public static Camera main => Engine.Components<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+		public static Camera[] allCameras => Engine.Components<Camera>().Where(c => c.enabled).ToArray();
+		public float aspect => (float)Screen.width / Screen.height;
+		// The camera-space point at viewport (vx, vy), depth z.
+		Vector3 Local(float vx, float vy, float z)
+		{
+			float h = orthographic ? orthographicSize : z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+			return new Vector3((vx * 2 - 1) * h * aspect, (vy * 2 - 1) * h, z);
+		}
+		public Ray ScreenPointToRay(Vector3 p)
+		{
+			float vx = p.x / Screen.width, vy = p.y / Screen.height;
+			if (orthographic) return new Ray(transform.TransformPoint(Local(vx, vy, 0)), transform.forward);
+			return new Ray(transform.position, transform.rotation * Local(vx, vy, 1));
+		}
+		public Vector3 ViewportToWorldPoint(Vector3 v) => transform.position + transform.rotation * Local(v.x, v.y, v.z);
+		public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
+		public Vector3 WorldToViewportPoint(Vector3 w)
+		{
+			Vector3 l = transform.rotation.Inverse() * (w - transform.position);
+			float h = orthographic ? orthographicSize : l.z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+			return new Vector3((l.x / (h * aspect) + 1) / 2, (l.y / h + 1) / 2, l.z);
+		}
+		public Vector3 WorldToScreenPoint(Vector3 w) { Vector3 v = WorldToViewportPoint(w); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
+	}
+
+	public static class GUI
+	{
+		public static bool enabled = true;
+		public static Color color = Color.white;
+		static string click, clicked;
+		/// <summary>The host clicks the OnGUI button with this label (or whose rect holds the touch) in the next frame.</summary>
+		public static void Click(string label) => click = label;
+		internal static void Reset() { click = clicked = null; enabled = true; }
+		internal static void EndFrame() { if (clicked != null || click != null) { click = null; clicked = null; } }
+		public static bool Button(Rect r, string label)
+		{
+			bool hit = enabled && ((click != null && click == label) || (Input.GetMouseButtonUp(0) && r.Contains(new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y))));
+			if (hit) clicked = label;
+			return hit;
+		}
+		public static bool Button(Rect r, Texture t) => Button(r, t ? t.name : "");
+		public static void Label(Rect r, string text) { }
+		public static void Box(Rect r, string text) { }
+	}
+
+	public static class Gizmos
+	{
+		public static Color color;
+		public static void DrawIcon(Vector3 p, string name) { }
+		public static void DrawSphere(Vector3 p, float r) { }
+		public static void DrawWireSphere(Vector3 p, float r) { }
+		public static void DrawLine(Vector3 a, Vector3 b) { }
+	}
+
+	public struct NetworkViewID { internal int id; public override string ToString() => "AllocatedID: " + id; }
+	public class NetworkView : Behaviour
+	{
+		static int next;
+		NetworkViewID vid = new NetworkViewID { id = ++next };
+		internal override void Cloned() => vid = new NetworkViewID { id = ++next };
+		public NetworkViewID viewID => vid;
+	}
+
+	public class WWW : IDisposable
+	{
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		readonly System.Threading.Tasks.Task task;
+		public string url, error, text = "";
+		public byte[] bytes = new byte[0];
+		public WWW(string url)
+		{
+			this.url = url;
+			task = System.Threading.Tasks.Task.Run(async () =>
+			{
+				try
+				{
+					using HttpResponseMessage r = await client.GetAsync(url);
+					bytes = await r.Content.ReadAsByteArrayAsync();
+					text = System.Text.Encoding.UTF8.GetString(bytes);
+					if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
+				}
+				catch (Exception e) { error = e.InnerException?.Message ?? e.Message; }
+			});
+		}
+		public bool isDone => task.IsCompleted;
+		public float progress => isDone ? 1 : 0;
+		public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "").Replace("%20", "+");
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaObject : IDisposable
+	{
+		readonly string className;
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; Debug.Log("AndroidJavaObject " + className); }
+		public void Call(string method, params object[] args) => Debug.Log("AndroidJavaObject " + className + "." + method);
+		public T Call<T>(string method, params object[] args) { Debug.Log("AndroidJavaObject " + className + "." + method); return default; }
+		public T Get<T>(string field) => default;
+		public T GetStatic<T>(string field) => default;
+		public void Dispose() { }
+	}
+	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
+}
