@@ -15,7 +15,8 @@ public class UIPanelManager : MonoBehaviour
 	public GameObject CurrentPanel => current;
 
 	IEnumerable<GameObject> Panels() => transform.Cast<Transform>().Where(t => t.GetComponent<UIPanel>()).Select(t => t.gameObject);
-	void Start()
+	// Panels other than the initial one start hidden, as a scene saves them: their scripts wake when brought in.
+	void Awake()
 	{
 		foreach (GameObject p in Panels()) if (p != current) p.SetActiveRecursively(false);
 		if (!string.IsNullOrEmpty(initialPanel) && current == null) BringIn(initialPanel);

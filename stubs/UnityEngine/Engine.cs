@@ -102,6 +102,9 @@ namespace UnityEngine
 			return g;
 		}
 
+		/// <summary>An object of that name in the scene, active or not (for the host's show, type and scroll).</summary>
+		public static GameObject FindAny(string name) => Objects.FirstOrDefault(g => g.name == name);
+
 		internal static Type FindType(string name) =>
 			AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
 
@@ -378,7 +381,7 @@ namespace UnityEngine
 				{
 					object v = f.GetValue(c);
 					if (v is Object o && map.TryGetValue(o, out object m)) f.SetValue(c, m);
-					else if (v is System.Array a && !f.IsNotSerialized)
+					else if (v is System.Array a && !f.IsDefined(typeof(NonSerializedAttribute), false))
 					{
 						var na = (System.Array)a.Clone();
 						for (int i = 0; i < na.Length; i++)

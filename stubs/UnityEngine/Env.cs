@@ -169,12 +169,22 @@ namespace UnityEngine
 	{
 		/// <summary>Prefabs the host registered by path.</summary>
 		public static readonly Dictionary<string, Object> Registered = new Dictionary<string, Object>();
-		/// <summary>Finds a game resource by its path under Resources/, any extension; null when there is none.</summary>
-		public static Func<string, byte[]> Files;
+		// The game's Resources folder ships inside its assembly as resources named Resources/<path>.<extension>.
+		static byte[] File(string path)
+		{
+			foreach (var a in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+			{
+				string n = a.GetManifestResourceNames().FirstOrDefault(r => r.StartsWith("Resources/" + path + ".") && r.IndexOf('/', 11 + path.Length) < 0);
+				if (n == null) continue;
+				using Stream s = a.GetManifestResourceStream(n);
+				var m = new MemoryStream(); s.CopyTo(m); return m.ToArray();
+			}
+			return null;
+		}
 		public static Object Load(string path)
 		{
 			if (Registered.TryGetValue(path, out Object o)) return o;
-			byte[] data = Files?.Invoke(path);
+			byte[] data = File(path);
 			return data == null ? null : new TextAsset(data) { name = Path.GetFileName(path) };
 		}
 		public static Object Load(string path, Type t) { Object o = Load(path); return o != null && t.IsInstanceOfType(o) ? o : null; }

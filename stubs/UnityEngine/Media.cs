@@ -311,6 +311,15 @@ namespace UnityEngine
 		public void Dispose() { }
 	}
 
+	/// <summary>The device camera: its frames are the image file the host names (none: blank).</summary>
+	public class WebCamTexture : Texture
+	{
+		public static string DeviceImage;
+		public bool isPlaying { get; private set; }
+		public void Play() => isPlaying = true;
+		public void Stop() => isPlaying = false;
+	}
+
 	public class AndroidJavaObject : IDisposable
 	{
 		readonly string className;
