@@ -22,6 +22,19 @@ static class World
 		for (int i = 0; i < Mathf.CeilToInt(seconds * 60); i++) Engine.Step(1f / 60);
 	}
 
+	/// <summary>Starts the host at a scene with fresh prefs; with a server stand-in on a free port unless offline.</summary>
+	public static System.IDisposable Play(string scene, bool offline = false, params string[] more)
+	{
+		string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
+		string url = "http://127.0.0.1:" + GameServer.FreePort() + "/";
+		System.IDisposable server = offline ? null : GameServer.Start(url);
+		var args = new List<string> { "--folder", dir, "--scene", scene, "--store", url };
+		args.AddRange(more);
+		Log.Clear();
+		Host.Start(args.ToArray());
+		return server;
+	}
+
 	// Builds objects as a loaded scene would: Awake waits until the fields are set.
 	public static T Make<T>(string name, System.Action<T> setup = null) where T : Component
 	{
