@@ -67,6 +67,7 @@ public class CoreTests
 		World.Run(0.1f);
 		heroes.SendMessage("CharacterSelected");
 		Assert.Equal(2, PlayerPrefs.GetInt("Character"));
+		new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera"; // PetTarget reads it when first touched
 		World.Make<PetController>("Player", p => p.gameObject.AddComponent<CharacterController>());
 		Assert.Equal("Stig", PetController.CharacterName);
 	}

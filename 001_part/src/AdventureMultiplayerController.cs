@@ -251,6 +251,7 @@ public class AdventureMultiplayerController : MonoBehaviour
 		((Component)Pointer).SendMessage("ChangeSize");
 		newTarget.BroadcastMessage("FlashObjectMaterial");
 		LastSelected = newTarget;
+		Pet.SendMessage("ChangeLookAtTransform", PetTarget.LookAtTarget);
 	}
 	
 	/// <summary>

@@ -382,6 +382,18 @@ public class PetMultiplayerController : MonoBehaviour
 //Target Behaviour
 //////////////////    
 
+    // Sent with each new target and the point to look at. The local pet ("Player") also takes the target that
+    // AdventureMultiplayerController put in PetTarget, as player2Action sets the partner's pet's own.
+    public void ChangeLookAtTransform (Vector3 lookAt) {
+        LookAtTarget = lookAt;
+        if (name != "Player")
+            return;
+        Mode = GameplayMode.Normal;
+        TargetObject = PetTarget.TargetObject;
+        MoveToTargetPosition = PetTarget.MoveToTargetPosition;
+        TargetBounds = PetTarget.TargetBounds;
+    }
+
     public void OnDrawGizmos () {
         Gizmos.color = Color.green;
         if (TargetObject) {
