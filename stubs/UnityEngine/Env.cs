@@ -128,9 +128,11 @@ namespace UnityEngine
 
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, JsonElement> values = new Dictionary<string, JsonElement>();
+		// Each value is kept with its type: i, f or s, and its text.
+		static Dictionary<string, string[]> values = new Dictionary<string, string[]>();
 		static string file;
 		static bool dirty;
+		static readonly System.Globalization.CultureInfo Inv = System.Globalization.CultureInfo.InvariantCulture;
 		/// <summary>The file the prefs are kept in (null: kept in memory only); loads what it holds.</summary>
 		public static string File
 		{
@@ -139,7 +141,7 @@ namespace UnityEngine
 			{
 				file = value; values.Clear();
 				if (file != null && System.IO.File.Exists(file))
-					values = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(System.IO.File.ReadAllText(file));
+					values = JsonSerializer.Deserialize<Dictionary<string, string[]>>(System.IO.File.ReadAllText(file));
 			}
 		}
 		internal static void Flush()
@@ -148,17 +150,14 @@ namespace UnityEngine
 			dirty = false;
 			System.IO.File.WriteAllText(file, JsonSerializer.Serialize(values));
 		}
-		static void Set(string key, object v) { values[key] = JsonSerializer.SerializeToElement(v); dirty = true; }
-		public static void SetInt(string key, int v) => Set(key, v);
-		public static void SetFloat(string key, float v) => Set(key, (double)v);
-		public static void SetString(string key, string v) => Set(key, v ?? "");
-		// JSON keeps ints and floats apart by the decimal point that a float always carries.
-		public static int GetInt(string key, int def = 0) =>
-			values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int i) && !e.GetRawText().Contains('.') && !e.GetRawText().Contains('E') ? i : def;
-		public static float GetFloat(string key, float def = 0) =>
-			values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && (e.GetRawText().Contains('.') || e.GetRawText().Contains('E')) ? (float)e.GetDouble() : def;
-		public static string GetString(string key, string def = "") =>
-			values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : def;
+		static void Set(string key, string type, string v) { values[key] = new[] { type, v }; dirty = true; }
+		static string Get(string key, string type) => values.TryGetValue(key, out string[] v) && v[0] == type ? v[1] : null;
+		public static void SetInt(string key, int v) => Set(key, "i", v.ToString(Inv));
+		public static void SetFloat(string key, float v) => Set(key, "f", v.ToString("R", Inv));
+		public static void SetString(string key, string v) => Set(key, "s", v ?? "");
+		public static int GetInt(string key, int def = 0) => Get(key, "i") is string s ? int.Parse(s, Inv) : def;
+		public static float GetFloat(string key, float def = 0) => Get(key, "f") is string s ? float.Parse(s, Inv) : def;
+		public static string GetString(string key, string def = "") => Get(key, "s") ?? def;
 		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static void DeleteKey(string key) { values.Remove(key); dirty = true; }
 		public static void DeleteAll() { values.Clear(); dirty = true; }

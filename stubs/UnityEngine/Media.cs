@@ -32,7 +32,7 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
-		internal AnimationClip clip;
+		public AnimationClip clip { get; internal set; }
 		public float time, speed = 1, weight = 1;
 		public bool enabled;
 		public WrapMode wrapMode;
