@@ -67,6 +67,8 @@ public class CoreTests
 		World.Run(0.1f);
 		heroes.SendMessage("CharacterSelected");
 		Assert.Equal(2, PlayerPrefs.GetInt("Character"));
+		// PetTarget reads the main camera when first touched.
+		World.Make<Camera>("Main Camera", c => c.tag = "MainCamera");
 		World.Make<PetController>("Player", p => p.gameObject.AddComponent<CharacterController>());
 		Assert.Equal("Stig", PetController.CharacterName);
 	}
