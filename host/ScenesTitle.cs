@@ -97,7 +97,13 @@ public static partial class Scenes
 		title.LevelsController2 = LevelPanel(Panel(pm, "Panel_Level2"), 2);
 		Button("Button_LevelsBack1", Panel(pm, "Panel_Level1"), title, "BringInWorld");
 		Button("Button_LevelsBack2", Panel(pm, "Panel_Level2"), title, "BringInWorld");
+		TitleStore(title, pm);
+		TitleServices(title, pm);
 	}
+
+	// The parts other files add to the title: the store and the services (TapJoy, GameCenter, Flurry, RunTime_Scripts).
+	static partial void TitleStore(TitleScreen title, UIPanelManager panels);
+	static partial void TitleServices(TitleScreen title, UIPanelManager panels);
 
 	// A world's level panel: a scroll list of level buttons, each with its stars, reaching TitleScreen.SelectLevel.
 	static GameObject LevelPanel(GameObject panel, int world)
