@@ -52,6 +52,7 @@ public static partial class Scenes
 					});
 			}
 			for (int i = 1; i <= 3; i++) Text("Text_Reward" + i, Panel(pm, "Panel_Reward"));
+			Button("Button_ActionIn", Panel(pm, "Panel_Reward"), c, "ActionIn");
 			Button("Button_QuitNo", Panel(pm, "Panel_Quit"), c, "CancelQuitActivity");
 			var quit = Button<UIBtnChangePanel>("Button_QuitYes", Panel(pm, "Panel_Quit"), c, "QuitActivity");
 			quit.panelManager = pm; quit.panel = "Panel_Action";
