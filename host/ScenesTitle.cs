@@ -28,7 +28,9 @@ public static partial class Scenes
 	{
 		Cam("Main Camera", null, new Vector3(0, 0, -10), Vector3.zero, "MainCamera");
 		GameObject gui = Obj("GUI");
-		Add<TitleWebCalls>(Obj("WebCalls"));
+		GameObject calls = Obj("WebCalls");
+		Add<TitleWebCalls>(calls);
+		Add<StoreWebCalls>(calls);
 		var title = gui.AddComponent<TitleScreen>();
 		UIPanelManager pm = Panels("PanelManager_Title", gui, null, "Panel_Main", "Panel_Character", "Panel_World", "Panel_Level1",
 			"Panel_Level2", "Panel_Arena", "Panel_Extras", "Panel_About", "Panel_Quit", "Panel_Scan", "Panel_Colossus",
@@ -41,6 +43,26 @@ public static partial class Scenes
 		title.Colossus_Text = Text("Text_Colossus", Panel(pm, "Panel_Colossus"));
 		title.ColossusUnlocked_Text = Text("Text_ColossusUnlocked", Panel(pm, "Panel_ColossusUnlocked"));
 		title.Field_Code = Obj("Field_Code", Panel(pm, "Panel_Scan")).AddComponent<UITextField>();
+		title.Field_Code.spriteText = Text("Text_FieldText", title.Field_Code.gameObject);
+		// The store's own panels are the store's; the title holds what StoreGUI.Start reads and the Facebook like.
+		GameObject store = Obj("StoreGUI", gui);
+		var storeGUI = Add<StoreGUI>(store, s =>
+		{
+			s.GameGUI = gui;
+			s.Text_AkodomiteText = Text("Text_StoreAkodomite", store);
+			s.Text_CoinText = Text("Text_StoreCoins", store);
+			s.NavButtons = Obj("NavButtons", store);
+			s.ConfirmationScreen = Obj("ConfirmationScreen", store);
+			s.ConfirmationButton = Obj("ConfirmationButton", store);
+		});
+		// Labels in the saved language; the Russian copy of a label comes from the RU_SpriteText prefab.
+		Resources.Registered["RU_SpriteText"] = Prefab(Text("RU_SpriteText", null).gameObject);
+		Localized("Text_Play", Panel(pm, "Panel_Main"), "PLAY");
+		Localized("Text_QuitSure", Panel(pm, "Panel_Quit"), "QUIT_SURE");
+		Localized("Text_ScanInfo", Panel(pm, "Panel_Scan"), "SCAN_INFO");
+		GameObject logo = Shape("Logo_RU", gui, new Vector3(0, 3, 0), Vector3.one);
+		logo.renderer.enabled = false;
+		Add<LocalizeNonLatin>(logo, l => l.LocalzedTexture = Tex("logo_ru"));
 
 		GameObject main = Panel(pm, "Panel_Main");
 		Button("Button_Play", main, title, "Play");
@@ -54,6 +76,7 @@ public static partial class Scenes
 		Button("Button_QuitNo", quit, title, "Menu");
 		GameObject extras = Panel(pm, "Panel_Extras");
 		title.ExtrasController = Obj("ExtrasController", extras);
+		Add<ExtrasController>(title.ExtrasController, x => x.FacebookButton = Button("Button_Facebook", extras, storeGUI, "FacebookLike").gameObject);
 		Button("Button_About", extras, title, "About");
 		Button("Button_ExtrasBack", extras, title, "ExtrasBack");
 		Button("Button_AboutBack", Panel(pm, "Panel_About"), title, "AboutBack");
@@ -71,6 +94,26 @@ public static partial class Scenes
 		Button("Button_Select", chars, title, "SelectCharacter");
 		Button("Button_UseAKMT", chars, title, "UseAKMT");
 		Button("Button_Scan", chars, title, "QRCodeLoad");
+		// The toy code scanner stays active outside the scan panel, which holds its screen, feedback and buttons.
+		GameObject scan = Panel(pm, "Panel_Scan");
+		title.WebCamController = Obj("WebCamController", gui);
+		Add<QRCodeController>(title.WebCamController, q =>
+		{
+			q.ScanScreen = Shape("ScanScreen", scan, Vector3.zero, new Vector3(4, 3, 1));
+			q.EnterButton = Button("Button_EnterCode", scan, title, "EnterCode").gameObject;
+			q.FeedBackBG = Shape("FeedBackBG", scan, Vector3.zero, new Vector3(4, 2, 1));
+			q.Text_Title = Text("Text_ScanTitle", q.FeedBackBG);
+			q.Text_Title_RU = Text("Text_ScanTitle_RU", q.FeedBackBG);
+			q.Text_FieldText = title.Field_Code.spriteText;
+			q.ScreenWhiteOutFX = Prefab(Shape("ScreenWhiteOut", null, Vector3.zero, Vector3.one)).transform;
+			q.VictorySound = Sound("VictorySound", scan).gameObject;
+			q.GUICam = Cam("GUICamera", null, new Vector3(0, 0, -20), Vector3.zero).gameObject;
+			// Icons in the order SetUpColossusIcons reads them: Stig, Gongo, Shara, Zira, Snubbs, Tiko.
+			q.ColossusIcon = new GameObject[6];
+			for (int i = 0; i < 6; i++) q.ColossusIcon[i] = Shape("Icon_Colossus" + i, scan, new Vector3(i, 2, 0), Vector3.one * 0.5f);
+			Button("Button_QRNext", q.FeedBackBG, title, "QRNextButton");
+		});
+		Button("Button_ScanExit", scan, title, "QRCodeExit");
 		GameObject colossus = Panel(pm, "Panel_Colossus");
 		Button("Button_ColossusYes", colossus, title, "ColossusYes");
 		Button("Button_ColossusNo", colossus, title, "ColossusNo");
@@ -99,6 +142,8 @@ public static partial class Scenes
 		Button("Button_LevelsBack2", Panel(pm, "Panel_Level2"), title, "BringInWorld");
 	}
 
+	static void Localized(string name, GameObject parent, string key) => Add<LocalizeSpriteText>(Text(name, parent).gameObject, l => l.TextField = key);
+
 	// A world's level panel: a scroll list of level buttons, each with its stars, reaching TitleScreen.SelectLevel.
 	static GameObject LevelPanel(GameObject panel, int world)
 	{
@@ -110,7 +155,7 @@ public static partial class Scenes
 			l.IndicatorImage = Texs(2);
 			l.LevelPanel = levels;
 		});
-		for (int n = 1; n <= 4; n++)
+		for (int n = 1; n <= 10; n++)
 		{
 			GameObject holder = Obj("Level" + world + "-" + n, levels, new Vector3(n, 0, 0));
 			var helper = holder.AddComponent<HelperLevel>();

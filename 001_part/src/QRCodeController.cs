@@ -24,6 +24,7 @@ public class QRCodeController : MonoBehaviour
 
 	private GameObject GameCenter;
 	private Vector3 WebCamDefaultSize;
+	private WebCamTexture WebCam;
 
  
 	
@@ -81,6 +82,48 @@ public class QRCodeController : MonoBehaviour
     
     
     
+	//Show the device camera on the scan screen and look for a QR code in its frames
+	public void StartWebCam()
+	{
+		WebCam = new WebCamTexture();
+		ScanScreen.renderer.material.mainTexture = WebCam;
+		WebCam.Play();
+		StartCoroutine(ScanWebCam());
+	}
+	
+	public IEnumerator ScanWebCam()
+	{
+		WebCamTexture cam = WebCam;
+		ZXing.BarcodeReaderGeneric reader = new ZXing.BarcodeReaderGeneric();
+		reader.Options.PossibleFormats = new ZXing.BarcodeFormat[] { ZXing.BarcodeFormat.QR_CODE };
+		while (cam.isPlaying)
+		{
+			Color32[] pixels = cam.GetPixels32();
+			byte[] rgba = new byte[pixels.Length * 4];
+			for (int i = 0; i < pixels.Length; i++)
+			{
+				rgba[i * 4] = pixels[i].r;
+				rgba[i * 4 + 1] = pixels[i].g;
+				rgba[i * 4 + 2] = pixels[i].b;
+				rgba[i * 4 + 3] = pixels[i].a;
+			}
+			ZXing.Result result = reader.Decode(new ZXing.RGBLuminanceSource(rgba, cam.width, cam.height, ZXing.RGBLuminanceSource.BitmapFormat.RGBA32));
+			//The first code read is checked, then scanning stops until the scan screen opens again
+			if (result != null)
+			{
+				CheckCode(result.Text);
+				yield break;
+			}
+			yield return null;
+		}
+	}
+	
+	public void ExitWebCam()
+	{
+		WebCam.Stop();
+	}
+	
+	
 	//Get all of our prompts and such ready for code entry
 	public void ResetScanScreen() 
 	{

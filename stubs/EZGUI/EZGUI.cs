@@ -87,7 +87,10 @@ public class UIScrollList : MonoBehaviour
 
 public class UITextField : MonoBehaviour
 {
-	public string Text = "";
+	/// <summary>The sprite text that shows what was typed.</summary>
+	public SpriteText spriteText;
+	string text = "";
+	public string Text { get => text; set { text = value ?? ""; if (spriteText) spriteText.Text = text; } }
 }
 
 public class EZAnimation

@@ -50,7 +50,7 @@ namespace UnityEngine
 			foreach (GameObject g in Objects.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 			Objects.Clear(); pendingAwake.Clear(); watches.Clear(); coroutines.Clear(); timers.Clear(); destroys.Clear();
 			building = 0; fixedAccum = lastReal = 0; EZAnimation.Clear(); pendingLevel = null; QuitRequested = false; FrameCount = 0;
-			Time.Reset(); Input.Reset(); GUI.Reset();
+			Time.Reset(); Input.Reset(); GUI.Reset(); WebCamTexture.DeviceImage = null;
 			Application.loadedLevelName = "";
 		}
 

@@ -33,7 +33,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition;
 		public static DeviceOrientation deviceOrientation = DeviceOrientation.LandscapeLeft;
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-		internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); mousePosition = Vector3.zero; }
+		internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); mousePosition = Vector3.zero; deviceOrientation = DeviceOrientation.LandscapeLeft; Screen.orientation = ScreenOrientation.LandscapeLeft; }
 		internal static void EndFrame() { down.Clear(); up.Clear(); }
 
 		/// <summary>The host presses or releases a key (Mouse0 is the touch) before a frame.</summary>
@@ -150,7 +150,11 @@ namespace UnityEngine
 		}
 		static void Set(string key, object v) { values[key] = JsonSerializer.SerializeToElement(v); dirty = true; }
 		public static void SetInt(string key, int v) => Set(key, v);
-		public static void SetFloat(string key, float v) => Set(key, (double)v);
+		public static void SetFloat(string key, float v)
+		{
+			string n = ((double)v).ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+			values[key] = JsonDocument.Parse(n.Contains('.') || n.Contains('E') ? n : n + ".0").RootElement; dirty = true;
+		}
 		public static void SetString(string key, string v) => Set(key, v ?? "");
 		// JSON keeps ints and floats apart by the decimal point that a float always carries.
 		public static int GetInt(string key, int def = 0) =>

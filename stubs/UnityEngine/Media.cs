@@ -305,7 +305,8 @@ namespace UnityEngine
 				catch (Exception e) { error = e.InnerException?.Message ?? e.Message; }
 			});
 		}
-		public bool isDone => task.IsCompleted;
+		// Frames run faster than real time: while the answer is on its way, a frame that asks lasts up to 1/60 s of it.
+		public bool isDone => task.Wait(16);
 		public float progress => isDone ? 1 : 0;
 		public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "").Replace("%20", "+");
 		public void Dispose() { }
@@ -315,9 +316,27 @@ namespace UnityEngine
 	public class WebCamTexture : Texture
 	{
 		public static string DeviceImage;
+		string seen;
+		Color32[] pixels = new Color32[1];
 		public bool isPlaying { get; private set; }
 		public void Play() => isPlaying = true;
 		public void Stop() => isPlaying = false;
+		/// <summary>The camera's frame (the PNG or JPEG file it sees), bottom row first as Unity gives it.</summary>
+		public Color32[] GetPixels32()
+		{
+			if (DeviceImage == seen) return pixels;
+			seen = DeviceImage;
+			width = height = 1; pixels = new Color32[1];
+			if (seen == null || !System.IO.File.Exists(seen)) return pixels;
+			var img = StbImageSharp.ImageResult.FromMemory(System.IO.File.ReadAllBytes(seen), StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+			width = img.Width; height = img.Height; pixels = new Color32[width * height];
+			for (int i = 0; i < pixels.Length; i++)
+			{
+				int j = ((height - 1 - i / width) * width + i % width) * 4;
+				pixels[i] = new Color32(img.Data[j], img.Data[j + 1], img.Data[j + 2], img.Data[j + 3]);
+			}
+			return pixels;
+		}
 	}
 
 	public class AndroidJavaObject : IDisposable
