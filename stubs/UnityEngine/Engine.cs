@@ -272,6 +272,7 @@ namespace UnityEngine
 			bool built;
 			try { built = SceneBuilder != null && SceneBuilder(level); }
 			finally { EndBuild(); }
+			RunDestroys(); // what destroyed itself in Awake (a kept object's second copy) is gone before any Start
 			if (!built) Debug.LogError("Level '" + level + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 		}
 
