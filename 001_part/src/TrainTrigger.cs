@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// A training target: when the pet reaches it, it tells the training game and is collected.
+/// </summary>
+[System.Serializable]
+public class TrainTrigger : MonoBehaviour {
+	public virtual void OnTriggerEnter (Collider other) {
+		if(other.name == "Player") {
+			new MessageTrainTrigger();
+			Destroy(gameObject);
+		}
+	}
+}
