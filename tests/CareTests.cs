@@ -1,0 +1,201 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 24-27: the AR gate and the care games, played in a level from the title's download.
+public class CareTests
+{
+	static IDisposable Level()
+	{
+		IDisposable server = World.Play("TitleScreen");
+		if (!GameObject.Find("StoreWebCalls")) World.Make<StoreWebCalls>("StoreWebCalls"); // until the title holds it
+		Host.Run(3);
+		for (int i = 0; i < 50 && new[] { "Brush", "Food", "Training" }.Any(t => PlayerPrefsX.GetIntArray(t + "ItemNumberX").Length == 0); i++)
+		{
+			System.Threading.Thread.Sleep(100); // the server answers in real time
+			Host.Run(0.1f);
+		}
+		PlayerPrefs.SetInt("Coins", 100);
+		Host.Exec("scene Level_1-1");
+		Host.Run(3);
+		Host.Exec("click Button_GateIn");
+		return server;
+	}
+
+	// Opens the store from the AR panel and buys the first item of the kind. Until the level holds the store
+	// (branch store), its last step is done as StoreItem.SelectItem and StoreGUI.<Kind>Selected end in AR mode:
+	// select the item, pay its coins, start the game.
+	static void Buy(string type, string start)
+	{
+		Host.Exec("click Button_" + start.Replace("On", "Store"));
+		if (GameObject.Find("Button_Buy" + type)) { Host.Exec("click Button_Buy" + type); Host.Run(0.1f); return; }
+		StoreGUI.StoreItemNumber = PlayerPrefsX.GetIntArray(type + "ItemNumberX")[0];
+		StoreGUI.ItemAttribute = PlayerPrefsX.GetStringArray(type + "ItemAttributeX")[0];
+		StoreGUI.ItemAttributeAmount = PlayerPrefsX.GetIntArray(type + "ItemAttributeAmountX")[0];
+		StoreGUI.ItemPointAward = PlayerPrefsX.GetIntArray(type + "ItemPointAwardX")[0];
+		new MessageAward(-PlayerPrefsX.GetIntArray(type + "ItemCostCoinsX")[0], Award.Coin, "", "");
+		GameObject.Find("GUI").SendMessage(start);
+		Host.Run(0.1f);
+	}
+
+	static string Panel(string manager) => Engine.FindAny(manager).GetComponent<UIPanelManager>().CurrentPanel?.name;
+	static string Text(string name) => Engine.FindAny(name).GetComponent<SpriteText>().Text;
+	static float Pref(string stat) => PlayerPrefs.GetFloat("Shara" + stat);
+	static readonly Vector3 Target = new Vector3(100, 0, 0);
+
+	static void AssertAward(string text, string stat)
+	{
+		Assert.Equal("Panel_Award", Panel("PanelManager_Game"));
+		Assert.Equal(text, Text("Text_AwardText"));
+		Assert.Equal(stat, Text("Text_AwardStat"));
+		Assert.True(GameController.PlayerActive);
+	}
+
+	[Fact]
+	public void GateTakesThePetToTheImageTargetAndBack()
+	{
+		Transform pet = null, cam = null;
+		Vector3 start = default, camStart = default;
+		using (World.Play("TitleScreen"))
+		{
+			Host.Run(3);
+			Host.Exec("scene Level_1-1");
+			Host.Run(3);
+			pet = GameObject.Find("Player").transform; start = pet.position;
+			cam = GameObject.Find("Main Camera").transform; camStart = cam.position;
+			Host.Exec("click Button_GateIn");
+			Host.Run(6);
+		}
+		Assert.Equal(Target, pet.position);
+		Assert.Equal("Panel_AR", Panel("PanelManager_Game"));
+		Assert.True(GameGUI.ARMode && GameController.ARMode);
+		Assert.Same(Engine.FindAny("AR_Cam").GetComponent<Camera>(), Camera.main);
+		Assert.False(GameObject.Find("GamePlayCamera").GetComponent<Camera>().enabled);
+		foreach (string m in new[] { "StartQCAR", "ARModeOn", "FlashPref" }) Assert.Contains("AR " + m, World.Log);
+		// Focus at the gate, then on the timer every 2.5 s.
+		Assert.Equal(4, World.Log.Count(l => l == "AR TriggerAutoFocus"));
+
+		cam.position += new Vector3(3, 1, 0);
+		Host.Exec("click Button_GateOut");
+		Host.Run(1);
+		Assert.Equal(start, pet.position);
+		Assert.Equal(camStart, cam.position);
+		Assert.Equal("Panel_Adventure", Panel("PanelManager_Game"));
+		Assert.Same(GameObject.Find("Main Camera").GetComponent<Camera>(), Camera.main);
+		Assert.False(GameGUI.ARMode || GameController.ARMode);
+		Assert.True(GameController.PlayerActive && GameGUI.UpdateSlidersOn);
+	}
+
+	[Fact]
+	public void BrushingWithAHeldTouchCleansThePetToTheAward()
+	{
+		using (Level())
+		{
+			Buy("Brush", "CleanOn");
+			Assert.Equal(0.5f, Pref("Cleanliness"));
+			Assert.Equal("Cleaning_HUD", Panel("PanelManager_Activity"));
+			Assert.Equal("SCRUFFY", Text("Text_CleanInfo"));
+			Host.Exec("tap 60 384 1"); // the screen's edge does not brush
+			Assert.Equal(0.5f, Pref("Cleanliness"));
+			Assert.Equal("SCRUFFY", Text("Text_CleanInfo"));
+			Host.Exec("tap Player 2"); // 0.1 a second
+			Assert.InRange(Engine.FindAny("Slider_CleanInfo").GetComponent<UISlider>().Value, 0.69f, 0.71f);
+			Assert.Equal("CLEAN", Text("Text_CleanInfo"));
+			Assert.InRange(Pref("Cleanliness"), 0.6f, 0.62f); // the pet hears each band it reaches
+			Assert.Null(GameObject.Find("SoftBrush(Clone)"));
+			Host.Exec("tap Player 4");
+		}
+		AssertAward("AWESOME!", "+1 Dodge");
+		Assert.Equal("YOU EARNED\n100 Points!", Text("Text_AwardCurrency"));
+		Assert.Equal(1f, Pref("Cleanliness"));
+		Assert.Equal(1, PetController.DodgeMod);
+		Assert.Equal("+1", Text("Text_DodgeMod"));
+		Assert.Equal(90, PlayerPrefs.GetInt("Coins"));
+		Assert.False(CleaningController.GameOn);
+		Host.Exec("click Button_AwardResume");
+		Assert.Equal("Panel_AR", Panel("PanelManager_Game"));
+	}
+
+	[Fact]
+	public void DroppedFoodIsEatenUntilThePetIsFull()
+	{
+		using (Level())
+		{
+			Buy("Food", "FeedOn");
+			Assert.Equal(0.5f, Pref("Hunger"));
+			Host.Exec("tap 512 150 0.3");
+			Assert.NotNull(GameObject.Find("Berries(Clone)"));
+			Host.Run(3);
+			Assert.Null(GameObject.Find("Berries(Clone)"));
+			Assert.Equal(0.75f, Pref("Hunger"));
+			Assert.Equal("FED", Text("Text_FeedInfo"));
+			Host.Exec("tap 700 600 0.3");
+			Host.Run(4);
+		}
+		AssertAward("AWESOME!", "+1 Attack");
+		Assert.InRange(Pref("Hunger"), 0.99f, 1f); // walking on after the last bite
+		Assert.Equal(1, PetController.AttackMod);
+		Assert.False(FeedingController.GameOn);
+	}
+
+	static void ReachTargets(int n)
+	{
+		for (int i = 0; i < n; i++)
+		{
+			GameObject t = GameObject.Find("Ball(Clone)");
+			Assert.InRange(Vector3.Distance(t.transform.position, Target), 0, 15);
+			Host.Exec("tap Ball(Clone)");
+			for (int s = 0; s < 40 && t; s++) Host.Run(0.25f);
+			Assert.False(t);
+		}
+	}
+
+	[Fact]
+	public void TrainingCountsReachedTargetsAgainstTheTimer()
+	{
+		using (Level())
+		{
+			Buy("Training", "TrainOn");
+			Assert.True(TrainingController.GameOn);
+			Host.Run(1);
+			Assert.InRange(int.Parse(Text("Text_TrainInfo")), 28, 29); // counting down from 30
+			ReachTargets(2);
+			Assert.Equal(0.6f, Engine.FindAny("Slider_TrainInfo").GetComponent<UISlider>().Value, 3);
+			ReachTargets(1);
+			AssertAward("AWESOME!", "+1 Damage");
+			Assert.Equal(1, PetController.DamageMod);
+			Assert.False(TrainingController.GameOn);
+
+			Host.Exec("click Button_AwardResume");
+			Buy("Training", "TrainOn");
+			Host.Run(31);
+		}
+		AssertAward("YOU LOSE!", "");
+		Assert.False(TrainingController.GameOn);
+	}
+
+	[Fact]
+	public void LeavingACareGameStopsItAndSendsThePetBack()
+	{
+		using (Level())
+		{
+			Buy("Training", "TrainOn");
+			Host.Exec("tap 512 150");
+			Host.Run(2);
+			Assert.True(Vector3.Distance(GameObject.Find("Player").transform.position, Target) > 2);
+			Host.Exec("click Button_TrainExit");
+			Host.Run(3);
+			Assert.False(TrainingController.GameOn);
+			Assert.Equal("Panel_AR", Panel("PanelManager_Game"));
+			Assert.InRange(Vector3.Distance(GameObject.Find("Player").transform.position, Target), 0, 1);
+
+			Buy("Brush", "CleanOn");
+			Assert.False(GameController.PlayerActive);
+			Host.Exec("click Button_CleanExit");
+		}
+		Assert.False(CleaningController.GameOn);
+		Assert.True(GameController.PlayerActive);
+		Assert.Equal("Panel_AR", Panel("PanelManager_Game"));
+	}
+}
