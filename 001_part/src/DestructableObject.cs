@@ -13,6 +13,7 @@ public class DestructableObject : MonoBehaviour {
 	public virtual void Start () {
 		HitPoints = TotalHitPoints;
 		DefaultScale = transform.localScale;
+		Messenger.use.Listen("gameplay", this);
 	}
 	
 	public virtual void _AreaEffect (MessageAreaEffect msg) {
