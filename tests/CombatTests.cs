@@ -179,7 +179,7 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void EnemiesHoldOffAtTheGateAndTheLoadOut()
+	public void EnemiesHoldOffAtTheGateTheLoadOutAndTheFinish()
 	{
 		using (Level())
 		{
@@ -201,6 +201,11 @@ public class CombatTests
 			Assert.Equal(0, Attacks(lines));
 			Play("click Button_LoadOutResume", "wait 5");
 			Assert.NotEqual(0, Attacks(lines));
+			new MessageLevelFinish();
+			Play("wait 1");
+			lines = World.Log.Count;
+			Play("wait 5");
+			Assert.Equal(0, Attacks(lines));
 		}
 	}
 }
