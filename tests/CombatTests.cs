@@ -187,13 +187,11 @@ public class CombatTests
 			int Attacks(int from) => World.Log.Skip(from).Count(l => l == "49" || l == "48");
 			Play("tap SpawnTrigger", "wait 1.5");
 			EnemyController goblin = Enemy("Goblin");
-			new MessageGateIn();
-			Play("wait 1");
+			Play("click Button_GateIn", "wait 1");
 			int lines = World.Log.Count;
 			Play("wait 5");
 			Assert.Equal((EnemyMode.Dead, 0), (goblin.Mode, Attacks(lines)));
-			new MessageGateOut();
-			Play("wait 0.1");
+			Play("click Button_GateOut", "wait 0.1");
 			Assert.Equal(EnemyMode.Pursue, goblin.Mode);
 			Play("click Button_LoadOut", "wait 1");
 			lines = World.Log.Count;
