@@ -51,7 +51,7 @@ public static partial class Scenes
 			p.AddComponent<Rigidbody>(); p.AddComponent<AudioSource>();
 			if (n == "Key") Add<PickUpKey>(p, k => { k.objRenderer = p.renderer; k.DeathFX = Fx("PickUpFX"); });
 			else Add<PickUp>(p, k => { k.objRenderer = p.renderer; k.DeathFX = Fx("PickUpFX"); k.lifeTime = 10; });
-			Add<SelectionUtilities>(p, s => { s.BaseMaterial = s.FlashOutMaterial = s.DamageMaterial = new Material(); s.SelectionMaterial = new[] { new Material() }; });
+			Selectable(p);
 			return Prefab(p).transform;
 		}).ToArray();
 		GameObject pointer = Obj("TargetIndicator");
@@ -69,7 +69,7 @@ public static partial class Scenes
 				Clip(prefix + "Melee", 0.6f, WrapMode.Once, new AnimationEvent(0.3f, "Attack")),
 				Clip(prefix + "Special", 1.5f, WrapMode.Once, new AnimationEvent(0.8f, "SpecialHit"), new AnimationEvent(1.4f, "SpecialComplete")),
 				Clip(prefix + "Elder", 1, WrapMode.Once, new AnimationEvent(0.9f, "ElderComplete")), Clip(prefix + "Heal"), Clip(prefix + "Death"));
-			Add<SelectionUtilities>(m, s => { s.BaseMaterial = s.FlashOutMaterial = s.DamageMaterial = new Material(); s.SelectionMaterial = new[] { new Material() }; });
+			Selectable(m);
 			Add<AnimationEvents>(m, e => { e.Weapons = new GameObject[1]; e.TrailFX = new TrailRenderer[1]; e.TargetFX = new[] { m.transform }; e.hitFX = Fx("HitFX"); });
 			return m;
 		}
@@ -178,11 +178,18 @@ public static partial class Scenes
 		LevelCombat(l); LevelWorld(l); LevelStore(l); LevelCare(l); LevelServices(l);
 	}
 
+	// The selection materials are picked by hero number: one for each of the six.
+	public static SelectionUtilities Selectable(GameObject g) => Add<SelectionUtilities>(g, s =>
+	{
+		s.BaseMaterial = s.FlashOutMaterial = s.DamageMaterial = new Material();
+		s.SelectionMaterial = Heroes.Select(h => new Material()).ToArray();
+	});
+
 	public static GameObject Breakable(string name, LevelParts l, Vector3 pos)
 	{
 		GameObject c = Shape(name, l.World, pos, Vector3.one, true, "Destructable");
 		Add<DestructableObject>(c, d => { d.Explosion = l.Explosion[0]; d.PickUp = new[] { l.Pickup("Coin"), l.Pickup("Akodomite"), l.Pickup("HealOrb") }; d.TotalHitPoints = 20; });
-		Add<SelectionUtilities>(c, s => { s.BaseMaterial = s.FlashOutMaterial = s.DamageMaterial = new Material(); s.SelectionMaterial = new[] { new Material() }; });
+		Selectable(c);
 		return c;
 	}
 }
