@@ -61,6 +61,7 @@ public static partial class Scenes
 		// The pet: the normal and the Colossus model, each with its clips; the melee clip's Attack event lands the hit.
 		l.Player = Obj("Player", null, new Vector3(0, 0, -4), typeof(CharacterController), typeof(AudioSource));
 		l.Player.layer = 2;
+		l.Player.tag = "Player";
 		GameObject Model(string n, string prefix)
 		{
 			GameObject m = Shape(n, l.Player, Vector3.zero, new Vector3(1, 2, 1));

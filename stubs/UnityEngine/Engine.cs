@@ -43,6 +43,8 @@ namespace UnityEngine
 		public static event Action EndOfFrame;
 		public static bool QuitRequested;
 		public static int FrameCount;
+		/// <summary>True when a frame of dt seconds would run FixedUpdate (keys read there are seen only in such frames).</summary>
+		public static bool FixedDue(float dt) => Time.timeScale > 0 && fixedAccum + dt * Time.timeScale >= Time.fixedDeltaTime;
 
 		/// <summary>Clears every object, timer and coroutine: a fresh engine for the next run or test.</summary>
 		public static void Reset()
