@@ -40,7 +40,7 @@ public static partial class Scenes
 		GameObject door = Shape("Door", l.World, new Vector3(-6, 0.75f, 5), new Vector3(6, 1.5f, 0.5f), true, "Door");
 		Anim(door, Clip("DoorOpen"));
 		door.AddComponent<Door>();
-		Add<Teleporter>(Walkin("Teleporter", new Vector3(-6, 0.5f, 9), new Vector3(2, 1, 2)), t => t.Destination = Obj("TeleportTarget", l.World, new Vector3(6, 0, 8)).transform);
+		Add<Teleporter>(Walkin("Teleporter", new Vector3(-6, 0.5f, 9), new Vector3(2, 1, 2)), t => t.Destination = Obj("TeleportTarget", l.World, new Vector3(4, 0, 9)).transform);
 		Walkin("Exit", new Vector3(6, 1, 13), new Vector3(2, 2, 2)).AddComponent<LevelExit>();
 	}
 }

@@ -38,11 +38,13 @@ public class Messenger : MonoBehaviour
 		if (!listeners[channel].Contains(listener)) listeners[channel].Add(listener);
 	}
 
-	// A message sends itself from its base constructor, before its own fields are set, so it is
-	// delivered at the end of the frame.
+	// A message sends itself from its base constructor, before its own fields are set: one whose
+	// type adds fields is delivered at the end of the frame, one without is delivered at once, in
+	// its place among the sender's calls (a new target resets the selection before it is made).
 	public virtual void Send(Message message)
 	{
-		queue.Enqueue(message);
+		if (message.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Length == 0) Deliver(message);
+		else queue.Enqueue(message);
 	}
 
 	public virtual void LateUpdate()
