@@ -33,7 +33,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition;
 		public static DeviceOrientation deviceOrientation = DeviceOrientation.LandscapeLeft;
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-		internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); mousePosition = Vector3.zero; }
+		internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); mousePosition = Vector3.zero; deviceOrientation = DeviceOrientation.LandscapeLeft; Screen.orientation = ScreenOrientation.LandscapeLeft; }
 		internal static void EndFrame() { down.Clear(); up.Clear(); }
 
 		/// <summary>The host presses or releases a key (Mouse0 is the touch) before a frame.</summary>
