@@ -6,13 +6,19 @@ using Xunit;
 // and trigger objects, teleport, finish, pause and leaving, debug keys.
 public class AdventureTests
 {
-	static System.IDisposable Level(System.Action beforeLoad = null, string wait = "wait 3")
+	// The game's statics outlive a run: where the title opens and the pet's mode go back to a fresh start's.
+	sealed class Run : System.IDisposable
 	{
-		System.IDisposable server = World.Play("TitleScreen");
+		public System.IDisposable Server;
+		public void Dispose() { Server?.Dispose(); GameGUI.SubMenu = null; PetController.Mode = GameplayMode.Normal; }
+	}
+	static Run Level(System.Action beforeLoad = null, string wait = "wait 3")
+	{
+		var run = new Run { Server = World.Play("TitleScreen") };
 		Do("wait 3");
 		beforeLoad?.Invoke();
 		Do("scene Level_1-1", wait);
-		return server;
+		return run;
 	}
 	static void Do(params string[] lines) { foreach (string l in lines) Assert.True(Host.Exec(l), l); }
 	static GameObject Find(string n) => GameObject.Find(n);
