@@ -50,7 +50,7 @@ namespace UnityEngine
 			foreach (GameObject g in Objects.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 			Objects.Clear(); pendingAwake.Clear(); watches.Clear(); coroutines.Clear(); timers.Clear(); destroys.Clear();
 			building = 0; fixedAccum = lastReal = 0; EZAnimation.Clear(); pendingLevel = null; QuitRequested = false; FrameCount = 0;
-			Time.Reset(); Input.Reset(); GUI.Reset();
+			Time.Reset(); Input.Reset(); GUI.Reset(); WebCamTexture.DeviceImage = null;
 			Application.loadedLevelName = "";
 		}
 
@@ -272,6 +272,7 @@ namespace UnityEngine
 			bool built;
 			try { built = SceneBuilder != null && SceneBuilder(level); }
 			finally { EndBuild(); }
+			RunDestroys(); // what destroyed itself in Awake (a kept object's second copy) is gone before any Start
 			if (!built) Debug.LogError("Level '" + level + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 		}
 
