@@ -15,24 +15,22 @@ public static partial class Scenes
 		StoreGUI s = Store(l.GameGui.StoreGUI, l.StorePanels, l.Gui);
 		Button("Button_AdventureStore", Panel(l.GamePanels, "Panel_Adventure"), l.GameGui, "StoreOnFromAdventure");
 		GameObject extras = Panel(l.GamePanels, "Panel_Extras");
-		Button("Button_Facebook", extras, s, "FacebookLike");
+		Add<ExtrasController>(l.GameGui.ExtrasController, x => x.FacebookButton = Button("Button_Facebook", extras, s, "FacebookLike").gameObject);
 		Button("Button_OfferWall", extras, l.GameGui, "TapJoyOfferWall");
 	}
 
 	static partial void TitleStore(TitleScreen title, UIPanelManager panels)
 	{
-		Add<StoreWebCalls>(Obj("StoreWebCalls"));
 		UIPanelManager pm = Panels("PanelManager_Store", title.gameObject, null, "Panel_PowerUps", "Panel_Food", "Panel_Training", "Panel_Brush", "Panel_Bank");
-		StoreGUI s = Store(Obj("StoreGUI", title.gameObject), pm, title.gameObject);
+		StoreGUI s = Store(title.transform.Find("StoreGUI").gameObject, pm, title.gameObject);
 		// The title's store button opens the store and shows the title's (empty) store panel in place of the menu.
 		var open = Button<UIBtnChangePanel>("Button_Store", Panel(panels, "Panel_Main"), s, "StoreOn_FromTitle");
 		open.panelManager = panels; open.panel = "Panel_Store";
-		Button("Button_Facebook", Panel(panels, "Panel_Extras"), s, "FacebookLike");
 	}
 
 	static StoreGUI Store(GameObject store, UIPanelManager pm, GameObject gameGui)
 	{
-		var s = store.AddComponent<StoreGUI>();
+		StoreGUI s = store.GetComponent<StoreGUI>() ?? store.AddComponent<StoreGUI>();
 		s.PanelManager_Store = pm; s.GameGUI = gameGui;
 		GameObject nav = s.NavButtons = Obj("NavButtons", store);
 		Button("Button_PowerUps", nav, s, "PowerUpsOn"); Button("Button_Food", nav, s, "FoodOn");

@@ -44,17 +44,8 @@ public static partial class Scenes
 		title.ColossusUnlocked_Text = Text("Text_ColossusUnlocked", Panel(pm, "Panel_ColossusUnlocked"));
 		title.Field_Code = Obj("Field_Code", Panel(pm, "Panel_Scan")).AddComponent<UITextField>();
 		title.Field_Code.spriteText = Text("Text_FieldText", title.Field_Code.gameObject);
-		// The store's own panels are the store's; the title holds what StoreGUI.Start reads and the Facebook like.
-		GameObject store = Obj("StoreGUI", gui);
-		var storeGUI = Add<StoreGUI>(store, s =>
-		{
-			s.GameGUI = gui;
-			s.Text_AkodomiteText = Text("Text_StoreAkodomite", store);
-			s.Text_CoinText = Text("Text_StoreCoins", store);
-			s.NavButtons = Obj("NavButtons", store);
-			s.ConfirmationScreen = Obj("ConfirmationScreen", store);
-			s.ConfirmationButton = Obj("ConfirmationButton", store);
-		});
+		// The store (StoreGUI, filled by TitleStore); the extras' Facebook like goes to it.
+		var storeGUI = Obj("StoreGUI", gui).AddComponent<StoreGUI>();
 		// Labels in the saved language; the Russian copy of a label comes from the RU_SpriteText prefab.
 		Resources.Registered["RU_SpriteText"] = Prefab(Text("RU_SpriteText", null).gameObject);
 		Localized("Text_Play", Panel(pm, "Panel_Main"), "PLAY");

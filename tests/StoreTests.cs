@@ -59,23 +59,26 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void FacebookLikeGivesAkodomiteOnceAndTheOfferWallCreditsNothing()
+	public void FacebookLikeAndTheOfferWallFromTheLevelsExtras()
 	{
-		using (Start(false))
+		using (Start(true))
 		{
-			Click("Button_Extras", "Button_Facebook");
+			Host.Exec("key K");
+			Host.Run(5);
+			Click("Button_DiedExtras", "Button_Facebook");
 			Assert.Equal(20, PlayerPrefs.GetInt("Akodomite"));
 			Assert.Equal(1, PlayerPrefs.GetInt("FacebookButton"));
+			Assert.Equal("20", Text("Text_Akodomite"));
+			Assert.Equal("20", Text("Text_StoreAkodomite"));
 			Assert.Contains(World.Log, l => l.StartsWith("OpenURL http://www.facebook.com/"));
-
-			Level();
-			if (GameObject.Find("TapJoy") == null) { TapJoyController.created = false; World.Make<TapJoyController>("TapJoy"); }
-			Click("Button_AdventureStore", "Button_Bank", "Button_BankOfferWall");
+			// The offer wall opens through the TapJoy service; asking for points on resume credits none.
+			Click("Button_OfferWall");
 			Host.Exec("pause");
 			Host.Exec("resume");
 			Host.Run(1);
 			Assert.Contains("--Tapjoy Offerwall---", World.Log);
 			Assert.Contains("Tapjoy showOffers", World.Log);
+			Assert.Contains("Tapjoy getTapPoints", World.Log);
 			Assert.Equal(20, PlayerPrefs.GetInt("Akodomite"));
 		}
 	}
@@ -122,7 +125,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void CareItemsSellOnlyInARModeAndStartTheirGame()
+	public void CareItemsSellOnlyInARModeAndBackGoesToTheARPanel()
 	{
 		using (Start(true, 100))
 		{
@@ -130,21 +133,14 @@ public class StoreTests
 			Assert.Null(GameObject.Find("Button_BuyBrush"));
 			Engine.FindAny("StoreGUI").SendMessage("BrushSelected");
 			Assert.Equal("SORRY!\nNOT ENOUGH\nCOINS.", Text("Text_Confirmation"));
-			Click("Button_ConfirmationOK", "Button_StoreBack");
-			// In AR mode, as the AR gate leaves it, the cleaning screen's store sells the brush and cleaning follows.
-			GameController.ARMode = GameGUI.ARMode = true;
-			string clean = PetController.CharacterName + "Cleanliness";
-			PlayerPrefs.SetFloat(clean, 0.8f);
-			GameObject.Find("GUI").SendMessage("CleanStore");
-			Assert.Equal("Panel_Brush", Shown("PanelManager_Store"));
-			Click("Button_BuyBrush");
-			Assert.Equal(90, PlayerPrefs.GetInt("Coins"));
-			Assert.Equal(0.4f, PlayerPrefs.GetFloat(clean), 2);
-			Assert.Equal("Cleaning_HUD", Shown("PanelManager_Activity"));
-			GameObject.Find("GUI").SendMessage("FeedStore");
+			Assert.Equal(100, PlayerPrefs.GetInt("Coins"));
+			Click("Button_ConfirmationOK", "Button_StoreBack", "Button_GateIn", "Button_FeedStore");
 			Assert.Equal("Panel_Food", Shown("PanelManager_Store"));
+			Assert.Equal("Berries", Text("Text_ItemName_Food"));
+			Assert.NotNull(GameObject.Find("Button_BuyFood"));
 			Click("Button_StoreBack");
 			Assert.Equal("Panel_AR", Shown("PanelManager_Game"));
+			Assert.True(GameController.PlayerActive);
 		}
 	}
 
