@@ -31,7 +31,7 @@ public class StoreTests
 			Assert.Equal("Panel_PowerUps", Shown("PanelManager_Store"));
 			Assert.Equal("Energy", Text("Text_ItemName_PowerUp"));
 			Assert.Equal("Restores 50 health at once", Text("Text_ItemDescription_PowerUp"));
-			Assert.Equal(Language.Get("USE_COINS") + " 50 COINS!", Text("Text_ItemCost_PowerUp"));
+			Assert.Equal("USE 50 COINS!", Text("Text_ItemCost_PowerUp"));
 			Click("Button_Training");
 			Assert.Equal("Ball Chase", Text("Text_ItemName_Training"));
 			Click("Button_StoreBack");
@@ -40,7 +40,7 @@ public class StoreTests
 
 			Level();
 			Click("Button_Pause", "Button_PauseStore", "Item_PowerUp1");
-			Assert.Equal(Language.Get("UNLOCK_AKMT") + " 10 AKMT!", Text("Text_ItemCost_PowerUp"));
+			Assert.Equal("UNLOCK WITH 10 AKMT!", Text("Text_ItemCost_PowerUp"));
 			Assert.Equal("", Text("Text_ItemDescription_PowerUp"));
 			Click("Button_BuyPowerUp");
 			Assert.Equal("ITEM UNLOCKED!", Text("Text_Confirmation"));
