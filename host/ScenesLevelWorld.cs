@@ -28,7 +28,7 @@ public static partial class Scenes
 			o.collider.isTrigger = true;
 			return o;
 		}
-		Interactive("Statue", new Vector3(-4, 0.75f, -4), l.Pickup("Coin"), l.Pickup("Akodomite"), l.Pickup("HealOrb"));
+		Interactive("Statue", new Vector3(-2, 0.75f, -7), l.Pickup("Coin"), l.Pickup("Akodomite"), l.Pickup("HealOrb"));
 		Interactive("KeyChest", new Vector3(-8, 0.75f, -2), l.Pickup("Key"), l.Pickup("Key"), l.Pickup("Key"));
 
 		GameObject bush = Walkin("Bush", new Vector3(4, 0.5f, -4), new Vector3(1.5f, 1, 1.5f));
