@@ -9,13 +9,7 @@ public class CareTests
 	static IDisposable Level()
 	{
 		IDisposable server = World.Play("TitleScreen");
-		if (!GameObject.Find("StoreWebCalls")) World.Make<StoreWebCalls>("StoreWebCalls"); // until the title holds it
 		Host.Run(3);
-		for (int i = 0; i < 50 && new[] { "Brush", "Food", "Training" }.Any(t => PlayerPrefsX.GetIntArray(t + "ItemNumberX").Length == 0); i++)
-		{
-			System.Threading.Thread.Sleep(100); // the server answers in real time
-			Host.Run(0.1f);
-		}
 		PlayerPrefs.SetInt("Coins", 100);
 		Host.Exec("scene Level_1-1");
 		Host.Run(3);
@@ -23,19 +17,11 @@ public class CareTests
 		return server;
 	}
 
-	// Opens the store from the AR panel and buys the first item of the kind. Until the level holds the store
-	// (branch store), its last step is done as StoreItem.SelectItem and StoreGUI.<Kind>Selected end in AR mode:
-	// select the item, pay its coins, start the game.
+	// Opens the store from the AR panel and buys the first item of the kind.
 	static void Buy(string type, string start)
 	{
 		Host.Exec("click Button_" + start.Replace("On", "Store"));
-		if (GameObject.Find("Button_Buy" + type)) { Host.Exec("click Button_Buy" + type); Host.Run(0.1f); return; }
-		StoreGUI.StoreItemNumber = PlayerPrefsX.GetIntArray(type + "ItemNumberX")[0];
-		StoreGUI.ItemAttribute = PlayerPrefsX.GetStringArray(type + "ItemAttributeX")[0];
-		StoreGUI.ItemAttributeAmount = PlayerPrefsX.GetIntArray(type + "ItemAttributeAmountX")[0];
-		StoreGUI.ItemPointAward = PlayerPrefsX.GetIntArray(type + "ItemPointAwardX")[0];
-		new MessageAward(-PlayerPrefsX.GetIntArray(type + "ItemCostCoinsX")[0], Award.Coin, "", "");
-		GameObject.Find("GUI").SendMessage(start);
+		Assert.True(Host.Exec("click Button_Buy" + type));
 		Host.Run(0.1f);
 	}
 

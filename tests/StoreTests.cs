@@ -9,9 +9,6 @@ public class StoreTests
 	{
 		System.IDisposable server = World.Play("TitleScreen");
 		Host.Run(3);
-		// The downloads take real time: wait (up to 10 s) for the catalogues and the hero's table.
-		string[] keys = { "PowerUpItemNumberX", "FoodItemNumberX", "TrainingItemNumberX", "BrushItemNumberX", "SharaMaxHitPointsX" };
-		for (int i = 0; i < 200 && !System.Array.TrueForAll(keys, PlayerPrefs.HasKey); i++) { System.Threading.Thread.Sleep(50); Host.Run(0.05f); }
 		PlayerPrefs.SetInt("Coins", coins);
 		PlayerPrefs.SetInt("Akodomite", akodomite);
 		if (level) Level();

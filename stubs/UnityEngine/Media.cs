@@ -305,8 +305,9 @@ namespace UnityEngine
 				catch (Exception e) { error = e.InnerException?.Message ?? e.Message; }
 			});
 		}
-		// Frames run faster than real time: while the answer is on its way, a frame that asks lasts up to 1/60 s of it.
-		public bool isDone => task.Wait(16);
+		// Frames run faster than real time: a frame that asks waits for the answer (or the error), so a download
+		// takes the same game time on any machine.
+		public bool isDone { get { task.Wait(); return true; } }
 		public float progress => isDone ? 1 : 0;
 		public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "").Replace("%20", "+");
 		public void Dispose() { }
