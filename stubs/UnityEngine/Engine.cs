@@ -68,7 +68,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Register(GameObject g) { if (building >= 0) Objects.Add(g); }
+		internal static void Register(GameObject g) => Objects.Add(g);
 		internal static void Added(Component c)
 		{
 			if (!(c is MonoBehaviour mb) || !c.gameObject.active || c.gameObject.isPrefab) return;

@@ -15,7 +15,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+	public class RequireComponent : Attribute { public readonly Type type; public RequireComponent(Type t) { type = t; } }
 	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
 
@@ -91,10 +91,11 @@ namespace UnityEngine
 
 		public Component AddComponent(Type t)
 		{
+			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(r.type) == null) AddComponent(r.type);
 			var c = (Component)Activator.CreateInstance(t, true);
 			c.gameObject = this;
 			components.Add(c);
-			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true)) { }
 			Engine.Added(c);
 			return c;
 		}
