@@ -153,11 +153,15 @@ public class AdventureTests
 	}
 
 	[Fact]
-	public void TeleporterMovesThePetAndFlashes()
+	public void TeleporterMovesThePetHidesTheEnemiesAndFlashes()
 	{
 		using (Level())
 		{
-			Do("tap TeleportTarget", "wait 4", "tap Teleporter", "wait 3");
+			Find("SpawnPoint_Goblin").SendMessage("Spawn");
+			Do("tap TeleportTarget", "wait 4");
+			Assert.NotNull(Find("Goblin(Clone)"));
+			Do("tap Teleporter", "wait 3");
+			Assert.Null(Find("Goblin(Clone)"));
 			Assert.Equal(new Vector3(4, 0, 9), Pet);
 			Assert.Equal(Pet, PetTarget.MoveToTargetPosition);
 			Assert.Null(PetTarget.TargetObject);
