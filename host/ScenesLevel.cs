@@ -42,13 +42,13 @@ public static partial class Scenes
 		// Prefabs the scripts instantiate.
 		Transform Fx(string n) => Prefab(Shape(n, null, Vector3.zero, Vector3.one * 0.5f)).transform;
 		Transform HitText(string n) => Prefab(Add<HitTextController>(Obj(n, null, default, typeof(Rigidbody)), h => h.SpriteTextObj = h.gameObject.AddComponent<SpriteText>()).gameObject).transform;
-		GameObject explosion = Obj("Explosion", null, default, typeof(AudioSource), typeof(BoxCollider));
+		GameObject explosion = Obj("Explosion", null, default, typeof(BoxCollider));
 		explosion.AddComponent<Explosion>().DeathObject = new Transform[0];
 		l.Explosion = new[] { Prefab(explosion).transform };
 		l.PickupPrefabs = new[] { "Coin", "Akodomite", "HealOrb", "Key" }.Select(n =>
 		{
 			GameObject p = Shape(n, null, Vector3.zero, Vector3.one * 0.6f, true, "PickUp");
-			p.AddComponent<Rigidbody>(); p.AddComponent<AudioSource>();
+			p.AddComponent<Rigidbody>();
 			if (n == "Key") Add<PickUpKey>(p, k => { k.objRenderer = p.renderer; k.DeathFX = Fx("PickUpFX"); });
 			else Add<PickUp>(p, k => { k.objRenderer = p.renderer; k.DeathFX = Fx("PickUpFX"); k.lifeTime = 10; });
 			Selectable(p);
@@ -65,7 +65,6 @@ public static partial class Scenes
 		GameObject Model(string n, string prefix)
 		{
 			GameObject m = Shape(n, l.Player, Vector3.zero, new Vector3(1, 2, 1));
-			m.AddComponent<AudioSource>();
 			Anim(m, Clip(prefix + "Idle", 1, WrapMode.Loop), Clip(prefix + "Walk", 1, WrapMode.Loop),
 				Clip(prefix + "Melee", 0.6f, WrapMode.Once, new AnimationEvent(0.3f, "Attack")),
 				Clip(prefix + "Special", 1.5f, WrapMode.Once, new AnimationEvent(0.8f, "SpecialHit"), new AnimationEvent(1.4f, "SpecialComplete")),

@@ -27,7 +27,6 @@ public static partial class Scenes
 			GameObject e = Obj(type, null, default, typeof(CharacterController), typeof(AudioSource));
 			e.tag = "Enemy";
 			GameObject mesh = Shape(type + "Mesh", e, new Vector3(0, 1, 0), new Vector3(1.5f, 2, 1.5f));
-			mesh.AddComponent<AudioSource>();
 			GameObject weapon = Shape(type + "Weapon", mesh, new Vector3(0.6f, 0, 0.5f), new Vector3(0.2f, 1, 0.2f));
 			TrailRenderer trail = Obj(type + "Trail", weapon).AddComponent<TrailRenderer>();
 			Animation a = Anim(mesh, Clip(type + "Idle", 1, WrapMode.Loop), Clip(type + "Walk", 1, WrapMode.Loop), Clip(type + "Attack", 1, WrapMode.Once, attack), Clip(type + "Hit", 0.3f));

@@ -11,7 +11,6 @@ public static partial class Scenes
 		GameObject Interactive(string n, Vector3 pos, params Transform[] drops)
 		{
 			GameObject o = Shape(n, l.World, pos, new Vector3(1, 1.5f, 1), true, "Interactive");
-			o.AddComponent<AudioSource>();
 			Anim(o, Clip(n + "Touch"));
 			Add<InteractiveObject>(o, i =>
 			{
@@ -32,7 +31,6 @@ public static partial class Scenes
 		Interactive("KeyChest", new Vector3(-8, 0.75f, -2), l.Pickup("Key"), l.Pickup("Key"), l.Pickup("Key"));
 
 		GameObject bush = Walkin("Bush", new Vector3(4, 0.5f, -4), new Vector3(1.5f, 1, 1.5f));
-		bush.AddComponent<AudioSource>();
 		Anim(bush, Clip("BushShake"));
 		Add<TriggerAnim>(bush, t => { t.anim = bush.animation.clip; t.particleFX = Fx("LeafFX"); t.PickUp = l.Pickup("Coin"); });
 

@@ -25,7 +25,7 @@ public static partial class Scenes
 		Add<Rigidbody>(text, r => r.useGravity = false);
 		Add<HitTextController>(text, h => h.SpriteTextObj = text.AddComponent<SpriteText>());
 		Transform hitText = Prefab(text).transform;
-		GameObject boom = Obj("Explosion", null, default, typeof(AudioSource));
+		GameObject boom = Obj("Explosion");
 		Add<Explosion>(boom, e => e.DeathObject = new Transform[0]);
 		Transform explosion = Prefab(boom).transform;
 		Transform[] loot = { MpPrefab("Coin", "PickUp"), MpPrefab("Akodomite", "PickUp"), MpPrefab("HealOrb", "PickUp") };

@@ -39,8 +39,6 @@ namespace UnityEngine
 
 		/// <summary>The host's scene builders by level name; a name without one logs an error when loaded.</summary>
 		public static Func<string, bool> SceneBuilder;
-		/// <summary>Work the host adds at the end of each frame (its scripted input, say).</summary>
-		public static event Action EndOfFrame;
 		public static bool QuitRequested;
 		public static int FrameCount;
 		/// <summary>True when a frame of dt seconds would run FixedUpdate (keys read there are seen only in such frames).</summary>
@@ -317,7 +315,6 @@ namespace UnityEngine
 			Each("OnGUI");
 			GUI.EndFrame();
 			RunCoroutines(true);
-			EndOfFrame?.Invoke();
 			RunDestroys();
 			PlayerPrefs.Flush();
 			Input.EndFrame();
