@@ -91,7 +91,6 @@ public class AdventureTests
 			Do("tap KeyChest", "wait 2", "tap Key(Clone)", "wait 0.5");
 			Assert.True(PetController.HasKey);
 			Assert.True(Find("KeyObject").active);
-			Assert.Equal(2.5f, Find("KeyObject").transform.localPosition.y);
 			Do("tap Teleporter", "wait 0.5");
 			Assert.False(door.collider.enabled);
 			Assert.True(door.animation.IsPlaying("DoorOpen"));

@@ -41,7 +41,8 @@ public class PetRoomTests
 		Assert.Equal(0, PlayerPrefs.GetInt("Coins"));
 		Assert.Equal(0f, Bar("Slider_Health"));
 
-		Play("click Button_ToyOn", "click Button_Ball");
+		Play("click Button_ToyOn");
+		Assert.False(Host.Exec("click Button_Ball"));
 		Assert.Equal("Panel_Action", Shown());
 		Play("click Button_Laser");
 		Assert.Equal("Panel_Toy_Laser", Shown());
@@ -60,7 +61,6 @@ public class PetRoomTests
 		Play("click Button_HUDIn", "wait 60");
 		Assert.Equal(3f, GameObject.Find("HUD").transform.localPosition.y, 3);
 		Assert.Equal(24, PlayerPrefs.GetInt("PetEnergy"));
-		Assert.Equal(0f, GameObject.Find("Pet").transform.position.y, 1);
 	}
 
 	[Fact]

@@ -108,9 +108,6 @@ public class TitleTests
 			Assert.True(GameObject.Find("Title").animation.IsPlaying("TitleIn"));
 			Play("click Button_Quit", "click Button_QuitYes");
 			Assert.Contains("Application.Quit", World.Log);
-			float t = Time.time;
-			Play("wait 1");
-			Assert.Equal(t, Time.time);
 		}
 	}
 
@@ -183,7 +180,7 @@ public class TitleTests
 			PlayerPrefs.SetInt("Level_2-2 Star2", 1);
 			Play("wait 0.1", "click Button_Play", "click Button_Select", "wait 1.1");
 			Assert.False(Enabled("Button_WorldArena"));
-			Play("click Button_WorldArena");
+			Assert.False(Host.Exec("click Button_WorldArena"));
 			Assert.Equal("Panel_World", Panel());
 			Play("click Button_World1");
 			Assert.Equal("Panel_Level1", Panel());

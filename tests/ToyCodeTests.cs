@@ -13,7 +13,7 @@ public class ToyCodeTests
 	static string QrPng(string text)
 	{
 		var px = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.QR_CODE, Options = { Width = 90, Height = 90, Margin = 2 } }.Write(text);
-		string path = Path.Combine(Path.GetTempPath(), "qr-" + System.Guid.NewGuid().ToString("N") + ".png");
+		string path = Path.Combine(World.Temp, "qr-" + System.Guid.NewGuid().ToString("N") + ".png");
 		using (FileStream f = File.Create(path))
 			new StbImageWriteSharp.ImageWriter().WritePng(px.Pixels, px.Width, px.Height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, f);
 		return path;

@@ -5,7 +5,13 @@ using UnityEngine;
 static class World
 {
 	public static readonly List<string> Log = new List<string>();
-	static World() { Debug.Logged += Log.Add; }
+	// The run's files (each host's folder, camera images) go under one temp folder, removed when the run ends.
+	public static readonly string Temp = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
+	static World()
+	{
+		Debug.Logged += Log.Add;
+		System.AppDomain.CurrentDomain.ProcessExit += delegate { if (System.IO.Directory.Exists(Temp)) System.IO.Directory.Delete(Temp, true); };
+	}
 
 	public static void Fresh()
 	{
@@ -25,7 +31,7 @@ static class World
 	/// <summary>Starts the host at a scene with fresh prefs; with a server stand-in on a free port unless offline.</summary>
 	public static System.IDisposable Play(string scene, bool offline = false, params string[] more)
 	{
-		string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
+		string dir = System.IO.Path.Combine(Temp, System.Guid.NewGuid().ToString("N"));
 		string url = "http://127.0.0.1:" + GameServer.FreePort() + "/";
 		System.IDisposable server = offline ? null : GameServer.Start(url);
 		var args = new List<string> { "--folder", dir, "--scene", scene, "--store", url };

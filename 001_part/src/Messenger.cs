@@ -57,9 +57,9 @@ public class Messenger : MonoBehaviour
 	{
 		if (!listeners.ContainsKey(message.listenerType)) return;
 		List<MonoBehaviour> channel = listeners[message.listenerType];
-		channel.RemoveAll(l => !l);
 		foreach (MonoBehaviour listener in channel.ToArray())
 		{
+			if (!listener) channel.Remove(listener);
 			if (!listener || !listener.gameObject.active) continue;
 			MethodInfo handler = listener.GetType().GetMethod(message.functionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (handler == null) continue;

@@ -21,7 +21,8 @@ public class Projectile : MonoBehaviour {
 	// The owner comes as its object, or by name from PetMultiplayerController.
 	public virtual void setOwner(object owner)
 	{
-		Owner = owner as GameObject ?? GameObject.Find(owner as string);
+		Owner = owner as GameObject;
+		if (owner is string) Owner = GameObject.Find((string)owner);
 	}
 
 	public virtual void Update()

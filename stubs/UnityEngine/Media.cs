@@ -250,15 +250,17 @@ namespace UnityEngine
 	{
 		public static bool enabled = true;
 		public static Color color = Color.white;
-		static string click, clicked;
+		static string click;
+		/// <summary>Whether an OnGUI button took the host's click.</summary>
+		public static bool Clicked { get; private set; }
 		/// <summary>The host clicks the OnGUI button with this label (or whose rect holds the touch) in the next frame.</summary>
-		public static void Click(string label) => click = label;
-		internal static void Reset() { click = clicked = null; enabled = true; }
-		internal static void EndFrame() { if (clicked != null || click != null) { click = null; clicked = null; } }
+		public static void Click(string label) { click = label; Clicked = false; }
+		internal static void Reset() { click = null; enabled = true; }
+		internal static void EndFrame() => click = null;
 		public static bool Button(Rect r, string label)
 		{
 			bool hit = enabled && ((click != null && click == label) || (Input.GetMouseButtonUp(0) && r.Contains(new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y))));
-			if (hit) clicked = label;
+			if (hit && click == label) Clicked = true;
 			return hit;
 		}
 		public static bool Button(Rect r, Texture t) => Button(r, t ? t.name : "");
