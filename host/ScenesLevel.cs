@@ -149,7 +149,7 @@ public static partial class Scenes
 		Button("Button_DiedPlay", died, g, "PlayAgain"); Button("Button_DiedStore", died, g, "StoreOnFromDeath");
 		Button("Button_DiedLevelSelect", died, g, "ToLevelSelect"); Button("Button_DiedExtras", died, g, "ExtrasOn");
 		Button("Button_ExtrasBack", Panel(l.GamePanels, "Panel_Extras"), g, "ExtrasBack");
-		g.ExtrasController = Obj("ExtrasController", Panel(l.GamePanels, "Panel_Extras"));
+		g.ExtrasController = Obj("ExtrasController", l.Gui); // always active: the pause (its Facebook button) and store set it up
 		g.StoreGUI = Obj("StoreGUI", l.Gui);
 		g.StartGUI = start;
 		g.VictorySound = Sound("VictorySound", l.Gui).gameObject; g.LevelUpSound = Sound("LevelUpSound", l.Gui).gameObject;

@@ -15,7 +15,7 @@ public static partial class Scenes
 		StoreGUI s = Store(l.GameGui.StoreGUI, l.StorePanels, l.Gui);
 		Button("Button_AdventureStore", Panel(l.GamePanels, "Panel_Adventure"), l.GameGui, "StoreOnFromAdventure");
 		GameObject extras = Panel(l.GamePanels, "Panel_Extras");
-		Add<ExtrasController>(l.GameGui.ExtrasController, x => x.FacebookButton = Button("Button_Facebook", extras, s, "FacebookLike").gameObject);
+		Add<ExtrasController>(l.GameGui.ExtrasController, x => x.FacebookButton = Button("Button_Facebook", Panel(l.GamePanels, "Panel_Pause"), s, "FacebookLike").gameObject);
 		Button("Button_OfferWall", extras, l.GameGui, "TapJoyOfferWall");
 	}
 

@@ -217,6 +217,10 @@ public class AdventureTests
 			Assert.Equal(0, Time.timeScale);
 			Assert.Equal("Panel_Pause", Panel("PanelManager_Game"));
 			Assert.False(GameController.PlayerActive);
+			Do("click Button_Facebook", "click Button_Resume", "click Button_Pause"); // liked once: the next pause hides it
+			Assert.Null(Find("Button_Facebook"));
+			Assert.Equal(20, Int("Akodomite"));
+			Assert.DoesNotContain("SendMessage SetUpButtons has no receiver!", World.Log);
 			Do("click Button_Resume");
 			Assert.Equal(1, Time.timeScale);
 			Assert.Equal("Panel_Adventure", Panel("PanelManager_Game"));
