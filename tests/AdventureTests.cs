@@ -190,6 +190,9 @@ public class AdventureTests
 			Do("click Button_NextLevel", "wait 3");
 			Assert.Equal("TitleScreen", Application.loadedLevelName);
 			Assert.Equal("Levels", GameGUI.SubMenu);
+			Assert.True(Find("Button_Level1-2").GetComponent<UIButton>().controlIsEnabled);
+			Do("scene Level_1-10", "wait 3", "tap Exit", "wait 6");
+			Assert.Equal(1, Int("Level_2-1"));
 		}
 	}
 

@@ -579,6 +579,11 @@ public class GameGUI : MonoBehaviour {
 			PlayerPrefs.SetInt(Application.loadedLevelName+" BestScore", BestScore);
 		}
 		
+		// The next level opens (ten a world): counted as w*10+n, "Level_1-9" opens "Level_1-10" and "Level_1-10" opens "Level_2-1".
+		string[] LevelNumbers = Application.loadedLevelName.Substring(6).Split("-"[0]);
+		int LevelIndex = int.Parse(LevelNumbers[0])*10+int.Parse(LevelNumbers[1]);
+		PlayerPrefs.SetInt("Level_"+(LevelIndex/10)+"-"+(LevelIndex%10+1), 1);
+		
 		// The total possible score is read from a per-level pref written elsewhere. If it is zero,
 		// every star threshold is zero and the star bar divisions divide by zero.
 		TotalPossibleScore = PlayerPrefs.GetInt(Application.loadedLevelName+" Total");
