@@ -29,6 +29,7 @@ public class StoreTests
 			Assert.Equal("Energy", Text("Text_ItemName_PowerUp"));
 			Assert.Equal("Restores 50 health at once", Text("Text_ItemDescription_PowerUp"));
 			Assert.Equal("USE 50 COINS!", Text("Text_ItemCost_PowerUp"));
+			Assert.Null(GameObject.Find("Button_BuyPowerUp")); // no pet in the title to take it
 			Click("Button_Training");
 			Assert.Equal("Ball Chase", Text("Text_ItemName_Training"));
 			Click("Button_StoreBack");

@@ -49,6 +49,7 @@ public class TitleScreen : MonoBehaviour
         GameCenter = GameObject.Find("GameCenter");
         InitializePlayerInfo();
         Tapjoy = GameObject.Find("TapJoy");
+        GameGUI.PowerUpAvailable = false;
         // iOS loses the quit button. Android loses the achievements and leaderboards buttons.
         if (Application.platform == RuntimePlatform.IPhonePlayer) Destroy(QuitButton);
 
