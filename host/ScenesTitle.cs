@@ -60,8 +60,6 @@ public static partial class Scenes
 		Button("Button_Extras", main, title, "ExtrasOn");
 		Button("Button_Quit", main, title, "QuitPanel");
 		title.QuitButton = main.transform.Find("Button_Quit").gameObject;
-		title.AchievementsButton = Button("Button_Achievements", main, title, "Achievements").gameObject;
-		title.LeaderboardsButton = Button("Button_Leaderboards", main, title, "Leaderboards").gameObject;
 		GameObject quit = Panel(pm, "Panel_Quit");
 		Button("Button_QuitYes", quit, title, "QuitGame");
 		Button("Button_QuitNo", quit, title, "Menu");
@@ -133,6 +131,10 @@ public static partial class Scenes
 		Button("Button_LevelsBack2", Panel(pm, "Panel_Level2"), title, "BringInWorld");
 		TitleStore(title, pm);
 		TitleServices(title, pm);
+		// The iPhone's buttons go to the GameCenter service kept from the first title (a later title's copy removes itself).
+		var gameCenter = GameObject.Find("GameCenter").GetComponent<GameCenterController>();
+		title.AchievementsButton = Button("Button_Achievements", main, gameCenter, "GC_Achievements").gameObject;
+		title.LeaderboardsButton = Button("Button_Leaderboards", main, gameCenter, "GC_Leaderboards").gameObject;
 	}
 
 	// The parts other files add to the title: the store and the services (TapJoy, GameCenter, Flurry, RunTime_Scripts).

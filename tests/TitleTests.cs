@@ -152,6 +152,8 @@ public class TitleTests
 			Play("wait 0.1", "turn LandscapeRight");
 			Assert.Null(Find("Button_Quit"));
 			Assert.NotNull(Find("Button_Achievements"));
+			Play("click Button_Achievements", "click Button_Leaderboards");
+			Assert.DoesNotContain(World.Log, l => l.EndsWith("has no receiver!"));
 			Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
 		}
 	}
