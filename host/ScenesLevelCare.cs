@@ -47,6 +47,7 @@ public static partial class Scenes
 		const int PetLayer = 2;
 
 		Hud("Cleaning_HUD", "Clean", out SpriteText cleanText, out UISlider cleanSlider);
+		Add<HelperSlider>(cleanSlider.gameObject, h => { h.GameObjectWithScript = gc.CleaningGame; h.MethodToInvoke = "UpdateSlider"; });
 		gc.CleaningGame.active = false;
 		Add<CleaningController>(gc.CleaningGame, c =>
 		{
@@ -58,6 +59,7 @@ public static partial class Scenes
 		});
 
 		Hud("Feeding_HUD", "Feed", out SpriteText feedText, out UISlider feedSlider);
+		Add<HelperSlider>(feedSlider.gameObject, h => { h.GameObjectWithScript = gc.FeedingGame; h.MethodToInvoke = "UpdateSlider"; });
 		gc.FeedingGame.active = false;
 		float[] meals = { 0.25f, 0.35f, 0.5f };
 		Add<FeedingController>(gc.FeedingGame, c =>

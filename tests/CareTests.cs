@@ -80,6 +80,7 @@ public class CareTests
 		{
 			Buy("Brush", "CleanOn");
 			Assert.Equal(0.5f, Pref("Cleanliness"));
+			Assert.Equal(0.5f, Engine.FindAny("Slider_CleanInfo").GetComponent<UISlider>().Value);
 			Assert.Equal("Cleaning_HUD", Panel("PanelManager_Activity"));
 			Assert.Equal("SCRUFFY", Text("Text_CleanInfo"));
 			Host.Exec("tap 60 384 1"); // the screen's edge does not brush
@@ -110,6 +111,7 @@ public class CareTests
 		{
 			Buy("Food", "FeedOn");
 			Assert.Equal(0.5f, Pref("Hunger"));
+			Assert.Equal(0.5f, Engine.FindAny("Slider_FeedInfo").GetComponent<UISlider>().Value);
 			Host.Exec("tap 512 150 0.3");
 			Assert.NotNull(GameObject.Find("Berries(Clone)"));
 			Host.Run(3);
