@@ -161,6 +161,11 @@ public class CareTests
 		}
 		AssertAward("YOU LOSE!", "");
 		Assert.False(TrainingController.GameOn);
+		Host.Exec("click Button_AwardResume");
+		ReachTargets(1); // the leftover target goes and counts for nothing
+		Assert.Equal("Panel_AR", Panel("PanelManager_Game"));
+		Assert.Equal(1, PetController.DamageMod);
+		Assert.Null(GameObject.Find("Ball(Clone)"));
 	}
 
 	[Fact]

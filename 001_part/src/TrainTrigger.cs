@@ -7,7 +7,7 @@ using UnityEngine;
 public class TrainTrigger : MonoBehaviour {
 	public virtual void OnTriggerEnter (Collider other) {
 		if(other.name == "Player") {
-			new MessageTrainTrigger();
+			if(TrainingController.GameOn) new MessageTrainTrigger();
 			Destroy(gameObject);
 		}
 	}
