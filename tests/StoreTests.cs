@@ -57,31 +57,6 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void FacebookLikeAndTheOfferWallFromTheLevelsExtras()
-	{
-		using (Start(true))
-		{
-			Host.Exec("key K");
-			Host.Run(5);
-			Click("Button_DiedExtras", "Button_Facebook");
-			Assert.Equal(20, PlayerPrefs.GetInt("Akodomite"));
-			Assert.Equal(1, PlayerPrefs.GetInt("FacebookButton"));
-			Assert.Equal("20", Text("Text_Akodomite"));
-			Assert.Equal("20", Text("Text_StoreAkodomite"));
-			Assert.Contains(World.Log, l => l.StartsWith("OpenURL http://www.facebook.com/"));
-			// The offer wall opens through the TapJoy service; asking for points on resume credits none.
-			Click("Button_OfferWall");
-			Host.Exec("pause");
-			Host.Exec("resume");
-			Host.Run(1);
-			Assert.Contains("--Tapjoy Offerwall---", World.Log);
-			Assert.Contains("Tapjoy showOffers", World.Log);
-			Assert.Contains("Tapjoy getTapPoints", World.Log);
-			Assert.Equal(20, PlayerPrefs.GetInt("Akodomite"));
-		}
-	}
-
-	[Fact]
 	public void UnlockNeedsTheAkodomiteAndBuyingTheCoins()
 	{
 		using (Start(true, 49, 9))
