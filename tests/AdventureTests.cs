@@ -189,6 +189,9 @@ public class AdventureTests
 			Do("click Button_NextLevel", "wait 3");
 			Assert.Equal("TitleScreen", Application.loadedLevelName);
 			Assert.Equal("Levels", GameGUI.SubMenu);
+			Assert.True(Find("Button_Level1-2").GetComponent<UIButton>().controlIsEnabled);
+			Do("scene Level_1-10", "wait 3", "tap Exit", "wait 6");
+			Assert.Equal(1, Int("Level_2-1"));
 		}
 	}
 
@@ -216,6 +219,10 @@ public class AdventureTests
 			Assert.Equal(0, Time.timeScale);
 			Assert.Equal("Panel_Pause", Panel("PanelManager_Game"));
 			Assert.False(GameController.PlayerActive);
+			Do("click Button_Facebook", "click Button_Resume", "click Button_Pause"); // liked once: the next pause hides it
+			Assert.Null(Find("Button_Facebook"));
+			Assert.Equal(20, Int("Akodomite"));
+			Assert.DoesNotContain("SendMessage SetUpButtons has no receiver!", World.Log);
 			Do("click Button_Resume");
 			Assert.Equal(1, Time.timeScale);
 			Assert.Equal("Panel_Adventure", Panel("PanelManager_Game"));

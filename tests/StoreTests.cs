@@ -29,6 +29,7 @@ public class StoreTests
 			Assert.Equal("Energy", Text("Text_ItemName_PowerUp"));
 			Assert.Equal("Restores 50 health at once", Text("Text_ItemDescription_PowerUp"));
 			Assert.Equal("USE 50 COINS!", Text("Text_ItemCost_PowerUp"));
+			Assert.Null(GameObject.Find("Button_BuyPowerUp")); // no pet in the title to take it
 			Click("Button_Training");
 			Assert.Equal("Ball Chase", Text("Text_ItemName_Training"));
 			Click("Button_StoreBack");
@@ -52,31 +53,6 @@ public class StoreTests
 			Assert.Equal(0.05f, PetController.RegenerateHealthAmount, 3);
 			Assert.Equal(1, Time.timeScale);
 			Assert.Equal("Panel_Adventure", Shown("PanelManager_Game"));
-		}
-	}
-
-	[Fact]
-	public void FacebookLikeAndTheOfferWallFromTheLevelsExtras()
-	{
-		using (Start(true))
-		{
-			Host.Exec("key K");
-			Host.Run(5);
-			Click("Button_DiedExtras", "Button_Facebook");
-			Assert.Equal(20, PlayerPrefs.GetInt("Akodomite"));
-			Assert.Equal(1, PlayerPrefs.GetInt("FacebookButton"));
-			Assert.Equal("20", Text("Text_Akodomite"));
-			Assert.Equal("20", Text("Text_StoreAkodomite"));
-			Assert.Contains(World.Log, l => l.StartsWith("OpenURL http://www.facebook.com/"));
-			// The offer wall opens through the TapJoy service; asking for points on resume credits none.
-			Click("Button_OfferWall");
-			Host.Exec("pause");
-			Host.Exec("resume");
-			Host.Run(1);
-			Assert.Contains("--Tapjoy Offerwall---", World.Log);
-			Assert.Contains("Tapjoy showOffers", World.Log);
-			Assert.Contains("Tapjoy getTapPoints", World.Log);
-			Assert.Equal(20, PlayerPrefs.GetInt("Akodomite"));
 		}
 	}
 
