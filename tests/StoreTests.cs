@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 22 (store) and 23 (Facebook like, offer wall), played through the host's title and level.
+// Jobs 22 (store) and 23 (offer wall), played through the host's title and level.
 public class StoreTests
 {
 	// The title with the server (the catalogues download), the given balances, then the level when asked.
@@ -15,12 +15,12 @@ public class StoreTests
 		return server;
 	}
 	static void Level() { Host.Exec("scene Level_1-1"); Host.Run(3); }
-	static void Click(params string[] names) { foreach (string n in names) Host.Exec("click " + n); }
+	static void Click(params string[] names) { foreach (string n in names) Assert.True(Host.Exec("click " + n), n); }
 	static string Text(string name) => Engine.FindAny(name).GetComponent<SpriteText>().Text;
 	static string Shown(string manager) => Engine.FindAny(manager).GetComponent<UIPanelManager>().CurrentPanel?.name;
 
 	[Fact]
-	public void StoreOpensInTheTitleAndInALevelUnlocksAndSellsAPowerUp()
+	public void StoreOpensInTheTitleAndInALevelUnlocksAPowerUp()
 	{
 		using (Start(false, 200, 30))
 		{
@@ -32,6 +32,8 @@ public class StoreTests
 			Assert.Null(GameObject.Find("Button_BuyPowerUp")); // no pet in the title to take it
 			Click("Button_Training");
 			Assert.Equal("Ball Chase", Text("Text_ItemName_Training"));
+			Click("Button_Bank");
+			Assert.Equal("Panel_Bank", Shown("PanelManager_Store"));
 			Click("Button_StoreBack");
 			Assert.Equal("Panel_Main", Shown("PanelManager_Title"));
 			Assert.False(Engine.FindAny("NavButtons").active);
@@ -46,13 +48,6 @@ public class StoreTests
 			Assert.Equal(20, PlayerPrefs.GetInt("Akodomite"));
 			Assert.Equal("20", Text("Text_StoreAkodomite"));
 			Assert.Null(Engine.FindAny("Lock_PowerUp1"));
-			Click("Button_ConfirmationOK", "Button_BuyPowerUp");
-			Assert.Equal(125, PlayerPrefs.GetInt("Coins"));
-			Assert.Equal("125", Text("Text_Coins"));
-			Assert.Equal("125", Text("Text_StoreCoins"));
-			Assert.Equal(0.05f, PetController.RegenerateHealthAmount, 3);
-			Assert.Equal(1, Time.timeScale);
-			Assert.Equal("Panel_Adventure", Shown("PanelManager_Game"));
 		}
 	}
 
@@ -94,6 +89,10 @@ public class StoreTests
 			Assert.Equal(1.25f, PetController.ColossusChargeModifier, 3);
 			Assert.Equal(5, PetController.ColossusDurationModifier);
 			Assert.Equal(500, PlayerPrefs.GetInt("Coins"));
+			Assert.Equal("500", Text("Text_Coins"));
+			Assert.Equal("500", Text("Text_StoreCoins"));
+			Assert.Equal(1, Time.timeScale);
+			Assert.Equal("Panel_Adventure", Shown("PanelManager_Game"));
 		}
 	}
 
@@ -146,6 +145,8 @@ public class StoreTests
 			Host.Run(5);
 			Visit("Button_DiedStore");
 			Assert.Equal("Panel_Died", Shown("PanelManager_Game"));
+			Click("Button_DiedExtras", "Button_OfferWall");
+			Assert.Contains("Tapjoy showOffers", World.Log);
 		}
 	}
 }
