@@ -175,9 +175,6 @@ public static partial class Scenes
 		// A breakable crate near the start.
 		Breakable("Crate", l, new Vector3(3, 0.5f, 0));
 
-		// With a second player, its pet stands beside this one (the HUD is up from the start for its Start).
-		if (GameController.Multiplayer) { l.HudPanels.initialPanel = "Player_HUD"; MpPet("Player2", new Vector3(3, 0, -4)); }
-
 		LevelCombat(l); LevelWorld(l); LevelStore(l); LevelCare(l); LevelServices(l);
 	}
 

@@ -145,32 +145,3 @@ public class MultiplayerTests
 		Assert.True(P2.transform.position.y > 0.2f);
 	}
 }
-
-public class AdventurePlayer2Tests
-{
-	[Fact]
-	public void AdventureDirectorDrivesASecondPlayersPet()
-	{
-		GameController.Multiplayer = true;
-		try
-		{
-			using (World.Play("TitleScreen"))
-			{
-				foreach (string line in new[] { "wait 3", "scene Level_1-1", "wait 3", "peer GameDirector player2Sync 1|0|2" }) Host.Exec(line);
-				GameObject pet2 = GameObject.Find("Player2");
-				var p2 = pet2.GetComponent<PetMultiplayerController>();
-				Assert.True(Vector3.Distance(new Vector3(1, 0, 2), pet2.transform.position) < 0.5f);
-				Host.Exec("peer GameDirector player2Action 1|0|2|Destructable|3|0.5|0|Crate");
-				Assert.Equal("Crate", p2.TargetObject.name);
-				Assert.NotNull(GameObject.Find("Crate").transform.Find("TargetIndicator(Clone)"));
-				Host.Exec("peer GameDirector player2Action 9|9");
-				Assert.Contains(World.Log, l => l.Contains("player2Action: Did not receieve enough params"));
-				Host.Exec("tap SpawnTrigger");
-				Host.Exec("wait 2");
-				Host.Exec("peer GameDirector Player2AssignedNewTarget Goblin(Clone)");
-				Assert.Equal("Goblin(Clone)", p2.TargetObject.name);
-			}
-		}
-		finally { GameController.Multiplayer = false; }
-	}
-}

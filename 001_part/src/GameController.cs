@@ -65,13 +65,6 @@ public class GameController : MonoBehaviour
 		TurnOnMiniGames();
 		
 		CharacterNumber = PlayerPrefs.GetInt("Character");
-		// A second player's pet, when the scene has one, is driven by the player2 messages below.
-		PetP2 = GameObject.Find("Player2");
-		if (PetP2 != null)
-		{
-			Player2Controller = PetP2.GetComponent<PetMultiplayerController>();
-			PointerP2 = (Transform)Instantiate(PointerMesh[CharacterNumber], PetP2.transform.position, Quaternion.identity);
-		}
 		
 		Messenger.use.Listen("gameplay", this);
 	}
