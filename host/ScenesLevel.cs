@@ -88,7 +88,7 @@ public static partial class Scenes
 		pc.TextDamage = HitText("TextDamage"); pc.TextHeal = HitText("TextHeal"); pc.TextXP = HitText("TextXP");
 		pc.TextName = Text("Text_PetName", l.Player);
 		pc.AttackSlider = Slider("Slider_Attack", l.Player);
-		pc.ProjectilePos = Obj("ProjectilePos", l.Player, new Vector3(0, 1, 1)).transform;
+		pc.ProjectilePos = Obj("ProjectilePos", l.Player, new Vector3(0, 0.5f, 1)).transform;
 		pc.TransformEffect = Fx("TransformFX");
 		pc.ShadowObject = Shape("Shadow", l.Player, Vector3.zero, new Vector3(1, 0.01f, 1)).transform;
 		pc.CameraTarget = Obj("CameraTarget", l.Player, new Vector3(0, 1, 0)).transform;

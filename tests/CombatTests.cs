@@ -170,6 +170,9 @@ public class CombatTests
 	{
 		using (Level(() => PlayerPrefs.SetInt("Character", 5)))
 		{
+			Play("tap Crate");
+			Assert.True(Until(() => !GameObject.Find("Crate"), 15));
+			Assert.Equal(150, PlayerPrefs.GetInt("Points"));
 			Play("tap SpawnTrigger", "wait 1.5", "tap Faerie(Clone)");
 			EnemyController faerie = Enemy("Faerie");
 			Assert.True(Until(() => faerie.HitPoints < 35, 20));
