@@ -16,8 +16,7 @@ public static partial class Scenes
 			{
 				i.Explosion = l.Explosion[0]; i.PickUp = drops; i.anim = o.animation.clip; i.particleFX = Fx(n + "FX");
 				i.emitLocation = o.transform;
-				i.PickUpLocation = Obj(n + "Drop", o, new Vector3(0, 1, -1)).transform;
-				i.PickUpLocation.rotation = Quaternion.Euler(0, 180, 0);
+				i.PickUpLocation = Obj(n + "Drop", o, new Vector3(0, 1, 1)).transform;
 			});
 			return o;
 		}

@@ -137,7 +137,12 @@ public class AdventureTests
 			Assert.True(Find("Statue").animation.IsPlaying("StatueTouch"));
 			Assert.Equal(100, Int("Points"));
 			Assert.NotNull(Find("Explosion(Clone)"));
-			Assert.Single(new[] { "Coin(Clone)", "Akodomite(Clone)", "HealOrb(Clone)" }, n => Find(n));
+			GameObject drop = new[] { "Coin(Clone)", "Akodomite(Clone)", "HealOrb(Clone)" }.Select(Find).Single(g => g);
+			// It lands on screen, where a tap takes it.
+			Do("wait 1.5");
+			Assert.InRange(Camera.main.WorldToScreenPoint(drop.transform.position).y, 0, Screen.height);
+			Do("tap " + drop.name);
+			Assert.Equal(1, Int("Akodomite"));
 			// Touched again within 100 s: it plays, but gives nothing.
 			Do("tap 520 300", "wait 1", "tap Statue", "wait 0.5");
 			Assert.True(Find("Statue").animation.IsPlaying("StatueTouch"));
