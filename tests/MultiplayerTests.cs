@@ -17,7 +17,9 @@ public class MultiplayerTests
 	public void TapsGoToThePeerAndThePeerDrivesPlayer2()
 	{
 		World.Play("Multiplayer", true);
-		Play("wait 1", "tap Crate1", "wait 3");
+		Play("wait 1", "tap Player2", "wait 1");
+		Assert.Equal(new Vector3(-3, 0, 0), GameObject.Find("Player").transform.position);
+		Play("tap Crate1", "wait 3");
 		Assert.Matches(@"^GameKit send Adventure player2Action -3\|0\|0\|Destructable\|.*\|Crate1$", Sent("Adventure player2Action"));
 		Assert.NotNull(Sent("Crate1 TakeRemoteDamage "));
 		Assert.Null(GameObject.Find("Crate1"));

@@ -141,6 +141,8 @@ public class PetMultiplayerController : MonoBehaviour
         //Movement
         LookAtTarget = Camera.main.transform.position; //Set the Look at to be the same as the FPS Camera
         MoveToTargetPosition = transform.position;
+        if (name == "Player")
+            PetTarget.MoveToTargetPosition = MoveToTargetPosition;
                 
         //Animations
         animIntervalRate = 2.0f;
