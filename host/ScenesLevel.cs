@@ -45,15 +45,7 @@ public static partial class Scenes
 		GameObject explosion = Obj("Explosion", null, default, typeof(BoxCollider));
 		explosion.AddComponent<Explosion>().DeathObject = new Transform[0];
 		l.Explosion = new[] { Prefab(explosion).transform };
-		l.PickupPrefabs = new[] { "Coin", "Akodomite", "HealOrb", "Key" }.Select(n =>
-		{
-			GameObject p = Shape(n, null, Vector3.zero, Vector3.one * 0.6f, true, "PickUp");
-			p.AddComponent<Rigidbody>();
-			if (n == "Key") Add<PickUpKey>(p, k => { k.objRenderer = p.renderer; k.DeathFX = Fx("PickUpFX"); });
-			else Add<PickUp>(p, k => { k.objRenderer = p.renderer; k.DeathFX = Fx("PickUpFX"); k.lifeTime = 10; });
-			Selectable(p);
-			return Prefab(p).transform;
-		}).ToArray();
+		l.PickupPrefabs = new[] { "Coin", "Akodomite", "HealOrb", "Key" }.Select(PickupPrefab).ToArray();
 		GameObject pointer = Obj("TargetIndicator");
 		Add<Indicator>(pointer, i => { i.FX = Fx("PointerFX"); i.particleEffect = new ParticleEmitter[0]; });
 		Transform pointerPrefab = Prefab(pointer).transform;
@@ -184,6 +176,18 @@ public static partial class Scenes
 		s.BaseMaterial = s.FlashOutMaterial = s.DamageMaterial = new Material();
 		s.SelectionMaterial = Heroes.Select(h => new Material()).ToArray();
 	});
+
+	// A pickup (the multiplayer scene's loot too): a solid box a tap reaches, pushed out by its script.
+	public static Transform PickupPrefab(string n)
+	{
+		GameObject p = Shape(n, null, Vector3.zero, Vector3.one * 0.6f, true, "PickUp");
+		p.AddComponent<Rigidbody>();
+		Transform fx = Prefab(Shape("PickUpFX", null, Vector3.zero, Vector3.one * 0.5f)).transform;
+		if (n == "Key") Add<PickUpKey>(p, k => { k.objRenderer = p.renderer; k.DeathFX = fx; });
+		else Add<PickUp>(p, k => { k.objRenderer = p.renderer; k.DeathFX = fx; k.lifeTime = 10; });
+		Selectable(p);
+		return Prefab(p).transform;
+	}
 
 	public static GameObject Breakable(string name, LevelParts l, Vector3 pos)
 	{

@@ -28,7 +28,7 @@ public static partial class Scenes
 		GameObject boom = Obj("Explosion");
 		Add<Explosion>(boom, e => e.DeathObject = new Transform[0]);
 		Transform explosion = Prefab(boom).transform;
-		Transform[] loot = { MpPrefab("Coin", "PickUp"), MpPrefab("Akodomite", "PickUp"), MpPrefab("HealOrb", "PickUp") };
+		Transform[] loot = { PickupPrefab("Coin"), PickupPrefab("Akodomite"), PickupPrefab("HealOrb") };
 		GameObject melee = Obj("MeleeSphere");
 		melee.AddComponent<MeleeTrigger>();
 		GameObject fire = Shape("FireAttack", null, default, Vector3.one * 0.3f);
@@ -46,7 +46,7 @@ public static partial class Scenes
 			a.TextCoin = a.TextAkodomite = hitText;
 		});
 		var pets = new[] { MpPet("Player", new Vector3(-3, 0, 0)), MpPet("Player2", new Vector3(3, 0, 0)) };
-		Transform spell = MpPrefab("Spell", null), change = MpPrefab("TransformEffect", null);
+		Transform spell = MpPrefab("Spell"), change = MpPrefab("TransformEffect");
 		Transform sphere = Prefab(melee).transform, fireAttack = Prefab(fire).transform;
 		foreach (PetMultiplayerController p in pets)
 		{
@@ -78,11 +78,7 @@ public static partial class Scenes
 		Add<SpawnPointMP>(Obj("SpawnPoint2", trigger, new Vector3(8, -1, 6)), s => s.Enemy = enemyPrefab);
 	}
 
-	static Transform MpPrefab(string name, string tag)
-	{
-		GameObject g = Shape(name, null, default, Vector3.one * 0.5f, false, tag);
-		return Prefab(g).transform;
-	}
+	static Transform MpPrefab(string name) => Prefab(Shape(name, null, default, Vector3.one * 0.5f)).transform;
 
 	// The selection and damage looks of a target: a material for each hero's selection.
 	static void MpSelection(GameObject g, bool enemy) => Add<SelectionUtilities>(g, s =>

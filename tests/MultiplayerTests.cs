@@ -85,6 +85,10 @@ public class MultiplayerTests
 		Assert.Null(GameObject.Find("Guard"));
 		Assert.Single(Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>(), t => t.CompareTag("PickUp"));
 		Assert.NotNull(GameObject.Find("Akodomite(Clone)"));
+		Play("wait 1.5", "tap Akodomite(Clone)");
+		int ako = PlayerPrefs.GetInt("Akodomite");
+		Assert.InRange(ako, 1, 3);
+		Assert.Contains(Object.FindObjectsOfType(typeof(SpriteText)).Cast<SpriteText>(), t => t.Text == "+" + ako);
 
 		// Beaten here: the damage and the one loot roll go to the peer; the drop follows that roll.
 		Play("peer SpawnPoint2 SpawnedByOtherPlayer Enemy5", "tap Enemy5", "wait 8");
