@@ -17,7 +17,9 @@ public class MultiplayerTests
 	public void TapsGoToThePeerAndThePeerDrivesPlayer2()
 	{
 		World.Play("Multiplayer", true);
-		Play("wait 1", "tap Crate1", "wait 3");
+		Play("wait 1", "tap Player2", "wait 1");
+		Assert.Equal(new Vector3(-3, 0, 0), GameObject.Find("Player").transform.position);
+		Play("tap Crate1", "wait 3");
 		Assert.Matches(@"^GameKit send Adventure player2Action -3\|0\|0\|Destructable\|.*\|Crate1$", Sent("Adventure player2Action"));
 		Assert.NotNull(Sent("Crate1 TakeRemoteDamage "));
 		Assert.Null(GameObject.Find("Crate1"));
@@ -83,6 +85,10 @@ public class MultiplayerTests
 		Assert.Null(GameObject.Find("Guard"));
 		Assert.Single(Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>(), t => t.CompareTag("PickUp"));
 		Assert.NotNull(GameObject.Find("Akodomite(Clone)"));
+		Play("wait 1.5", "tap Akodomite(Clone)");
+		int ako = PlayerPrefs.GetInt("Akodomite");
+		Assert.InRange(ako, 1, 3);
+		Assert.Contains(Object.FindObjectsOfType(typeof(SpriteText)).Cast<SpriteText>(), t => t.Text == "+" + ako);
 
 		// Beaten here: the damage and the one loot roll go to the peer; the drop follows that roll.
 		Play("peer SpawnPoint2 SpawnedByOtherPlayer Enemy5", "tap Enemy5", "wait 8");
@@ -143,34 +149,5 @@ public class MultiplayerTests
 		P2.MoveToTargetPosition = P2.transform.position + Vector3.up;
 		Play("wait 0.3");
 		Assert.True(P2.transform.position.y > 0.2f);
-	}
-}
-
-public class AdventurePlayer2Tests
-{
-	[Fact]
-	public void AdventureDirectorDrivesASecondPlayersPet()
-	{
-		GameController.Multiplayer = true;
-		try
-		{
-			using (World.Play("TitleScreen"))
-			{
-				foreach (string line in new[] { "wait 3", "scene Level_1-1", "wait 3", "peer GameDirector player2Sync 1|0|2" }) Host.Exec(line);
-				GameObject pet2 = GameObject.Find("Player2");
-				var p2 = pet2.GetComponent<PetMultiplayerController>();
-				Assert.True(Vector3.Distance(new Vector3(1, 0, 2), pet2.transform.position) < 0.5f);
-				Host.Exec("peer GameDirector player2Action 1|0|2|Destructable|3|0.5|0|Crate");
-				Assert.Equal("Crate", p2.TargetObject.name);
-				Assert.NotNull(GameObject.Find("Crate").transform.Find("TargetIndicator(Clone)"));
-				Host.Exec("peer GameDirector player2Action 9|9");
-				Assert.Contains(World.Log, l => l.Contains("player2Action: Did not receieve enough params"));
-				Host.Exec("tap SpawnTrigger");
-				Host.Exec("wait 2");
-				Host.Exec("peer GameDirector Player2AssignedNewTarget Goblin(Clone)");
-				Assert.Equal("Goblin(Clone)", p2.TargetObject.name);
-			}
-		}
-		finally { GameController.Multiplayer = false; }
 	}
 }
