@@ -52,6 +52,7 @@ public class AdventureTests
 			Do("tap 90 691", "wait 1"); // Button_Pause on the GUI layer
 			Assert.Equal(start, Pet);
 			Assert.Null(Find("TargetIndicator(Clone)"));
+			Object.Instantiate(Find("Crate").GetComponent<DestructableObject>().PickUp[0], new Vector3(1, 1, -4.7f), Quaternion.identity); // in the way: gone round
 			Do("tap 600 200 0.2");
 			Vector3 pointer = Find("TargetIndicator(Clone)").transform.position;
 			Do("wait 3");

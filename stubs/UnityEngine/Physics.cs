@@ -114,7 +114,7 @@ namespace UnityEngine
 				return new Bounds(transform.position + new Vector3(0, height * Math.Abs(s.y) / 2, 0) + center, new Vector3(r * 2, height * Math.Abs(s.y), r * 2));
 			}
 		}
-		/// <summary>Moves by speed (per second) over the ground; a solid collider in the way stops it and is reported.</summary>
+		/// <summary>Moves by speed (per second) over the ground; it slides along a solid collider in the way, which is reported.</summary>
 		public bool SimpleMove(Vector3 speed)
 		{
 			Vector3 step = new Vector3(speed.x, 0, speed.z) * Time.deltaTime;
@@ -128,9 +128,15 @@ namespace UnityEngine
 			Collider block = step.sqrMagnitude > 0 ? Physics.Blocker(this, bounds) : null;
 			if (block)
 			{
+				// Slides along the face it hit: the part of the step into that face is dropped.
 				transform.position = from;
-				Vector3 p = block.bounds.center;
-				var hit = new ControllerColliderHit { collider = block, controller = this, point = p, normal = (from - p).normalized, moveDirection = step.normalized };
+				Bounds m = bounds, o = block.bounds;
+				Vector3 n = Vector3.zero;
+				for (int i = 0; i < 3; i++) n[i] = m.min[i] >= o.max[i] - 0.001f ? 1 : m.max[i] <= o.min[i] + 0.001f ? -1 : 0;
+				n = n.normalized;
+				transform.position = from + step - n * Math.Min(0, Vector3.Dot(step, n));
+				if (Physics.Blocker(this, bounds)) transform.position = from;
+				var hit = new ControllerColliderHit { collider = block, controller = this, point = o.center, normal = n, moveDirection = step.normalized };
 				Engine.Deliver(gameObject, "OnControllerColliderHit", hit, true);
 			}
 			if (this) Physics.Triggers(this, inside);
