@@ -31,14 +31,27 @@ public class EffectsTests
 			// A heal's hit text shows and goes; the crate breaks: the explosion throws debris and six sparks, gone later.
 			Exec("key E", "wait 0.5");
 			Assert.Equal("+1", GameObject.Find("TextHeal(Clone)").GetComponent<SpriteText>().Text);
+			Transform coin = (Transform)Object.Instantiate(GameObject.Find("Crate").GetComponent<DestructableObject>().PickUp[0], new Vector3(-3, 1, 0), Quaternion.identity);
 			Exec("tap Crate");
 			for (int i = 0; i < 100 && !Has("Explosion(Clone)"); i++) Host.Run(0.1f);
 			Exec("wait 0.3");
 			Assert.Equal(6, Object.FindObjectsOfType(typeof(Rigidbody)).Count(r => r.name == "Spark(Clone)"));
 			Assert.True(Has("Debris(Clone)"));
+			// Off screen the coin stops turning and the pet's swing trail is removed; back on screen the coin turns again.
+			Transform pet = GameObject.Find("Player").transform, shadow = GameObject.Find("Shadow").transform;
+			GameObject.Find("NormalMode").SendMessage("TrailOn", 0);
+			Exec("wait 0.1");
+			pet.position += Vector3.right * 25; coin.position += Vector3.right * 30;
+			Exec("wait 0.1");
+			Quaternion turn = coin.rotation;
+			Exec("wait 0.1");
+			Assert.Equal(turn, coin.rotation);
+			Assert.False(Has("Trail"));
+			coin.position -= Vector3.right * 30;
+			Exec("wait 0.1");
+			Assert.NotEqual(turn, coin.rotation);
 			Exec("wait 4");
 			Assert.False(Has("Debris(Clone)") || Has("Spark(Clone)") || Has("Explosion(Clone)") || Has("TextHeal(Clone)"));
-			Transform pet = GameObject.Find("Player").transform, shadow = GameObject.Find("Shadow").transform;
 			Assert.Null(shadow.parent);
 			Assert.Equal(new Vector3(pet.position.x, 0.01f, pet.position.z), shadow.position);
 

@@ -1,6 +1,7 @@
 // Stand-in for the part of the Unity engine that runs scripts: the scene's objects, the per-frame order (Start,
-// FixedUpdate, Update, coroutines and Invoke timers, LateUpdate, OnGUI, destroys, level loads), SendMessage and its
-// kin, Instantiate's deep copy. The host drives it through Engine.Step and builds scenes through Engine.SceneBuilders.
+// FixedUpdate, Update, coroutines and Invoke timers, LateUpdate, OnBecameVisible/Invisible, OnGUI, destroys, level
+// loads), SendMessage and its kin, Instantiate's deep copy. The host drives it through Engine.Step and builds scenes
+// through Engine.SceneBuilders.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -312,6 +313,7 @@ namespace UnityEngine
 				if (c) c.Tick(Time.deltaTime);
 			EZAnimation.TickAll(Time.realtimeSinceStartup - lastReal); lastReal = Time.realtimeSinceStartup;
 			Each("LateUpdate");
+			Visibility();
 			Each("OnGUI");
 			GUI.EndFrame();
 			RunCoroutines(true);
@@ -319,6 +321,19 @@ namespace UnityEngine
 			PlayerPrefs.Flush();
 			Input.EndFrame();
 			if (pendingLevel != null) { string l = pendingLevel; pendingLevel = null; LoadNow(l); }
+		}
+
+		// An enabled renderer coming into, or going out of, the view of every enabled camera tells its object once.
+		static void Visibility()
+		{
+			Camera[] cams = Components<Camera>().Where(c => c.enabled).ToArray();
+			foreach (Renderer r in Components<Renderer>())
+			{
+				bool seen = r.enabled && cams.Any(c => c.Sees(r));
+				if (seen == r.seen) continue;
+				r.seen = seen;
+				Deliver(r.gameObject, seen ? "OnBecameVisible" : "OnBecameInvisible", null, false);
+			}
 		}
 
 		internal static IEnumerable<T> Components<T>() where T : Component =>

@@ -161,7 +161,9 @@ namespace UnityEngine
 		bool own;
 		/// <summary>The drawn box's size in the object's local space.</summary>
 		public Vector3 size = Vector3.one;
-		internal override void Cloned() { own = false; }
+		// Whether some enabled camera saw it in the last frame (a copy starts unseen).
+		internal bool seen;
+		internal override void Cloned() { own = false; seen = false; }
 		public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { mats = new[] { value }; own = false; } }
 		public Material[] sharedMaterials { get => mats; set { mats = value; own = false; } }
 		public Material material { get { Own(); return mats.Length > 0 ? mats[0] : null; } set { mats = new[] { value }; own = true; } }
@@ -242,6 +244,14 @@ namespace UnityEngine
 			Vector3 l = transform.rotation.Inverse() * (w - transform.position);
 			float h = orthographic ? orthographicSize : l.z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
 			return new Vector3((l.x / (h * aspect) + 1) / 2, (l.y / h + 1) / 2, l.z);
+		}
+		// True when some of the box is in view: its centre, widened by its half-size, within the view and in front.
+		internal bool Sees(Renderer r)
+		{
+			Bounds b = r.bounds;
+			Vector3 l = transform.rotation.Inverse() * (b.center - transform.position);
+			float e = b.extents.magnitude, h = orthographic ? orthographicSize : Math.Max(l.z, 0) * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+			return (cullingMask & 1 << r.gameObject.layer) != 0 && l.z > -e && Math.Abs(l.y) < h + e && Math.Abs(l.x) < h * aspect + e;
 		}
 		public Vector3 WorldToScreenPoint(Vector3 w) { Vector3 v = WorldToViewportPoint(w); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
 	}
