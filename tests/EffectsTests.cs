@@ -77,14 +77,15 @@ public class EffectsTests
 			Exec("wait 3");
 			Input.mousePosition = new Vector3(600, 300, 0);
 			Input.Set(KeyCode.Mouse0, true);
-			Host.Run(0.2f);
+			Host.Run(1.5f);
 			ParticleEmitter sparkle = GameObject.Find("PointerParticles").particleEmitter;
-			sparkle.Emit(3);
-			Host.Run(0.02f);
-			Assert.All(sparkle.particles, p => Assert.Equal(20, p.size));
 			Input.Set(KeyCode.Mouse0, false);
 			Host.Run(0.02f);
 			Assert.False(sparkle.emit);
+			// One emitted each frame, gone when its second of energy is spent; sizes 1 to 30 are capped at 20.
+			Assert.InRange(sparkle.particleCount, 55, 61);
+			Assert.Contains(sparkle.particles, p => p.size == 20);
+			Assert.All(sparkle.particles, p => Assert.InRange(p.size, 1, 20));
 			Assert.True(Has("PointerFX(Clone)"));
 			Host.Run(1);
 			Assert.False(Has("TargetIndicator(Clone)"));

@@ -186,9 +186,15 @@ namespace UnityEngine
 		public float minSize = 1, maxSize = 1, minEnergy = 1, maxEnergy = 1;
 		public Particle[] particles = new Particle[0];
 		public int particleCount => particles.Length;
-		public void Emit() => Emit(1);
-		public void Emit(int count) => particles = particles.Concat(Enumerable.Range(0, count).Select(_ => new Particle { position = transform.position, size = maxSize, energy = maxEnergy })).ToArray();
-		public void ClearParticles() => particles = new Particle[0];
+		static readonly System.Random rng = new System.Random(0);
+		static float Between(float a, float b) => a + (float)rng.NextDouble() * (b - a);
+		// Each frame: particles lose the frame's energy and go when it is spent; while emit is on, one more is emitted.
+		internal override void Tick(float dt)
+		{
+			var left = particles.Where(p => p.energy > dt).Select(p => new Particle { size = p.size, energy = p.energy - dt }).ToList();
+			if (emit) left.Add(new Particle { size = Between(minSize, maxSize), energy = Between(minEnergy, maxEnergy) });
+			particles = left.ToArray();
+		}
 	}
 	public class ParticleRenderer : Renderer { public float maxParticleSize = 0.25f; }
 	public class ParticleAnimator : Component { public bool autodestruct; }
