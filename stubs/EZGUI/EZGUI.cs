@@ -41,7 +41,6 @@ public class UIButton : MonoBehaviour
 	public bool controlIsEnabled = true;
 	public MonoBehaviour scriptWithMethodToInvoke;
 	public string methodToInvoke = "";
-	public string Text = "";
 	/// <summary>A touch on the control: an enabled control sends its method to its script's object.</summary>
 	public virtual bool Click()
 	{
@@ -65,12 +64,11 @@ public class UIBtnChangePanel : UIButton
 
 public class SpriteText : MonoBehaviour
 {
-	public enum Anchor_Pos { Upper_Left, Upper_Center, Upper_Right, Middle_Left, Middle_Center, Middle_Right, Lower_Left, Lower_Center, Lower_Right }
+	public enum Anchor_Pos { }
 	public string Text = "";
 	public Color color = Color.white;
 	public float characterSize = 1, characterSpacing = 1;
 	public Anchor_Pos Anchor;
-	public void SetColor(Color c) => color = c;
 }
 
 public class UISlider : MonoBehaviour

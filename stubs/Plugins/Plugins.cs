@@ -21,7 +21,7 @@ public static class PlayerPrefsX
 	public static float[] GetFloatArray(string key) => Items(key).Select(s => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : 0).ToArray();
 }
 
-public enum LanguageCode { EN, RU, DE, FR, ES, IT, JA }
+public enum LanguageCode { EN, RU }
 
 public static class Language
 {
@@ -82,9 +82,10 @@ public static class TapjoyAndroid
 
 public class OpenFeintFacade
 {
-	public void Init(string appName, string key, string secret, string id, int flags) => Debug.Log("OpenFeint Init");
+	bool initialized;
+	public void Init(string appName, string key, string secret, string id, int flags) { initialized = true; Debug.Log("OpenFeint Init"); }
 	public bool isUserLoggedIn() => false;
-	public bool isInitialized() => false;
+	public bool isInitialized() => initialized;
 	public void OpenDashboard() => Debug.Log("OpenFeint OpenDashboard");
 	public void InGameNotification(string text, string icon) => Debug.Log("OpenFeint notification " + text);
 	public void LaunchDashboardWithLeaderboardID(string id) => Debug.Log("OpenFeint leaderboard " + id);
@@ -99,14 +100,10 @@ public class OpenFeintFacade
 
 public class TrackableBehaviour : MonoBehaviour
 {
-	public enum Status { UNKNOWN, UNDEFINED, NOT_FOUND, DETECTED, TRACKED }
-	public string TrackableName = "";
+	public enum Status { }
 }
 
-public class VirtualButtonBehaviour : MonoBehaviour
-{
-	public string VirtualButtonName = "";
-}
+public class VirtualButtonBehaviour : MonoBehaviour { }
 
 /// <summary>The AR camera device: takes each message the game sends it and logs it.</summary>
 public class ARCameraDevice : MonoBehaviour

@@ -13,13 +13,11 @@ namespace UnityEngine
 	public class YieldInstruction { }
 	public class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float s) { seconds = s; } }
 	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForFixedUpdate : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string method;
 		internal object waitOn;
 		internal float resumeAt;
 		internal bool done;
@@ -41,7 +39,6 @@ namespace UnityEngine
 		/// <summary>The host's scene builders by level name; a name without one logs an error when loaded.</summary>
 		public static Func<string, bool> SceneBuilder;
 		public static bool QuitRequested;
-		public static int FrameCount;
 		/// <summary>True when a frame of dt seconds would run FixedUpdate (keys read there are seen only in such frames).</summary>
 		public static bool FixedDue(float dt) => Time.timeScale > 0 && fixedAccum + dt * Time.timeScale >= Time.fixedDeltaTime;
 
@@ -50,7 +47,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in Objects.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 			Objects.Clear(); pendingAwake.Clear(); watches.Clear(); coroutines.Clear(); timers.Clear(); destroys.Clear();
-			building = 0; fixedAccum = lastReal = 0; EZAnimation.Clear(); pendingLevel = null; QuitRequested = false; FrameCount = 0;
+			building = 0; fixedAccum = lastReal = 0; EZAnimation.Clear(); pendingLevel = null; QuitRequested = false;
 			Time.Reset(); Input.Reset(); GUI.Reset(); WebCamTexture.DeviceImage = null;
 			Application.loadedLevelName = "";
 		}
@@ -106,9 +103,6 @@ namespace UnityEngine
 		/// <summary>An object of that name in the scene, active or not (for the host's show, type and scroll).</summary>
 		public static GameObject FindAny(string name) => Objects.FirstOrDefault(g => g.name == name);
 
-		internal static Type FindType(string name) =>
-			AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
-
 		// ---- messages ----
 		internal static MethodInfo FindMethod(Type t, string name, bool withArg)
 		{
@@ -139,7 +133,7 @@ namespace UnityEngine
 			object r;
 			try { r = m.Invoke(mb, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return true; }
-			if (r is IEnumerator e2) StartCoroutine(mb, e2, name);
+			if (r is IEnumerator e2) StartCoroutine(mb, e2);
 			return true;
 		}
 		internal static bool Deliver(GameObject g, string method, object value, bool hasArg)
@@ -171,9 +165,9 @@ namespace UnityEngine
 		}
 
 		// ---- coroutines and timers ----
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var c = new Coroutine { owner = owner, routine = routine, method = method };
+			var c = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add(c);
 			Advance(c);
 			return c;
@@ -185,7 +179,7 @@ namespace UnityEngine
 			catch (Exception e) { Debug.LogException(e); more = false; }
 			if (!more) { c.done = true; coroutines.Remove(c); return; }
 			object y = c.routine.Current;
-			if (y is IEnumerator inner) y = StartCoroutine(c.owner, inner, null);
+			if (y is IEnumerator inner) y = StartCoroutine(c.owner, inner);
 			c.waitOn = y;
 			if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
 		}
@@ -210,13 +204,7 @@ namespace UnityEngine
 				if (Ready(c, endOfFrame)) Advance(c);
 			}
 		}
-		internal static void StopCoroutines(MonoBehaviour owner, string method)
-		{
-			foreach (Coroutine c in coroutines.Where(c => c.owner == owner && (method == null || c.method == method)).ToList()) { c.done = true; coroutines.Remove(c); }
-		}
 		internal static void AddTimer(MonoBehaviour mb, string method, float delay, float rate) => timers.Add((mb, method, Time.time + delay, rate));
-		internal static void CancelTimers(MonoBehaviour mb, string method) => timers.RemoveAll(t => t.owner == mb && (method == null || t.method == method));
-		internal static bool HasTimer(MonoBehaviour mb, string method) => timers.Any(t => t.owner == mb && t.method == method);
 		static void RunTimers()
 		{
 			foreach (var t in timers.ToList())
@@ -293,7 +281,6 @@ namespace UnityEngine
 		/// <summary>Runs one frame of dt seconds of real time, scripts in Unity's order.</summary>
 		public static void Step(float dt)
 		{
-			FrameCount++;
 			Time.Advance(dt);
 			RunStarts();
 			fixedAccum += Time.deltaTime;

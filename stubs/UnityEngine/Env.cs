@@ -8,21 +8,14 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-	public enum KeyCode
-	{
-		None, Backspace, Tab, Return, Escape, Space, LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt,
-		UpArrow, DownArrow, LeftArrow, RightArrow,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Mouse0
-	}
+	public enum RuntimePlatform { IPhonePlayer, Android }
+	public enum ScreenOrientation { LandscapeLeft, LandscapeRight }
+	public enum DeviceOrientation { Portrait, LandscapeLeft, LandscapeRight }
+	public enum KeyCode { None, Escape, LeftShift, C, D, E, F, H, K, L, N, O, P, S, T, V, X, Mouse0 }
 
 	public static class Time
 	{
 		public static float time, deltaTime, realtimeSinceStartup, timeScale = 1, fixedDeltaTime = 0.02f;
-		public static int frameCount => Engine.FrameCount;
 		internal static bool inFixed;
 		internal static void Reset() { time = deltaTime = realtimeSinceStartup = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
 		internal static void Advance(float dt) { realtimeSinceStartup += dt; deltaTime = dt * timeScale; time += deltaTime; }
@@ -32,33 +25,24 @@ namespace UnityEngine
 	{
 		public static Vector3 mousePosition;
 		public static DeviceOrientation deviceOrientation = DeviceOrientation.LandscapeLeft;
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-		internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); mousePosition = Vector3.zero; deviceOrientation = DeviceOrientation.LandscapeLeft; Screen.orientation = ScreenOrientation.LandscapeLeft; }
-		internal static void EndFrame() { down.Clear(); up.Clear(); }
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		internal static void Reset() { held.Clear(); up.Clear(); mousePosition = Vector3.zero; deviceOrientation = DeviceOrientation.LandscapeLeft; Screen.orientation = ScreenOrientation.LandscapeLeft; }
+		internal static void EndFrame() => up.Clear();
 
 		/// <summary>The host presses or releases a key (Mouse0 is the touch) before a frame.</summary>
 		public static void Set(KeyCode k, bool pressed)
 		{
-			if (pressed && held.Add(k)) down.Add(k);
+			if (pressed) held.Add(k);
 			if (!pressed && held.Remove(k)) up.Add(k);
 		}
-		public static KeyCode ToKey(string name)
-		{
-			string n = name.Replace(" ", "");
-			if (n.Length == 1 && char.IsDigit(n[0])) n = "Alpha" + n;
-			return Enum.TryParse(n, true, out KeyCode k) ? k : KeyCode.None;
-		}
+		public static KeyCode ToKey(string name) => Enum.TryParse(name.Replace(" ", ""), true, out KeyCode k) ? k : KeyCode.None;
 		public static bool GetKey(KeyCode k) => held.Contains(k);
-		public static bool GetKeyDown(KeyCode k) => down.Contains(k);
 		public static bool GetKeyUp(KeyCode k) => up.Contains(k);
 		public static bool GetKey(string k) => GetKey(ToKey(k));
-		public static bool GetKeyDown(string k) => GetKeyDown(ToKey(k));
 		public static bool GetKeyUp(string k) => GetKeyUp(ToKey(k));
 		public static bool GetMouseButton(int b) => b == 0 && GetKey(KeyCode.Mouse0);
-		public static bool GetMouseButtonDown(int b) => b == 0 && GetKeyDown(KeyCode.Mouse0);
 		public static bool GetMouseButtonUp(int b) => b == 0 && GetKeyUp(KeyCode.Mouse0);
 		public static bool GetButton(string b) => b == "Fire1" && GetMouseButton(0);
-		public static bool GetButtonDown(string b) => b == "Fire1" && GetMouseButtonDown(0);
 		public static bool GetButtonUp(string b) => b == "Fire1" && GetMouseButtonUp(0);
 	}
 
@@ -116,13 +100,9 @@ namespace UnityEngine
 		/// <summary>Every line the game logs also goes here, for the tests.</summary>
 		public static event Action<string> Logged;
 		public static void Log(object m) { string s = m?.ToString() ?? "Null"; Console.WriteLine(s); Logged?.Invoke(s); }
-		public static void Log(object m, Object context) => Log(m);
-		public static void LogWarning(object m) => Log(m);
 		public static void LogError(object m) => Log(m);
 		public static void LogException(Exception e) => Log(e.ToString());
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color c) { }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 	}
 
@@ -159,7 +139,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float def = 0) => Get(key, "f") is string s ? float.Parse(s, Inv) : def;
 		public static string GetString(string key, string def = "") => Get(key, "s") ?? def;
 		public static bool HasKey(string key) => values.ContainsKey(key);
-		public static void DeleteKey(string key) { values.Remove(key); dirty = true; }
 		public static void DeleteAll() { values.Clear(); dirty = true; }
 		public static void Save() { dirty = true; Flush(); }
 	}

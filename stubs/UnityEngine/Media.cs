@@ -8,9 +8,9 @@ using System.Net.Http;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Once = 1, Loop = 2 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+	public enum QueueMode { CompleteOthers = 0 }
 
 	public class AnimationEvent
 	{
@@ -25,7 +25,6 @@ namespace UnityEngine
 		public float length = 1f;
 		public WrapMode wrapMode;
 		public readonly List<AnimationEvent> events = new List<AnimationEvent>();
-		public AnimationClip() { }
 		public AnimationClip(string name, float length = 1f, WrapMode wrap = WrapMode.Once) { this.name = name; this.length = length; wrapMode = wrap; }
 		public void AddEvent(AnimationEvent e) => events.Add(e);
 	}
@@ -33,18 +32,16 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		public AnimationClip clip { get; internal set; }
-		public float time, speed = 1, weight = 1;
+		public float time, speed = 1;
 		public bool enabled;
 		public WrapMode wrapMode;
 		public string name => clip.name;
-		public float length => clip.length;
 		public float normalizedTime { get => time / clip.length; set => time = value * clip.length; }
 	}
 
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public AnimationClip[] clips = new AnimationClip[0];
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		AnimationState current;
@@ -59,12 +56,9 @@ namespace UnityEngine
 			return states[name] = new AnimationState { clip = c, wrapMode = c.wrapMode };
 		}
 		public AnimationState this[string name] => State(name);
-		public void AddClip(AnimationClip c, string name) { c.name = name; clips = clips.Append(c).ToArray(); }
-		public int GetClipCount() => clips.Length;
 		public bool isPlaying => current != null && current.enabled;
 		public bool IsPlaying(string name) => isPlaying && current.name == name;
 		public bool Play() => clip ? Play(clip.name) : false;
-		public bool Play(PlayMode mode) => Play();
 		public bool Play(string name, PlayMode mode = PlayMode.StopSameLayer)
 		{
 			AnimationState s = State(name);
@@ -75,25 +69,20 @@ namespace UnityEngine
 			FireAt(0, 0, true);
 			return true;
 		}
-		public void CrossFade(string name) => CrossFade(name, 0.3f);
 		public void CrossFade(string name, float fade) => CrossFade(name, fade, PlayMode.StopSameLayer);
 		public void CrossFade(string name, float fade, PlayMode mode)
 		{
 			if (IsPlaying(name)) { queued.Clear(); return; }
 			Play(name);
 		}
-		public AnimationState CrossFadeQueued(string name) => CrossFadeQueued(name, 0.3f);
 		public AnimationState CrossFadeQueued(string name, float fade) => CrossFadeQueued(name, fade, QueueMode.CompleteOthers);
 		public AnimationState CrossFadeQueued(string name, float fade, QueueMode mode)
 		{
 			AnimationState s = State(name);
 			if (s == null) { Debug.LogError("The animation state " + name + " could not be played because it couldn't be found!"); return null; }
-			if (mode == QueueMode.PlayNow || !isPlaying) Play(name); else queued.Enqueue(name);
+			if (!isPlaying) Play(name); else queued.Enqueue(name);
 			return s;
 		}
-		public AnimationState PlayQueued(string name) => CrossFadeQueued(name, 0);
-		public void Stop() { if (current != null) current.enabled = false; current = null; queued.Clear(); }
-		public void Sample() { }
 
 		void FireAt(float from, float to, bool inclusive)
 		{
@@ -115,34 +104,24 @@ namespace UnityEngine
 			if (s.wrapMode == WrapMode.Loop && queued.Count == 0) { s.time %= len; FireAt(0, s.time, true); return; }
 			if (queued.Count > 0) { string next = queued.Dequeue(); var rest = queued.ToList(); Play(next); foreach (string r in rest) queued.Enqueue(r); return; }
 			if (s.wrapMode == WrapMode.Loop) { s.time %= len; return; }
-			if (s.wrapMode != WrapMode.ClampForever) s.enabled = false; else s.time = len;
+			s.enabled = false;
 		}
 	}
 
-	public class AudioClip : Object { public float length = 1; }
+	public class AudioClip : Object { }
 	public class AudioSource : Behaviour
 	{
-		public float volume = 1, pitch = 1;
-		public bool loop, mute, playOnAwake;
+		public float volume = 1;
 		public AudioClip clip;
-		float until = -1;
-		public bool isPlaying => Time.time < until;
-		public void Play() => until = Time.time + (clip ? clip.length : 0.5f);
-		public void Play(ulong delay) => Play();
-		public void Stop() => until = -1;
+		public void Play() { }
 		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float v) { }
 	}
-
-	public class Shader : Object { public static Shader Find(string n) => new Shader { name = n }; }
 
 	public class Material : Object
 	{
-		public Shader shader;
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 		public Material() { }
-		public Material(Shader s) { shader = s; }
-		public Material(Material m) { name = m.name; shader = m.shader; foreach (var p in m.props) props[p.Key] = p.Value; }
+		public Material(Material m) { name = m.name; foreach (var p in m.props) props[p.Key] = p.Value; }
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public void SetFloat(string n, float v) => props[n] = v;
@@ -156,7 +135,7 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true, castShadows, receiveShadows;
+		public bool enabled = true;
 		Material[] mats = { new Material() };
 		bool own;
 		/// <summary>The drawn box's size in the object's local space.</summary>
@@ -165,7 +144,6 @@ namespace UnityEngine
 		internal bool seen;
 		internal override void Cloned() { own = false; seen = false; }
 		public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { mats = new[] { value }; own = false; } }
-		public Material[] sharedMaterials { get => mats; set { mats = value; own = false; } }
 		public Material material { get { Own(); return mats.Length > 0 ? mats[0] : null; } set { mats = new[] { value }; own = true; } }
 		public Material[] materials { get { Own(); return mats; } set { mats = value; own = true; } }
 		void Own() { if (own) return; own = true; mats = mats.Select(m => m == null ? null : new Material(m)).ToArray(); }
@@ -175,14 +153,12 @@ namespace UnityEngine
 		}
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
-	public class TrailRenderer : Renderer { public float time, startWidth, endWidth; }
-	public class LineRenderer : Renderer { }
+	public class TrailRenderer : Renderer { public float time; }
 
-	public struct Particle { public Vector3 position, velocity; public float size, energy; public Color color; }
+	public struct Particle { public float size, energy; }
 	public class ParticleEmitter : Component
 	{
-		public bool emit = true, enabled = true;
+		public bool emit = true;
 		public float minSize = 1, maxSize = 1, minEnergy = 1, maxEnergy = 1;
 		public Particle[] particles = new Particle[0];
 		public int particleCount => particles.Length;
@@ -196,11 +172,10 @@ namespace UnityEngine
 			particles = left.ToArray();
 		}
 	}
-	public class ParticleRenderer : Renderer { public float maxParticleSize = 0.25f; }
-	public class ParticleAnimator : Component { public bool autodestruct; }
+	public class ParticleRenderer : Renderer { }
 
 	public class Texture : Object { public int width = 1, height = 1; }
-	public enum TextureFormat { RGB24 = 3, ARGB32 = 5, RGBA32 = 4 }
+	public enum TextureFormat { RGB24 = 3 }
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
@@ -215,21 +190,16 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public byte[] bytes;
-		public TextAsset() { bytes = new byte[0]; }
 		public TextAsset(byte[] data) { bytes = data; }
 		public string text => System.Text.Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
 	}
 
-	public class Light : Behaviour { public float intensity = 1; public Color color = Color.white; }
-
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, orthographicSize = 5, depth;
+		public float fieldOfView = 60, orthographicSize = 5;
 		public bool orthographic;
 		public int cullingMask = ~0;
-		public Rect rect = new Rect(0, 0, 1, 1);
 		public static Camera main => Engine.Components<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
-		public static Camera[] allCameras => Engine.Components<Camera>().Where(c => c.enabled).ToArray();
 		public float aspect => (float)Screen.width / Screen.height;
 		// The camera-space point at viewport (vx, vy), depth z.
 		Vector3 Local(float vx, float vy, float z)
@@ -244,7 +214,6 @@ namespace UnityEngine
 			return new Ray(transform.position, transform.rotation * Local(vx, vy, 1));
 		}
 		public Vector3 ViewportToWorldPoint(Vector3 v) => transform.position + transform.rotation * Local(v.x, v.y, v.z);
-		public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
 		public Vector3 WorldToViewportPoint(Vector3 w)
 		{
 			Vector3 l = transform.rotation.Inverse() * (w - transform.position);
@@ -265,7 +234,6 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static bool enabled = true;
-		public static Color color = Color.white;
 		static string click, clicked;
 		/// <summary>The host clicks the OnGUI button with this label (or whose rect holds the touch) in the next frame.</summary>
 		public static void Click(string label) => click = label;
@@ -277,9 +245,6 @@ namespace UnityEngine
 			if (hit) clicked = label;
 			return hit;
 		}
-		public static bool Button(Rect r, Texture t) => Button(r, t ? t.name : "");
-		public static void Label(Rect r, string text) { }
-		public static void Box(Rect r, string text) { }
 	}
 
 	public static class Gizmos
@@ -287,8 +252,6 @@ namespace UnityEngine
 		public static Color color;
 		public static void DrawIcon(Vector3 p, string name) { }
 		public static void DrawSphere(Vector3 p, float r) { }
-		public static void DrawWireSphere(Vector3 p, float r) { }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
 	}
 
 	public struct NetworkViewID { internal int id; public override string ToString() => "AllocatedID: " + id; }
@@ -324,7 +287,6 @@ namespace UnityEngine
 		// Frames run faster than real time: a frame that asks waits for the answer (or the error), so a download
 		// takes the same game time on any machine.
 		public bool isDone { get { task.Wait(); return true; } }
-		public float progress => isDone ? 1 : 0;
 		public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "").Replace("%20", "+");
 		public void Dispose() { }
 	}
@@ -356,15 +318,11 @@ namespace UnityEngine
 		}
 	}
 
+	// No plug-in hands one out here (the OpenFeint stand-in's lists are null).
 	public class AndroidJavaObject : IDisposable
 	{
-		readonly string className;
-		public AndroidJavaObject(string className, params object[] args) { this.className = className; Debug.Log("AndroidJavaObject " + className); }
-		public void Call(string method, params object[] args) => Debug.Log("AndroidJavaObject " + className + "." + method);
-		public T Call<T>(string method, params object[] args) { Debug.Log("AndroidJavaObject " + className + "." + method); return default; }
+		public T Call<T>(string method, params object[] args) => default;
 		public T Get<T>(string field) => default;
-		public T GetStatic<T>(string field) => default;
 		public void Dispose() { }
 	}
-	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
 }

@@ -4,20 +4,14 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
-	public enum PrimitiveType { Cube }
 
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute { public readonly Type type; public RequireComponent(Type t) { type = t; } }
-	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
-	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
 
 	public class Object
 	{
@@ -35,17 +29,14 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) => o != null;
 		public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
 		public override int GetHashCode() => base.GetHashCode();
-		public int GetInstanceID() => base.GetHashCode();
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		internal Object ShallowCopy() => (Object)MemberwiseClone();
 
-		public static Object Instantiate(Object original) => Cloner.Clone(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation);
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null);
 		public static void Destroy(Object obj) => Destroy(obj, 0);
 		public static void Destroy(Object obj, float t) { if (obj) Engine.ScheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -59,12 +50,11 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool activeSelf = true, keep, isPrefab, awoken;
+		internal bool activeSelf = true, keep, isPrefab;
 		public string tag = "Untagged";
 		public int layer;
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types)
 		{
 			this.name = name;
@@ -75,7 +65,6 @@ namespace UnityEngine
 		}
 
 		public bool active { get => activeSelf && !destroyed; set => SetActive(value); }
-		public bool activeInHierarchy => active;
 		public void SetActive(bool value)
 		{
 			if (activeSelf == value) return;
@@ -100,12 +89,9 @@ namespace UnityEngine
 			return c;
 		}
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-		public Component AddComponent(string typeName) => AddComponent(Engine.FindType(typeName));
 		public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && c);
 		public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
-		public Component GetComponent(string typeName) { Type t = Engine.FindType(typeName); return t == null ? null : GetComponent(t); }
 		public Component GetComponentInChildren(Type t) => GetComponentsInChildren(t).FirstOrDefault();
-		public T GetComponentInChildren<T>() where T : Component => (T)GetComponentInChildren(typeof(T));
 		public Component[] GetComponentsInChildren(Type t) => GetComponentsInChildren(t, false);
 		public Component[] GetComponentsInChildren(Type t, bool includeInactive)
 		{
@@ -114,8 +100,6 @@ namespace UnityEngine
 			foreach (Transform ch in transform.Children()) list.AddRange(ch.gameObject.GetComponentsInChildren(t, includeInactive));
 			return list.ToArray();
 		}
-		public T[] GetComponentsInChildren<T>() where T : Component => GetComponentsInChildren(typeof(T)).Cast<T>().ToArray();
-		public Component[] GetComponents(Type t) => components.Where(c => t.IsInstanceOfType(c) && c).ToArray();
 
 		public void SendMessage(string method) => Engine.Send(this, method, null, false, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string method, object value) => Engine.Send(this, method, value, true, SendMessageOptions.RequireReceiver);
@@ -123,12 +107,9 @@ namespace UnityEngine
 		public void SendMessage(string method, object value, SendMessageOptions o) => Engine.Send(this, method, value, true, o);
 		public void BroadcastMessage(string method) => Engine.Broadcast(this, method, null, false, SendMessageOptions.RequireReceiver);
 		public void BroadcastMessage(string method, object value) => Engine.Broadcast(this, method, value, true, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string method, SendMessageOptions o) => Engine.Broadcast(this, method, null, false, o);
 		public void BroadcastMessage(string method, object value, SendMessageOptions o) => Engine.Broadcast(this, method, value, true, o);
 		public void SendMessageUpwards(string method) => Engine.Upwards(this, method, null, false, SendMessageOptions.RequireReceiver);
 		public void SendMessageUpwards(string method, object value) => Engine.Upwards(this, method, value, true, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string method, object value, SendMessageOptions o) => Engine.Upwards(this, method, value, true, o);
-		public void SendMessageUpwards(string method, SendMessageOptions o) => Engine.Upwards(this, method, null, false, o);
 
 		public static GameObject Find(string name)
 		{
@@ -143,9 +124,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => Engine.Objects.FirstOrDefault(g => g.active && g.tag == tag);
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Objects.Where(g => g.active && g.tag == tag).ToArray();
 
 		public Renderer renderer => GetComponent<Renderer>();
 		public Animation animation => GetComponent<Animation>();
@@ -154,8 +132,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public Camera camera => GetComponent<Camera>();
 		public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
-		public NetworkView networkView => GetComponent<NetworkView>();
-		public GameObject gameObject => this;
 	}
 
 	public class Component : Object
@@ -173,31 +149,19 @@ namespace UnityEngine
 		public AudioSource audio => gameObject.audio;
 		public Collider collider => gameObject.collider;
 		public Rigidbody rigidbody => gameObject.rigidbody;
-		public Camera camera => gameObject.camera;
 		public ParticleEmitter particleEmitter => gameObject.particleEmitter;
-		public NetworkView networkView => gameObject.networkView;
 
 		public Component GetComponent(Type t) => gameObject.GetComponent(t);
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-		public Component GetComponent(string t) => gameObject.GetComponent(t);
 		public Component GetComponentInChildren(Type t) => gameObject.GetComponentInChildren(t);
-		public T GetComponentInChildren<T>() where T : Component => gameObject.GetComponentInChildren<T>();
-		public Component[] GetComponentsInChildren(Type t) => gameObject.GetComponentsInChildren(t);
-		public Component[] GetComponentsInChildren(Type t, bool inactive) => gameObject.GetComponentsInChildren(t, inactive);
-		public T[] GetComponentsInChildren<T>() where T : Component => gameObject.GetComponentsInChildren<T>();
-		public Component[] GetComponents(Type t) => gameObject.GetComponents(t);
 
 		public void SendMessage(string m) => gameObject.SendMessage(m);
 		public void SendMessage(string m, object v) => gameObject.SendMessage(m, v);
-		public void SendMessage(string m, SendMessageOptions o) => gameObject.SendMessage(m, o);
-		public void SendMessage(string m, object v, SendMessageOptions o) => gameObject.SendMessage(m, v, o);
 		public void BroadcastMessage(string m) => gameObject.BroadcastMessage(m);
 		public void BroadcastMessage(string m, object v) => gameObject.BroadcastMessage(m, v);
-		public void BroadcastMessage(string m, SendMessageOptions o) => gameObject.BroadcastMessage(m, o);
 		public void BroadcastMessage(string m, object v, SendMessageOptions o) => gameObject.BroadcastMessage(m, v, o);
 		public void SendMessageUpwards(string m) => gameObject.SendMessageUpwards(m);
 		public void SendMessageUpwards(string m, object v) => gameObject.SendMessageUpwards(m, v);
-		public void SendMessageUpwards(string m, object v, SendMessageOptions o) => gameObject.SendMessageUpwards(m, v, o);
 
 		// Engine components that need a step each frame (animations, tweens, moves) override this.
 		internal virtual void Tick(float dt) { }
@@ -223,25 +187,12 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started;
-		public bool useGUILayout = true;
 
 		public static void print(object message) => Debug.Log(message);
 		public void Invoke(string method, float time) => Engine.AddTimer(this, method, time, -1);
 		public void InvokeRepeating(string method, float time, float rate) => Engine.AddTimer(this, method, time, rate);
-		public void CancelInvoke() => Engine.CancelTimers(this, null);
-		public void CancelInvoke(string method) => Engine.CancelTimers(this, method);
-		public bool IsInvoking(string method) => Engine.HasTimer(this, method);
-		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
-		public Coroutine StartCoroutine(string method) => StartCoroutine(method, null);
-		public Coroutine StartCoroutine(string method, object value)
-		{
-			MethodInfo m = Engine.FindMethod(GetType(), method, value != null);
-			object r = m?.Invoke(this, m.GetParameters().Length == 1 ? new[] { Engine.Convert(value, m.GetParameters()[0].ParameterType) } : null);
-			return r is IEnumerator e ? Engine.StartCoroutine(this, e, method) : null;
-		}
-		public void StopCoroutine(string method) => Engine.StopCoroutines(this, method);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
 	}
 
 	public class Transform : Component, IEnumerable
@@ -254,7 +205,6 @@ namespace UnityEngine
 		internal IEnumerable<Transform> Children() => children.Where(c => c).ToList();
 		public IEnumerator GetEnumerator() => Children().GetEnumerator();
 		public int childCount => Children().Count();
-		public Transform GetChild(int i) => Children().ElementAt(i);
 
 		public Transform parent
 		{
@@ -291,8 +241,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
 		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -301,14 +249,7 @@ namespace UnityEngine
 			return new Vector3(v.x / Nz(s.x), v.y / Nz(s.y), v.z / Nz(s.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 TransformDirection(float x, float y, float z) => rotation * new Vector3(x, y, z);
-		public Vector3 InverseTransformDirection(Vector3 d) => rotation.Inverse() * d;
-		public void Translate(Vector3 d) => position += rotation * d;
-		public void Translate(Vector3 d, Space s) => position += s == Space.Self ? rotation * d : d;
 		public void Rotate(Vector3 euler) => localRot = localRot * Quaternion.Euler(euler);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public void Rotate(Vector3 euler, Space s) { if (s == Space.Self) Rotate(euler); else rotation = Quaternion.Euler(euler) * rotation; }
-		public void Rotate(float x, float y, float z, Space s) => Rotate(new Vector3(x, y, z), s);
 		public void LookAt(Transform t) => LookAt(t.position);
 		public void LookAt(Vector3 p) => LookAt(p, Vector3.up);
 		public void LookAt(Vector3 p, Vector3 up) { if (p != position) rotation = Quaternion.LookRotation(p - position, up); }
@@ -323,7 +264,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) => Find(path);
 		public bool IsChildOf(Transform p) => this == p || (parentT && parentT.IsChildOf(p));
 	}
 }

@@ -6,14 +6,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	public class Collider : Component
 	{
 		public bool isTrigger, enabled = true;
 		/// <summary>The box's size and centre in the object's local space (scaled by the object's scale).</summary>
 		public Vector3 size = Vector3.one, center;
-		public Rigidbody attachedRigidbody => GetComponent<Rigidbody>();
 		public virtual Bounds bounds
 		{
 			get
@@ -22,18 +19,14 @@ namespace UnityEngine
 				return new Bounds(transform.TransformPoint(center), new Vector3(Math.Abs(s.x * size.x), Math.Abs(s.y * size.y), Math.Abs(s.z * size.z)));
 			}
 		}
-		internal bool Live => this && enabled && gameObject.active;
 	}
 	public class BoxCollider : Collider { }
-	public class SphereCollider : Collider { public float radius { get => size.x / 2; set => size = Vector3.one * value * 2; } }
-	public class MeshCollider : Collider { }
 
 	public class ControllerColliderHit
 	{
 		public Collider collider;
 		public Vector3 point, normal, moveDirection;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 		public CharacterController controller;
 	}
 
@@ -42,8 +35,6 @@ namespace UnityEngine
 		public Collider collider;
 		public Vector3 relativeVelocity;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public Rigidbody rigidbody => collider.attachedRigidbody;
 	}
 
 	public static class Physics
@@ -70,11 +61,6 @@ namespace UnityEngine
 			}
 			return hit.collider != null;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) => Raycast(origin, direction, out hit, distance, ~0);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) => Raycast(origin, direction, out hit, float.PositiveInfinity, ~0);
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) => Raycast(ray.origin, ray.direction, out hit, distance, layerMask);
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) => Raycast(ray.origin, ray.direction, out hit, distance, ~0);
-		public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity, ~0);
 
 		// Trigger entries of a moved collider: OnTriggerEnter to both sides, once per entry.
 		internal static void Triggers(Collider mover, HashSet<Collider> inside)
@@ -100,8 +86,7 @@ namespace UnityEngine
 
 	public class CharacterController : Collider
 	{
-		public float radius = 0.5f, height = 2f, slopeLimit = 45, stepOffset = 0.3f;
-		public bool isGrounded => true;
+		public float radius = 0.5f, height = 2f;
 		public Vector3 velocity;
 		HashSet<Collider> inside = new HashSet<Collider>();
 		internal override void Cloned() => inside = new HashSet<Collider>();
@@ -143,25 +128,23 @@ namespace UnityEngine
 			return block ? CollisionFlags.Sides : CollisionFlags.None;
 		}
 	}
-	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	[Flags] public enum CollisionFlags { None = 0, Sides = 1 }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1, drag, angularDrag;
+		public float mass = 1, drag;
 		public bool useGravity = true, isKinematic;
 		bool landed;
-		public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
 		public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
-		public void AddForce(Vector3 f, ForceMode mode)
+		public void AddForce(Vector3 f)
 		{
 			if (isKinematic) return;
-			velocity += mode == ForceMode.Force ? f / mass * Time.fixedDeltaTime : mode == ForceMode.Acceleration ? f * Time.fixedDeltaTime : mode == ForceMode.Impulse ? f / mass : f;
+			velocity += f / mass * Time.fixedDeltaTime;
 			if (f.y > 0) landed = false;
 		}
 		public void AddRelativeForce(Vector3 f) => AddForce(transform.TransformDirection(f));
 		public void AddRelativeForce(float x, float y, float z) => AddRelativeForce(new Vector3(x, y, z));
-		public void AddRelativeForce(Vector3 f, ForceMode m) => AddForce(transform.TransformDirection(f), m);
 
 		internal override void Tick(float dt)
 		{

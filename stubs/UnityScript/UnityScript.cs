@@ -8,12 +8,8 @@ namespace UnityScript.Lang
 	public class Array : IEnumerable
 	{
 		readonly List<object> items = new List<object>();
-		public Array() { }
-		public Array(params object[] values) { items.AddRange(values); }
 		public int length => items.Count;
-		public int Count => items.Count;
 		public void Push(object v) => items.Add(v);
-		public void Add(object v) => items.Add(v);
 		public object this[int i]
 		{
 			get => i < items.Count ? items[i] : null;
@@ -30,7 +26,6 @@ namespace UnityScript.Lang
 	public static class UnityBuiltins
 	{
 		public static int parseInt(string s) => int.Parse(s.Trim());
-		public static float parseFloat(string s) => float.Parse(s.Trim(), System.Globalization.CultureInfo.InvariantCulture);
 	}
 }
 
