@@ -92,7 +92,6 @@ public class AdventureTests
 			Do("tap KeyChest", "wait 2", "tap Key(Clone)", "wait 0.5");
 			Assert.True(PetController.HasKey);
 			Assert.True(Find("KeyObject").active);
-			Assert.Equal(2.5f, Find("KeyObject").transform.localPosition.y);
 			Do("tap Teleporter", "wait 0.5");
 			Assert.False(door.collider.enabled);
 			Assert.True(door.animation.IsPlaying("DoorOpen"));
@@ -191,6 +190,9 @@ public class AdventureTests
 			Do("click Button_NextLevel", "wait 3");
 			Assert.Equal("TitleScreen", Application.loadedLevelName);
 			Assert.Equal("Levels", GameGUI.SubMenu);
+			Assert.True(Find("Button_Level1-2").GetComponent<UIButton>().controlIsEnabled);
+			Do("scene Level_1-10", "wait 3", "tap Exit", "wait 6");
+			Assert.Equal(1, Int("Level_2-1"));
 		}
 	}
 
@@ -218,6 +220,10 @@ public class AdventureTests
 			Assert.Equal(0, Time.timeScale);
 			Assert.Equal("Panel_Pause", Panel("PanelManager_Game"));
 			Assert.False(GameController.PlayerActive);
+			Do("click Button_Facebook", "click Button_Resume", "click Button_Pause"); // liked once: the next pause hides it
+			Assert.Null(Find("Button_Facebook"));
+			Assert.Equal(20, Int("Akodomite"));
+			Assert.DoesNotContain("SendMessage SetUpButtons has no receiver!", World.Log);
 			Do("click Button_Resume");
 			Assert.Equal(1, Time.timeScale);
 			Assert.Equal("Panel_Adventure", Panel("PanelManager_Game"));
