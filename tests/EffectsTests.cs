@@ -31,14 +31,27 @@ public class EffectsTests
 			// A heal's hit text shows and goes; the crate breaks: the explosion throws debris and six sparks, gone later.
 			Exec("key E", "wait 0.5");
 			Assert.Equal("+1", GameObject.Find("TextHeal(Clone)").GetComponent<SpriteText>().Text);
+			Transform coin = (Transform)Object.Instantiate(GameObject.Find("Crate").GetComponent<DestructableObject>().PickUp[0], new Vector3(-3, 1, 0), Quaternion.identity);
 			Exec("tap Crate");
 			for (int i = 0; i < 100 && !Has("Explosion(Clone)"); i++) Host.Run(0.1f);
 			Exec("wait 0.3");
 			Assert.Equal(6, Object.FindObjectsOfType(typeof(Rigidbody)).Count(r => r.name == "Spark(Clone)"));
 			Assert.True(Has("Debris(Clone)"));
+			// Off screen the coin stops turning and the pet's swing trail is removed; back on screen the coin turns again.
+			Transform pet = GameObject.Find("Player").transform, shadow = GameObject.Find("Shadow").transform;
+			GameObject.Find("NormalMode").SendMessage("TrailOn", 0);
+			Exec("wait 0.1");
+			pet.position += Vector3.right * 25; coin.position += Vector3.right * 30;
+			Exec("wait 0.1");
+			Quaternion turn = coin.rotation;
+			Exec("wait 0.1");
+			Assert.Equal(turn, coin.rotation);
+			Assert.False(Has("Trail"));
+			coin.position -= Vector3.right * 30;
+			Exec("wait 0.1");
+			Assert.NotEqual(turn, coin.rotation);
 			Exec("wait 4");
 			Assert.False(Has("Debris(Clone)") || Has("Spark(Clone)") || Has("Explosion(Clone)") || Has("TextHeal(Clone)"));
-			Transform pet = GameObject.Find("Player").transform, shadow = GameObject.Find("Shadow").transform;
 			Assert.Null(shadow.parent);
 			Assert.Equal(new Vector3(pet.position.x, 0.01f, pet.position.z), shadow.position);
 
@@ -64,14 +77,15 @@ public class EffectsTests
 			Exec("wait 3");
 			Input.mousePosition = new Vector3(600, 300, 0);
 			Input.Set(KeyCode.Mouse0, true);
-			Host.Run(0.2f);
+			Host.Run(1.5f);
 			ParticleEmitter sparkle = GameObject.Find("PointerParticles").particleEmitter;
-			sparkle.Emit(3);
-			Host.Run(0.02f);
-			Assert.All(sparkle.particles, p => Assert.Equal(20, p.size));
 			Input.Set(KeyCode.Mouse0, false);
 			Host.Run(0.02f);
 			Assert.False(sparkle.emit);
+			// One emitted each frame, gone when its second of energy is spent; sizes 1 to 30 are capped at 20.
+			Assert.InRange(sparkle.particleCount, 55, 61);
+			Assert.Contains(sparkle.particles, p => p.size == 20);
+			Assert.All(sparkle.particles, p => Assert.InRange(p.size, 1, 20));
 			Assert.True(Has("PointerFX(Clone)"));
 			Host.Run(1);
 			Assert.False(Has("TargetIndicator(Clone)"));
