@@ -36,6 +36,7 @@ public static partial class Scenes
 		l.MainCam = Cam("Main Camera", node, new Vector3(0, 12, -12), Vector3.zero, "MainCamera");
 		Cam("GamePlayCamera", null, new Vector3(0, 12, -12), Vector3.zero);
 		l.GuiCam = Cam("GUICamera", null, new Vector3(0, 0, -1000), new Vector3(0, 0, 0), "Untagged", true);
+		l.GuiCam.cullingMask = 1 << GuiLayer;
 		l.World = Obj("World");
 		Shape("Ground", l.World, new Vector3(0, -0.5f, 0), new Vector3(60, 1, 60), true, "Ground");
 

@@ -145,7 +145,7 @@ public class CombatTests
 			// A Goblin (45) six steps off takes the next Special's 12 +- 35%.
 			Assert.True(Until(() => Find("Button_Special").active, 10));
 			Transform spawn = Find("SpawnPoint_Goblin").transform;
-			spawn.position = Pet + Vector3.left * 6;
+			spawn.position = Pet - Vector3.right * 6;
 			spawn.SendMessage("Spawn");
 			Play("click Button_Special", "wait 1");
 			Assert.InRange(45 - Enemy("Goblin").HitPoints, 8, 17);
