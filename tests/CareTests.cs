@@ -27,6 +27,7 @@ public class CareTests
 
 	static string Panel(string manager) => Engine.FindAny(manager).GetComponent<UIPanelManager>().CurrentPanel?.name;
 	static string Text(string name) => Engine.FindAny(name).GetComponent<SpriteText>().Text;
+	static float Bar(string name) => Engine.FindAny(name).GetComponent<UISlider>().Value;
 	static float Pref(string stat) => PlayerPrefs.GetFloat("Shara" + stat);
 	static readonly Vector3 Target = new Vector3(100, 0, 0);
 
@@ -80,14 +81,14 @@ public class CareTests
 		{
 			Buy("Brush", "CleanOn");
 			Assert.Equal(0.5f, Pref("Cleanliness"));
-			Assert.Equal(0.5f, Engine.FindAny("Slider_CleanInfo").GetComponent<UISlider>().Value);
+			Assert.Equal(0.5f, Bar("Slider_CleanInfo"));
 			Assert.Equal("Cleaning_HUD", Panel("PanelManager_Activity"));
 			Assert.Equal("SCRUFFY", Text("Text_CleanInfo"));
 			Host.Exec("tap 60 384 1"); // the screen's edge does not brush
 			Assert.Equal(0.5f, Pref("Cleanliness"));
 			Assert.Equal("SCRUFFY", Text("Text_CleanInfo"));
 			Host.Exec("tap Player 2"); // 0.1 a second
-			Assert.InRange(Engine.FindAny("Slider_CleanInfo").GetComponent<UISlider>().Value, 0.69f, 0.71f);
+			Assert.InRange(Bar("Slider_CleanInfo"), 0.69f, 0.71f);
 			Assert.Equal("CLEAN", Text("Text_CleanInfo"));
 			Assert.InRange(Pref("Cleanliness"), 0.6f, 0.62f); // the pet hears each band it reaches
 			Assert.Null(GameObject.Find("SoftBrush(Clone)"));
@@ -111,7 +112,7 @@ public class CareTests
 		{
 			Buy("Food", "FeedOn");
 			Assert.Equal(0.5f, Pref("Hunger"));
-			Assert.Equal(0.5f, Engine.FindAny("Slider_FeedInfo").GetComponent<UISlider>().Value);
+			Assert.Equal(0.5f, Bar("Slider_FeedInfo"));
 			Host.Exec("tap 512 150 0.3");
 			Assert.NotNull(GameObject.Find("Berries(Clone)"));
 			Host.Run(3);
@@ -149,7 +150,7 @@ public class CareTests
 			Host.Run(1);
 			Assert.InRange(int.Parse(Text("Text_TrainInfo")), 28, 29); // counting down from 30
 			ReachTargets(2);
-			Assert.Equal(0.6f, Engine.FindAny("Slider_TrainInfo").GetComponent<UISlider>().Value, 3);
+			Assert.Equal(0.6f, Bar("Slider_TrainInfo"), 3);
 			ReachTargets(1);
 			AssertAward("AWESOME!", "+1 Damage");
 			Assert.Equal(1, PetController.DamageMod);
