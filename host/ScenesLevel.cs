@@ -115,6 +115,7 @@ public static partial class Scenes
 		g.EnemyNameText = Text("Text_EnemyName", enemyHud); g.EnemyLevelText = Text("Text_EnemyLevel", enemyHud); g.EnemyHealth = Slider("Slider_EnemyHealth", enemyHud);
 		g.Text_StartLevelName = Text("Text_StartLevelName", start);
 		Button("Button_ARInfo", adventure, g, "ARInfo");
+		Button("Button_ARInfoResume", Panel(l.GamePanels, "Panel_ARInfo"), g, "ResumeGame");
 		Button("Button_Resume", pause, g, "ResumeGame"); Button("Button_Menu", pause, g, "Menu");
 		Button("Button_LevelSelect", pause, g, "LevelSelect"); Button("Button_CharacterSelect", pause, g, "CharacterSelect");
 		Button("Button_PauseStore", pause, g, "StoreOn");

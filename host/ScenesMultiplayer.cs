@@ -1,5 +1,6 @@
 // The Multiplayer scene: two pets over GameKit. Player is this device's pet, Player2 the other device's, driven by its
-// messages (`peer` lines). Breakable crates, a spawn trigger with two spawn points and a guard enemy in EnemyContainer.
+// messages (`peer` lines). Breakable crates, a spawn trigger with two spawn points, a guard enemy in EnemyContainer and the
+// coin and Akodomite totals.
 using UnityEngine;
 
 public static partial class Scenes
@@ -19,6 +20,9 @@ public static partial class Scenes
 		Slider("Slider_Enemy", hud, 1);
 		Text("Text_EnemyInfo", hud);
 		Text("Text_EnemyLevel", hud);
+		// The coin and Akodomite totals: a StoreGUI shows the totals the adventure sends; its Start hides three empty objects.
+		Add<StoreGUI>(ui, s => { s.Text_CoinText = Text("Text_CoinText", ui); s.Text_AkodomiteText = Text("Text_AkodomiteText", ui);
+			s.NavButtons = Obj("NavButtons", ui); s.ConfirmationScreen = Obj("ConfirmationScreen", ui); s.ConfirmationButton = Obj("ConfirmationButton", ui); });
 
 		// Prefabs: floating text, explosion, loot, effects, the melee sphere, the fire projectile, the pointer.
 		GameObject text = Obj("HitText");

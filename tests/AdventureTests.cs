@@ -52,8 +52,8 @@ public class AdventureTests
 			Do("tap 90 691", "wait 1"); // Button_Pause on the GUI layer
 			Assert.Equal(start, Pet);
 			Assert.Null(Find("TargetIndicator(Clone)"));
-			Object.Instantiate(Find("Crate").GetComponent<DestructableObject>().PickUp[0], new Vector3(1, 1, -4.7f), Quaternion.identity); // in the way: gone round
-			Do("tap 600 200 0.2");
+			Object.Instantiate(Find("Crate").GetComponent<DestructableObject>().PickUp[0], new Vector3(4.2f, 0.3f, -3.6f), Quaternion.identity); // 0.5 beside the path: gone round
+			Do("tap 900 300 0.2");
 			Vector3 pointer = Find("TargetIndicator(Clone)").transform.position;
 			Do("wait 3");
 			Assert.True(Vector3.Distance(Pet, new Vector3(pointer.x, 0, pointer.z)) <= 1.01f);
@@ -241,6 +241,9 @@ public class AdventureTests
 			Do("click Button_ARInfo");
 			Assert.Equal("Panel_ARInfo", Panel("PanelManager_Game"));
 			Assert.False(GameController.PlayerActive);
+			Do("click Button_ARInfoResume");
+			Assert.Equal("Panel_Adventure", Panel("PanelManager_Game"));
+			Assert.True(GameController.PlayerActive);
 			foreach (var (button, scene, sub) in new[] { ("Button_CharacterSelect", "TitleScreen", "Characters"), ("Button_Menu", "TitleScreen", null), ("Button_LevelSelect", "TitleScreen", "Levels") })
 			{
 				GameGUI.SubMenu = null;

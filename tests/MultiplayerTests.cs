@@ -68,6 +68,8 @@ public class MultiplayerTests
 		World.Play("Multiplayer", true);
 		Play("wait 0.5");
 		var guard = GameObject.Find("Guard").GetComponent<EnemyControllerMP>();
+		SpriteText akoText = GameObject.Find("Text_AkodomiteText").GetComponent<SpriteText>();
+		Assert.Equal("0", akoText.Text);
 		Vector3 at = guard.transform.position;
 		foreach (string bad in new[] { "1|2", "NaN|0|0|Player", "x|0|0|Player" }) Play("peer Guard SyncTheEnemy " + bad);
 		Assert.Equal(3, World.Log.Count(l => l == "ERROR> EnemyControllerMP.SyncTheEnemy did not recieve valid data"));
@@ -89,6 +91,8 @@ public class MultiplayerTests
 		int ako = PlayerPrefs.GetInt("Akodomite");
 		Assert.InRange(ako, 1, 3);
 		Assert.Contains(Object.FindObjectsOfType(typeof(SpriteText)).Cast<SpriteText>(), t => t.Text == "+" + ako);
+		Assert.Equal("" + ako, akoText.Text);
+		Assert.False(Logged("receiver"));
 
 		// Beaten here: the damage and the one loot roll go to the peer; the drop follows that roll.
 		Play("peer SpawnPoint2 SpawnedByOtherPlayer Enemy5", "tap Enemy5", "wait 8");

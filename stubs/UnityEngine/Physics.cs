@@ -1,5 +1,5 @@
-// Stand-in for Unity's plain physics: box colliders, raycasts, CharacterController.SimpleMove with controller hits and
-// trigger entries, rigidbodies moved by velocity and gravity that stop on landing.
+// Stand-in for Unity's plain physics: box colliders, raycasts, CharacterController.SimpleMove (an upright capsule) with
+// controller hits and trigger entries, rigidbodies moved by velocity and gravity that stop on landing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -81,7 +81,7 @@ namespace UnityEngine
 		}
 		internal static Collider Blocker(Collider mover, Bounds b) =>
 			All().FirstOrDefault(c => c != mover && !c.isTrigger && !mover.isTrigger && !c.transform.IsChildOf(mover.transform)
-				&& !mover.transform.IsChildOf(c.transform) && Overlap(b, c.bounds));
+				&& !mover.transform.IsChildOf(c.transform) && Overlap(b, c.bounds) && (!(mover is CharacterController cc) || cc.Reaches(c.bounds)));
 	}
 
 	public class CharacterController : Collider
@@ -106,6 +106,14 @@ namespace UnityEngine
 			velocity = new Vector3(speed.x, 0, speed.z);
 			return Move(step) != CollisionFlags.None;
 		}
+		// Unity's controller is an upright capsule, so on the ground its footprint is the circle of its radius. Out is the
+		// way from a box's nearest point to the controller's axis: slanted at a corner, square to a face met head on.
+		Vector3 Out(Bounds o)
+		{
+			Vector3 p = bounds.center;
+			return new Vector3(p.x - Mathf.Clamp(p.x, o.min.x, o.max.x), 0, p.z - Mathf.Clamp(p.z, o.min.z, o.max.z));
+		}
+		internal bool Reaches(Bounds o) { float r = bounds.extents.x - 0.001f; return Out(o).sqrMagnitude < r * r; }
 		public CollisionFlags Move(Vector3 step)
 		{
 			Vector3 from = transform.position;
@@ -113,15 +121,12 @@ namespace UnityEngine
 			Collider block = step.sqrMagnitude > 0 ? Physics.Blocker(this, bounds) : null;
 			if (block)
 			{
-				// Slides along the face it hit: the part of the step into that face is dropped.
+				// Slides along the circle's tangent where it met the box: the part of the step into the box is dropped.
 				transform.position = from;
-				Bounds m = bounds, o = block.bounds;
-				Vector3 n = Vector3.zero;
-				for (int i = 0; i < 3; i++) n[i] = m.min[i] >= o.max[i] - 0.001f ? 1 : m.max[i] <= o.min[i] + 0.001f ? -1 : 0;
-				n = n.normalized;
+				Vector3 n = Out(block.bounds).normalized;
 				transform.position = from + step - n * Math.Min(0, Vector3.Dot(step, n));
 				if (Physics.Blocker(this, bounds)) transform.position = from;
-				var hit = new ControllerColliderHit { collider = block, controller = this, point = o.center, normal = n, moveDirection = step.normalized };
+				var hit = new ControllerColliderHit { collider = block, controller = this, point = block.bounds.center, normal = n, moveDirection = step.normalized };
 				Engine.Deliver(gameObject, "OnControllerColliderHit", hit, true);
 			}
 			if (this) Physics.Triggers(this, inside);
