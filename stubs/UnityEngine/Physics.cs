@@ -41,7 +41,7 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		internal static IEnumerable<Collider> All() => Engine.Components<Collider>().Where(c => c.enabled);
-		const float Skin = 0.001f;
+		internal const float Skin = 0.001f;
 		internal static bool Overlap(Bounds a, Bounds b) =>
 			a.min.x < b.max.x - Skin && a.max.x > b.min.x + Skin && a.min.y < b.max.y - Skin && a.max.y > b.min.y + Skin && a.min.z < b.max.z - Skin && a.max.z > b.min.z + Skin;
 
@@ -113,7 +113,7 @@ namespace UnityEngine
 			Vector3 p = bounds.center;
 			return new Vector3(p.x - Mathf.Clamp(p.x, o.min.x, o.max.x), 0, p.z - Mathf.Clamp(p.z, o.min.z, o.max.z));
 		}
-		internal bool Reaches(Bounds o) { float r = bounds.extents.x - 0.001f; return Out(o).sqrMagnitude < r * r; }
+		internal bool Reaches(Bounds o) { float r = bounds.extents.x - Physics.Skin; return Out(o).sqrMagnitude < r * r; }
 		public CollisionFlags Move(Vector3 step)
 		{
 			Vector3 from = transform.position;
