@@ -23,7 +23,18 @@ public class MultiplayerTests
 		Assert.Matches(@"^GameKit send Adventure player2Action -3\|0\|0\|Destructable\|.*\|Crate1$", Sent("Adventure player2Action"));
 		Assert.NotNull(Sent("Crate1 TakeRemoteDamage "));
 		Assert.Null(GameObject.Find("Crate1"));
-		Play("peer Crate2 TakeRemoteDamage 0", "peer SpawnPoint2 SpawnedByOtherPlayer Enemy77", "peer Adventure player2Action 3|0|0|Enemy|1|0|17|Enemy77", "wait 4");
+		// Both devices hit Crate2 (10) at once, this one with a decimal comma: each sends its own damage, and all count.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			GameObject.Find("Crate2").SendMessage("TakeDamage", 2.5f);
+			Assert.Equal("GameKit send Crate2 TakeRemoteDamage 2.5", Sent("Crate2 TakeRemoteDamage "));
+			Play("peer Crate2 TakeRemoteDamage 7.25", "wait 0.1");
+			Assert.NotNull(GameObject.Find("Crate2"));
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		Play("peer Crate2 TakeRemoteDamage 0.25", "peer SpawnPoint2 SpawnedByOtherPlayer Enemy77", "peer Adventure player2Action 3|0|0|Enemy|1|0|17|Enemy77", "wait 4");
 		Assert.Null(GameObject.Find("Crate2"));
 		Assert.NotNull(Sent("Enemy77 takeRemoteDamage "));
 		Assert.True(P2.transform.position.z > 5);
@@ -75,14 +86,23 @@ public class MultiplayerTests
 		Assert.Equal(3, World.Log.Count(l => l == "ERROR> EnemyControllerMP.SyncTheEnemy did not recieve valid data"));
 		Play("peer Guard SyncTheEnemy " + (at.x + 1) + "|0|" + at.z + "|Player");
 		Assert.True(Vector3.Distance(at, guard.transform.position) < 1);
-		Play("peer Guard SyncTheEnemy -3|0|3|Player2");
-		Assert.True(Vector3.Distance(new Vector3(-3, 0, 3), guard.transform.position) < 0.5f);
-		Play("peer Guard takeRemoteDamage 5", "peer Guard takeRemoteDamage x|3", "peer Guard takeRemoteDamage Infinity|3");
-		Assert.True(Logged("takeRemoteDamage: Did not receieve enough params"));
-		Assert.Equal(2, World.Log.Count(l => l.EndsWith("takeRemoteDamage: Did not receive valid params")));
-		Play("peer Guard takeRemoteDamage 10|60");
-		Assert.Equal(30, guard.HitPoints);
-		Assert.Null(Sent("Guard takeRemoteDamage"));
+		// The numbers go with a point, whatever this device's locale.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			Play("peer Guard SyncTheEnemy -3.5|0|3.5|Player2");
+			Assert.True(Vector3.Distance(new Vector3(-3.5f, 0, 3.5f), guard.transform.position) < 0.5f);
+			Play("peer Guard takeRemoteDamage 5", "peer Guard takeRemoteDamage x|3", "peer Guard takeRemoteDamage Infinity|3");
+			Assert.True(Logged("takeRemoteDamage: Did not receieve enough params"));
+			Assert.Equal(2, World.Log.Count(l => l.EndsWith("takeRemoteDamage: Did not receive valid params")));
+			Play("peer Guard takeRemoteDamage 9.5|60");
+			Assert.Equal(30.5f, guard.HitPoints);
+			Assert.Null(Sent("Guard takeRemoteDamage"));
+			guard.SendMessage("TakeDamage", 0.5f);
+			Assert.StartsWith("GameKit send Guard takeRemoteDamage 0.5|", Sent("Guard takeRemoteDamage"));
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 		Play("peer Guard takeRemoteDamage 30|60", "wait 0.1");
 		Assert.Null(GameObject.Find("Guard"));
 		Assert.Single(Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>(), t => t.CompareTag("PickUp"));

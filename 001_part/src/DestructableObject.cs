@@ -25,6 +25,9 @@ public class DestructableObject : MonoBehaviour {
 	}
 	
 	public virtual void TakeDamage (float damageAmount) {
+		// An object already broken this frame (Destroy waits for the frame's end) takes no more hits.
+		if(HitPoints <= 0)
+			return;
 		HitPoints = HitPoints - damageAmount;
 		BroadcastMessage("FlashDamageMaterial");
 		

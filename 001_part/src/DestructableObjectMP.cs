@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Hit points are kept in step across both devices. Local damage sends the remaining total under
+/// Hit points are kept in step across both devices. Local damage sends the damage dealt under
 /// this object's name, and each device rolls its own drop.
 /// </summary>
 [Serializable]
@@ -25,16 +25,24 @@ public class DestructableObjectMP : MonoBehaviour
 
 	public virtual void TakeRemoteDamage(string hp)
 	{
-	    // The value received is absolute, so a repeated message leaves the same total instead of
-	    // subtracting again.
-	    HitPoints = float.Parse(hp);
+	    // The value received is the other device's damage, so hits dealt on both devices at
+	    // nearly the same time all count.
+	    if (!(HitPoints > 0))
+	    {
+	        return;
+	    }
+	    HitPoints -= float.Parse(hp, System.Globalization.CultureInfo.InvariantCulture);
 	    ResolveDamage();
 	}
 
 	public virtual void TakeDamage(float damageAmount)
 	{
+		if (!(HitPoints > 0))
+		{
+			return;
+		}
 		HitPoints -= damageAmount;
-		GameKitBinding.sendData(((UnityEngine.Object)this).name, "TakeRemoteDamage", HitPoints.ToString(), true);
+		GameKitBinding.sendData(((UnityEngine.Object)this).name, "TakeRemoteDamage", damageAmount.ToString(System.Globalization.CultureInfo.InvariantCulture), true);
 		this.ResolveDamage();
 	}
 

@@ -83,7 +83,7 @@ public class EnemyControllerMP : MonoBehaviour {
 				
 				string message = null;
 				// Message is "x|y|z|targetName", the four tokens SyncTheEnemy requires.
-				message = transform.position.x + "|" + transform.position.y + "|" + transform.position.z + "|";
+				message = transform.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "|" + transform.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "|" + transform.position.z.ToString(System.Globalization.CultureInfo.InvariantCulture) + "|";
 				foreach (Transform o  in TargetList){
 					// TargetDistance still holds the distance from the last pick, so a switch
 					// happens only when another player is closer than that.
@@ -122,7 +122,7 @@ public class EnemyControllerMP : MonoBehaviour {
 			float x, y, z;
 			// Rejects NaN and infinity as well as unparsable text, so a bad packet cannot move the
 			// enemy to an invalid position.
-			if( !float.TryParse( tokens[0], out x ) || !float.TryParse( tokens[1], out y ) || !float.TryParse( tokens[2], out z ) || !IsFinite( x ) || !IsFinite( y ) || !IsFinite( z ) ){
+			if( !float.TryParse( tokens[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x ) || !float.TryParse( tokens[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y ) || !float.TryParse( tokens[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out z ) || !IsFinite( x ) || !IsFinite( y ) || !IsFinite( z ) ){
 				Debug.Log("ERROR> EnemyControllerMP.SyncTheEnemy did not recieve valid data" );
 				return;
 			}
@@ -157,9 +157,10 @@ public class EnemyControllerMP : MonoBehaviour {
 	}
 	
 	public virtual  void MoveTowardsTarget (){
-		// Reads Target before the null check below, so Target must already be set.
-		TargetDistance = Vector3.Distance(transform.position, Target.position);
-		if(TargetDistance > AttackRange){
+		// With no target (its player gone) the enemy only idles.
+		if(Target != null)
+			TargetDistance = Vector3.Distance(transform.position, Target.position);
+		if(Target != null && TargetDistance > AttackRange){
 			Vector3 forward = transform.TransformDirection(Vector3.forward);
 			controller.SimpleMove(forward * onGroundSpeed);
 			
@@ -178,7 +179,8 @@ public class EnemyControllerMP : MonoBehaviour {
 		}
 		// Queues the idle clip behind whatever is playing so the enemy settles back to idle.
 		MeshObject.animation.CrossFadeQueued(IdleAnimations[0].name, 0.2f, QueueMode.CompleteOthers);
-		RotateTowardsTarget();
+		if(Target != null)
+			RotateTowardsTarget();
 	}
 	public virtual  void RotateTowardsTarget (){
 	
@@ -218,7 +220,7 @@ public class EnemyControllerMP : MonoBehaviour {
 		else if( tokens.Length != 2 )
 			Debug.Log("ERROR>> EnemyController.takeRemoteDamage: Did not receieve enough params" );
 		else {
-			if( !float.TryParse( tokens[0], out damage ) || !IsFinite( damage ) || !int.TryParse( tokens[1], out randomChance ) ){
+			if( !float.TryParse( tokens[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out damage ) || !IsFinite( damage ) || !int.TryParse( tokens[1], System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out randomChance ) ){
 				Debug.Log("ERROR>> EnemyController.takeRemoteDamage: Did not receive valid params" );
 				return;
 			}
@@ -250,8 +252,10 @@ public class EnemyControllerMP : MonoBehaviour {
 				Transform indicator = transform.Find("TargetIndicator(Clone)");
 				if(indicator != null){
 					Debug.Log(name + "Point G" );
-					// Unparented before Destroy so the indicator is not destroyed with the enemy.
+					// Unparented before Destroy so the indicator is not destroyed with the enemy, and reset as
+					// on a local kill.
 					indicator.transform.parent = null;
+					indicator.SendMessage("Reset");
 					Debug.Log(name + "Point H" );
 				}
 				foreach (Transform o  in TargetList){
@@ -271,6 +275,9 @@ public class EnemyControllerMP : MonoBehaviour {
 	}
 	
 	public virtual  void TakeDamage ( float damage  ){
+		// As in takeRemoteDamage, a hit on an enemy already killed this frame is ignored.
+		if(HitPoints <= 0)
+			return;
 		HitPoints -= damage;
 		// Rolled once here and sent with the damage so the remote copy picks the same drop instead
 		// of rolling its own.
@@ -280,7 +287,7 @@ public class EnemyControllerMP : MonoBehaviour {
 		damageString = string.Empty + (-damage);
 		hitPointTextClone.SendMessage("SetTextAmount", damageString);
 		// Message is "damage|roll", which takeRemoteDamage expects as exactly two tokens.
-		GameKitBinding.sendData(gameObject.name, "takeRemoteDamage", damage + "|" + randomChance, true);
+		GameKitBinding.sendData(gameObject.name, "takeRemoteDamage", damage.ToString(System.Globalization.CultureInfo.InvariantCulture) + "|" + randomChance, true);
 
 		BroadcastMessage("FlashObjectMaterial");
 		if(HitPoints <= 0){
