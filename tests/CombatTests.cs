@@ -90,6 +90,11 @@ public class CombatTests
 			Play("wait 3");
 			Assert.Equal(goblin, Enemy("Goblin").transform.position);
 			Assert.DoesNotContain(World.Log.Skip(lines), l => l == "HIT" || l == "MISS");
+			// Killed with no target (the pet is dead), the Goblin still goes.
+			Enemy("Goblin").SendMessage("TakeDamage", 100f);
+			Play("wait 0.1");
+			Assert.Null(Enemy("Goblin"));
+			Assert.DoesNotContain(World.Log, l => l.Contains("Exception"));
 		}
 	}
 

@@ -188,9 +188,9 @@ public class EnemyController : MonoBehaviour
 		{
 			Vector3 tempVec3;
 			tempVec3 = new Vector3();
-			tempVec3.x = float.Parse(tempStr[0]);
-			tempVec3.y = float.Parse(tempStr[1]);
-			tempVec3.z = float.Parse(tempStr[2]);
+			tempVec3.x = float.Parse(tempStr[0], System.Globalization.CultureInfo.InvariantCulture);
+			tempVec3.y = float.Parse(tempStr[1], System.Globalization.CultureInfo.InvariantCulture);
+			tempVec3.z = float.Parse(tempStr[2], System.Globalization.CultureInfo.InvariantCulture);
 			// Example: a 3-unit gap is ignored; a 10-unit gap teleports the enemy to the received
 			// position.
 			if (!(Vector3.Distance(tempVec3, transform.position) <= 8f))
@@ -243,6 +243,7 @@ public class EnemyController : MonoBehaviour
 		if (!(TargetDistance <= AttackRange))
 		{
 			Mode = EnemyMode.Pursue;
+			return;
 		}
 		// The next attack time is fireRate plus a random offset within ±fireRateRange/2. Example:
 		// rate 0.6 and range 0.6 give a delay between 0.3 and 0.9 seconds.
@@ -306,6 +307,10 @@ public class EnemyController : MonoBehaviour
 
 	public virtual void TryAttackProjectile()
 	{
+		if (Target == null)
+		{
+			return;
+		}
 		float targetDodge = ((PetController)Target.gameObject.GetComponent(typeof(PetController))).DodgePercentage + PetController.DodgeMod;
 		float chanceToHit = AttackPercentage;
 		chanceToHit -= targetDodge;
@@ -370,6 +375,10 @@ public class EnemyController : MonoBehaviour
 
 	public virtual void RangedAttack()
 	{
+		if (Target == null)
+		{
+			return;
+		}
 		print("FIRE PROJECTILE");
 		Transform projInst = (Transform)Instantiate(Projectile, ProjectileEmit.position, Quaternion.identity);
 		projInst.transform.LookAt(Target.position);
@@ -386,7 +395,7 @@ public class EnemyController : MonoBehaviour
 		if (UnityEngine.Random.Range(0, 250) == 0)
 		{
 			string tempStr = null;
-			tempStr = string.Concat(new object[] { transform.position.x, "|", transform.position.y, "|", transform.position.z, "|" });
+			tempStr = string.Concat(new object[] { transform.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture), "|", transform.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture), "|", transform.position.z.ToString(System.Globalization.CultureInfo.InvariantCulture), "|" });
 			foreach (Transform i in TargetList)
 			{
 				if (!(!((Vector3.Distance(i.position, transform.position) < TargetDistance))))
@@ -431,8 +440,8 @@ public class EnemyController : MonoBehaviour
 		}
 		else
 		{
-			tempDam = float.Parse(tempChunk[0]);
-			tempChance = int.Parse(tempChunk[1]);
+			tempDam = float.Parse(tempChunk[0], System.Globalization.CultureInfo.InvariantCulture);
+			tempChance = int.Parse(tempChunk[1], System.Globalization.CultureInfo.InvariantCulture);
 			HitPoints -= tempDam;
 			Transform tempUI = (Transform)Instantiate(HitPointText, TextHelper.position, Quaternion.identity);
 			string damString = string.Empty + (-tempDam);
@@ -445,8 +454,9 @@ public class EnemyController : MonoBehaviour
 				Instantiate(Explosion, transform.position, Quaternion.identity);
 				int tempDrop;
 				tempDrop = new int();
-				// The loot roll comes from the sender, so both peers drop the same item. A roll at
-				// or below Loot1 leaves tempDrop at 0, the same item as the Loot1–Loot2 band.
+				// The loot roll comes from the sender, so both peers drop the same item; a key carrier
+				// drops the key on both. A roll at or below Loot1 leaves tempDrop at 0, the same item
+				// as the Loot1–Loot2 band.
 				if (tempChance > Loot1 && tempChance <= Loot2)
 				{
 					tempDrop = 0;
@@ -459,13 +469,18 @@ public class EnemyController : MonoBehaviour
 				{
 					tempDrop = 2;
 				}
+				if (HasKey)
+				{
+					tempDrop = 3;
+				}
 				Instantiate(PickUp[tempDrop], transform.position, Quaternion.identity);
 				// The target indicator is unparented before Destroy so it is not destroyed along
-				// with the enemy.
+				// with the enemy, and reset as on a local kill.
 				Transform tempTarget = transform.Find("TargetIndicator(Clone)");
 				if ((tempTarget != null))
 				{
 					((Transform)tempTarget.transform).parent = null;
+					tempTarget.SendMessage("Reset");
 				}
 				foreach (Transform i in TargetList)
 				{
@@ -479,6 +494,12 @@ public class EnemyController : MonoBehaviour
 
 	public virtual void TakeDamage(float damage)
 	{
+		// As in takeRemoteDamage, a hit on an enemy already killed this frame (Destroy waits for
+		// the frame's end) is ignored, so loot and XP are not granted twice.
+		if (!(HitPoints > 0))
+		{
+			return;
+		}
 		HitPoints -= damage;
 		// 20% of hits reset nextFire to now, letting the enemy retaliate at once; other hits
 		// restart the normal attack delay.
@@ -500,7 +521,7 @@ public class EnemyController : MonoBehaviour
 		MeshObject.animation.CrossFade(HitAnimation.name, 0);
 		if (multiplayer)
 		{
-			GameKitBinding.sendData(this.name, "takeRemoteDamage", damage + "|" + tempChance, true);
+			GameKitBinding.sendData(this.name, "takeRemoteDamage", damage.ToString(System.Globalization.CultureInfo.InvariantCulture) + "|" + tempChance, true);
 		}
 		this.BroadcastMessage("FlashDamageMaterial");
 		if (!(HitPoints > 0))
@@ -544,7 +565,10 @@ public class EnemyController : MonoBehaviour
 				tempTarget.SendMessage("Reset");
 			}
 			MessageAward tempMessage = new MessageAward(PointAmount, 1, string.Empty, string.Empty);
-			Target.SendMessage("GainXP", XPAmount);
+			if (Target != null)
+			{
+				Target.SendMessage("GainXP", XPAmount);
+			}
 			GameController.EnemyOn = false;
 			new MessageEnemyOff();
 			Destroy(gameObject);
