@@ -113,6 +113,16 @@ public class CareTests
 			Buy("Food", "FeedOn");
 			Assert.Equal(0.5f, Pref("Hunger"));
 			Assert.Equal(0.5f, Bar("Slider_FeedInfo"));
+			// A touch held off the ground drops no food; released over the ground it sends the pet nowhere.
+			Input.mousePosition = new Vector3(512, 760, 0);
+			Input.Set(KeyCode.Mouse0, true);
+			Host.Run(0.2f);
+			Input.mousePosition = new Vector3(512, 150, 0);
+			Input.Set(KeyCode.Mouse0, false);
+			Host.Run(0.2f);
+			Assert.Null(GameObject.Find("Berries(Clone)"));
+			Assert.DoesNotContain(World.Log, l => l.Contains("Exception"));
+			Assert.True(GameController.PlayerActive);
 			Host.Exec("tap 512 150 0.3");
 			Assert.NotNull(GameObject.Find("Berries(Clone)"));
 			Host.Run(3);

@@ -171,12 +171,15 @@ public class FeedingController : MonoBehaviour {
 		}
 		
 		if(Input.GetButtonUp("Fire1") || Input.GetMouseButtonUp(0)) {
-			// Only a release over the layer hands control back and sends the pet to the food.
+			// Only a release over the layer hands control back, and it sends the pet to the food if
+			// the hold dropped any.
 			if (Physics.Raycast(ray.origin, ray.direction, out hit, 500, layerMask))
         	{
 				GameController.PlayerActive = true;
-				PetTarget.LookAtTarget = Food.position;
-				PetTarget.MoveToTargetPosition = Food.position;
+				if(Food != null) {
+					PetTarget.LookAtTarget = Food.position;
+					PetTarget.MoveToTargetPosition = Food.position;
+				}
 			}
 		}
 	}
