@@ -27,6 +27,10 @@ public class EffectsTests
 			Assert.False(Has("SolidWhiteOutFX(Clone)"));
 			Assert.Equal(0.4f, GameObject.Find("GUI").transform.Find("Music").audio.volume);
 			Assert.Equal(new Vector3(0, 4.5f, -990), GameObject.Find("Button_LoadOut").transform.position);
+			// Anchored on the left of the GUI camera's view, an object's left edge lies on the view's left edge.
+			Camera gui = GameObject.Find("GUICamera").camera;
+			ViewportPosition left = World.Make<ViewportPosition>("LeftAnchored", v => { v.gameObject.AddComponent<MeshRenderer>().size = new Vector3(2, 1, 1); v.guiCamera = gui; v.viewportPosition = new Vector3(0, 0.5f, 0); v.type = BoundsType.CenterLeft; });
+			Assert.Equal(gui.ViewportToWorldPoint(Vector3.zero).x, left.renderer.bounds.min.x, 3);
 
 			// A heal's hit text shows and goes; the crate breaks: the explosion throws debris and six sparks, gone later.
 			Exec("key E", "wait 0.5");
@@ -65,7 +69,7 @@ public class EffectsTests
 			Exec("click Button_Pause", "click Button_Screenshot", "click Button_UploadScreenshot", "wait 0.1");
 			Assert.Equal("Icon_Shara", GameObject.Find("Button_CharacterSelect").renderer.material.mainTexture.name);
 			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "screenshot1.png")));
-			Assert.True(File.Exists(Path.Combine(Application.dataPath, "SavedScreen.png")));
+			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "SavedScreen.png"))); // the app's own folder is read-only on a phone
 		}
 	}
 

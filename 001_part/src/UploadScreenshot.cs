@@ -22,6 +22,6 @@ public class UploadScreenshot : MonoBehaviour {
 		byte[] bytes = tex.EncodeToPNG();
 		// The texture is not needed after encoding, and destroying it releases its memory.
 		Destroy(tex);
-		File.WriteAllBytes(Application.dataPath + "/SavedScreen.png", bytes);
+		File.WriteAllBytes(Application.persistentDataPath + "/SavedScreen.png", bytes);
 	}
 }

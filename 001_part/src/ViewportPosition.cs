@@ -27,36 +27,36 @@ public class ViewportPosition : MonoBehaviour {
 		viewportPosition.z = transform.localPosition.z;
 		// guiCamera must be assigned before Awake runs, or this call fails.
 		Vector3 worldPos = guiCamera.ViewportToWorldPoint(viewportPosition);
-		// For a Left anchor the centre moves left by half the width, so the left edge sits on the
+		// For a Left anchor the centre moves right by half the width, so the left edge sits on the
 		// point; Top and Bottom shift the same way on y. Center moves nothing.
 		switch (type)
 		{
 			case BoundsType.CenterLeft:
-				if (renderer) worldPos.x -= renderer.bounds.extents.x;
-				break;
-			case BoundsType.CenterRight:
 				if (renderer) worldPos.x += renderer.bounds.extents.x;
 				break;
-			case BoundsType.TopLeft:
+			case BoundsType.CenterRight:
 				if (renderer) worldPos.x -= renderer.bounds.extents.x;
+				break;
+			case BoundsType.TopLeft:
+				if (renderer) worldPos.x += renderer.bounds.extents.x;
 				if (renderer) worldPos.y -= renderer.bounds.extents.y;
 				break;
 			case BoundsType.TopCenter:
 				if (renderer) worldPos.y -= renderer.bounds.extents.y;
 				break;
 			case BoundsType.TopRight:
-				if (renderer) worldPos.x += renderer.bounds.extents.x;
+				if (renderer) worldPos.x -= renderer.bounds.extents.x;
 				if (renderer) worldPos.y -= renderer.bounds.extents.y;
 				break;
 			case BoundsType.BottomLeft:
-				if (renderer) worldPos.x -= renderer.bounds.extents.x;
+				if (renderer) worldPos.x += renderer.bounds.extents.x;
 				if (renderer) worldPos.y += renderer.bounds.extents.y;
 				break;
 			case BoundsType.BottomCenter:
 				if (renderer) worldPos.y += renderer.bounds.extents.y;
 				break;
 			case BoundsType.BottomRight:
-				if (renderer) worldPos.x += renderer.bounds.extents.x;
+				if (renderer) worldPos.x -= renderer.bounds.extents.x;
 				if (renderer) worldPos.y += renderer.bounds.extents.y;
 				break;
 		}
@@ -79,31 +79,31 @@ public class ViewportPosition : MonoBehaviour {
 			switch (type)
 			{
 				case BoundsType.CenterLeft:
-					pos.x += renderer.bounds.extents.x;
-					break;
-				case BoundsType.CenterRight:
 					pos.x -= renderer.bounds.extents.x;
 					break;
-				case BoundsType.TopLeft:
+				case BoundsType.CenterRight:
 					pos.x += renderer.bounds.extents.x;
+					break;
+				case BoundsType.TopLeft:
+					pos.x -= renderer.bounds.extents.x;
 					pos.y += renderer.bounds.extents.y;
 					break;
 				case BoundsType.TopCenter:
 					pos.y += renderer.bounds.extents.y;
 					break;
 				case BoundsType.TopRight:
-					pos.x -= renderer.bounds.extents.x;
+					pos.x += renderer.bounds.extents.x;
 					pos.y += renderer.bounds.extents.y;
 					break;
 				case BoundsType.BottomLeft:
-					pos.x += renderer.bounds.extents.x;
+					pos.x -= renderer.bounds.extents.x;
 					pos.y -= renderer.bounds.extents.y;
 					break;
 				case BoundsType.BottomCenter:
 					pos.y -= renderer.bounds.extents.y;
 					break;
 				case BoundsType.BottomRight:
-					pos.x -= renderer.bounds.extents.x;
+					pos.x += renderer.bounds.extents.x;
 					pos.y -= renderer.bounds.extents.y;
 					break;
 			}
