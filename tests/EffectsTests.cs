@@ -13,6 +13,7 @@ public class EffectsTests
 		var server = World.Play("TitleScreen");
 		Exec("wait 3");
 		PlayerPrefs.SetFloat("MusicVolume", 0.4f);
+		PlayerPrefs.SetFloat("SoundVolume", 0.5f);
 		Exec("scene Level_1-1");
 		return server;
 	}
@@ -81,7 +82,9 @@ public class EffectsTests
 			Exec("wait 3");
 			Input.mousePosition = new Vector3(600, 300, 0);
 			Input.Set(KeyCode.Mouse0, true);
-			Host.Run(1.5f);
+			Host.Run(0.2f);
+			Assert.Equal(0.15f, GameObject.Find("Player").audio.volume); // the pet's steps at the sound setting
+			Host.Run(1.3f);
 			ParticleEmitter sparkle = GameObject.Find("PointerParticles").particleEmitter;
 			Input.Set(KeyCode.Mouse0, false);
 			Host.Run(0.02f);

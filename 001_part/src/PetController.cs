@@ -140,7 +140,7 @@ public class PetController : MonoBehaviour
 	private float blinkIntervalRate;
 	private int blinkState = 0;
 	
-	private int SoundVolumeMod = 1;
+	private float SoundVolumeMod = 1;
 	private bool onGround = true;
 	private bool jumping = false;
 	private float landingTime;
@@ -257,8 +257,7 @@ public class PetController : MonoBehaviour
 		
 		Level = PlayerPrefs.GetInt(CharacterName + "Level");
 		
-		// The cast truncates toward zero, so the volume multiplier is always a whole number.
-		SoundVolumeMod = (int)PlayerPrefs.GetFloat("SoundVolume");
+		SoundVolumeMod = PlayerPrefs.GetFloat("SoundVolume");
 		// The loop starts muted. MoveTowardsTarget raises the volume only while walking.
 		audio.volume = 0;
 		audio.Play();
@@ -699,11 +698,11 @@ public class PetController : MonoBehaviour
 		print(AttackChance);
 
 		// The int overload excludes the upper bound, so the roll is 0 to 99. For example, attack
-		// 70 against dodge 50 gives a chance of 20, and the rolls 0 to 20 hit, which is 21 of the
+		// 70 against dodge 50 gives a chance of 20, and the rolls 0 to 19 hit, which is 20 of the
 		// 100 values.
 		var HitCheck = UnityEngine.Random.Range (0, 100);
 			
-		if (HitCheck <= AttackChance)
+		if (HitCheck < AttackChance)
 		{
 			print("HIT");	
 			DealDamage();
@@ -735,7 +734,7 @@ public class PetController : MonoBehaviour
 
 		var HitCheck = UnityEngine.Random.Range (0, 100);
 			
-		if (HitCheck <= AttackChance)
+		if (HitCheck < AttackChance)
 		{
 			print("HIT");	
 			DealDamageProjectle(target);
@@ -1123,7 +1122,7 @@ public class PetController : MonoBehaviour
 
 	//Sound Controls
 	public virtual void AdjustSoundVolume(){
-		SoundVolumeMod = (int)PlayerPrefs.GetFloat("SoundVolume");
+		SoundVolumeMod = PlayerPrefs.GetFloat("SoundVolume");
 	}
 	
 	public virtual void OnCollisionEnter()
