@@ -48,10 +48,11 @@ public class AnimationEvents : MonoBehaviour {
     
     public IEnumerator TrailOff (int TrailValue) {     
         // Setting the time to 0 clears the trail at once; the object is disabled two seconds
-        // later.
+        // later, unless TrailOn has shown it again since.
         TrailFX[TrailValue].time = 0;
         yield return new WaitForSeconds(2);
-        TrailFX[TrailValue].active = false;         
+        if (TrailFX[TrailValue].time == 0)
+            TrailFX[TrailValue].active = false;         
     }
     
     //Event Fired from Attack Animation
@@ -67,9 +68,7 @@ public class AnimationEvents : MonoBehaviour {
     }
     
     public void ProjectileAttackRotation (float rotation) {
-        // This scales the current volume, so repeated calls keep lowering it, unlike the calls
-        // that set the volume outright.
-        audio.volume = audio.volume * PlayerPrefs.GetFloat ("SoundVolume");
+        audio.volume = PlayerPrefs.GetFloat ("SoundVolume");
         audio.PlayOneShot(Projectile);
         SendMessageUpwards("RangedAttackRotation", rotation);
     }
@@ -79,7 +78,7 @@ public class AnimationEvents : MonoBehaviour {
     }
    
     public void RangedBoomerangAttackSpecial (float rotation) {
-        audio.volume = audio.volume * PlayerPrefs.GetFloat ("SoundVolume");
+        audio.volume = PlayerPrefs.GetFloat ("SoundVolume");
         audio.PlayOneShot(Projectile);
         SendMessageUpwards("BoomerangAttackSpecial", rotation);
     }

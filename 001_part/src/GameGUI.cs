@@ -1202,8 +1202,7 @@ public class GameGUI : MonoBehaviour {
 		
 		int CharacterNumber = PlayerPrefs.GetInt("Character");
 		
-		// Each call spawns a new character and overwrites CharacterFinish without removing the
-		// previous instance.
+		// Each call spawns a new character into CharacterFinish; LoadOutResume removes it.
 		this.CharacterFinish = (Transform)Instantiate(this.CharacterPrefab[CharacterNumber]
 			,this.CharacterPosLoadOut.position
 			,this.CharacterPosLoadOut.rotation
@@ -1259,6 +1258,7 @@ public class GameGUI : MonoBehaviour {
 	
 	public virtual void LoadOutResume(){
 		
+		Destroy(CharacterFinish.gameObject);
 		Time.timeScale = 1;
 		GameController.PlayerActive = true;
 		UpdateSlidersOn = true;

@@ -16,9 +16,8 @@ public class HitTextController : MonoBehaviour
 		Color color = prevColor;
 		color.a = 0;
 	  	AnimateScale.Do(gameObject, EZAnimation.ANIM_MODE.To, new Vector3(2, 2, 2), new Vector3(1, 1, 1), EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.ElasticOut), LifeTime*0.3f, 0, null, null);
-		// The fade starts at half of LifeTime, so with LifeTime 2 it waits 1 second and is still
-		// running when the object is destroyed.
-		FadeText.Do(SpriteTextObj, EZAnimation.ANIM_MODE.By, prevColor, color, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.Linear), LifeTime, LifeTime*0.5f, null, null);
+		// The fade to transparent starts at half of LifeTime and takes the other half.
+		FadeText.Do(SpriteTextObj, EZAnimation.ANIM_MODE.FromTo, prevColor, color, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.Linear), LifeTime*0.5f, LifeTime*0.5f, null, null);
 		
 		// A mostly upward push with a random sideways part sends each hit number on a different
 		// path.
