@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -48,7 +49,14 @@ public class TitleTests
 	{
 		using (World.Play("TitleScreen"))
 		{
-			Play("wait 1");
+			// A device set to a comma decimal separator reads the server's point decimals as sent.
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try { Play("wait 1"); }
+			finally { CultureInfo.CurrentCulture = culture; }
+			Assert.Equal(2.95f, PlayerPrefsX.GetFloatArray("SharaAttackRateX")[1]);
+			Assert.Equal(0.001f, PlayerPrefsX.GetFloatArray("SharaColossusChargeX")[0]);
+			Assert.Equal(2.9f, PlayerPrefsX.GetFloatArray("GoblinAttackRateX")[1]);
 			foreach (string hero in new[] { "Shara", "Snubbs", "Stig", "Gongo", "Tiko", "Zira" })
 				Assert.Equal(Enumerable.Range(1, 20), PlayerPrefsX.GetIntArray(hero + "LevelX"));
 			Assert.Equal(115, PlayerPrefsX.GetIntArray("ZiraMaxHitPointsX")[1]);

@@ -149,9 +149,8 @@ public class StoreWebCalls : MonoBehaviour
       		if (lines[i] != String.Empty) 
        		{
 				BankAmountArray[i] = int.Parse(values[0]);
-				// float.Parse uses the current culture, so the decimal separator depends on the
-				// device settings.
-				BankCostArray[i] = float.Parse(values[1]);
+				// The server sends the cost with a point, whatever the device's settings.
+				BankCostArray[i] = float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture);
 				BankTypeArray[i] = values[2];
 				}
 			}

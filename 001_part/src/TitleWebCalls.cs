@@ -111,11 +111,11 @@ public class TitleWebCalls : MonoBehaviour {
 	        	                NextXPArray[i] = int.Parse(values[4]);
 					MaxHealthArray[i] = int.Parse(values[5]);
 					VarDamageArray[i] = int.Parse(values[6]);
-        	                	AttackRateArray[i] = float.Parse(values[7]);
-	        	                AttackRateRangeArray[i] = float.Parse(values[8]);
-	        	                ColossusChargeArray[i] = float.Parse(values[9]);
-					SpecialChargeArray[i] = float.Parse(values[10]);
-					ColossusDurationArray[i] = float.Parse(values[11]);
+        	                	AttackRateArray[i] = float.Parse(values[7], System.Globalization.CultureInfo.InvariantCulture);
+	        	                AttackRateRangeArray[i] = float.Parse(values[8], System.Globalization.CultureInfo.InvariantCulture);
+	        	                ColossusChargeArray[i] = float.Parse(values[9], System.Globalization.CultureInfo.InvariantCulture);
+					SpecialChargeArray[i] = float.Parse(values[10], System.Globalization.CultureInfo.InvariantCulture);
+					ColossusDurationArray[i] = float.Parse(values[11], System.Globalization.CultureInfo.InvariantCulture);
 					ProjectileDamageArray[i] = int.Parse(values[12]);
 					MeleeDamageArray[i] = int.Parse(values[13]);
 					SpecialDamageArray[i] = int.Parse(values[14]);
@@ -265,8 +265,8 @@ public class TitleWebCalls : MonoBehaviour {
 	        	                ArmorArray[i] = int.Parse(values[4]);
 	        	                DamageArray[i] = int.Parse(values[5]);
 					VarDamageArray[i] = int.Parse(values[6]);
-        	                	AttackRateArray[i] = float.Parse(values[7]);
-	        	                AttackRateRangeArray[i] = float.Parse(values[8]);
+        	                	AttackRateArray[i] = float.Parse(values[7], System.Globalization.CultureInfo.InvariantCulture);
+	        	                AttackRateRangeArray[i] = float.Parse(values[8], System.Globalization.CultureInfo.InvariantCulture);
         			        	Loot1Array[i] = int.Parse(values[9]);
         				Loot2Array[i] = int.Parse(values[10]);
         				Loot3Array[i] = int.Parse(values[11]);
