@@ -64,7 +64,7 @@ public class PetRoomTests
 	}
 
 	[Fact]
-	public void BarsClampAndTimeAwayCountsItsMinutesOnly()
+	public void BarsClampAndTimeAwayCountsEveryMinute()
 	{
 		Room(98, new TimeSpan(2, 5, 0) + TimeSpan.FromSeconds(5), ("Crystals", 9995), ("Coins", 1234), ("PetXP", 97));
 		Assert.Equal(100, PlayerPrefs.GetInt("PetEnergy"));
@@ -75,7 +75,7 @@ public class PetRoomTests
 		Assert.Equal(0f, Bar("Slider_Energy"));
 
 		Room(0, new TimeSpan(2, 5, 0) + TimeSpan.FromSeconds(5));
-		Assert.Equal(15, PlayerPrefs.GetInt("PetEnergy"));
+		Assert.Equal(100, PlayerPrefs.GetInt("PetEnergy"));
 		Assert.Equal("00", Text("Text_Coins"));
 	}
 

@@ -292,9 +292,8 @@ public class GameController_old : MonoBehaviour
 	
 	public virtual void  SetUpHUD()
 	{
-		// Only the Minutes component of the time difference is used, so 2 h 5 min away gives 5 * 3
-		// = 15 energy.
-		int minutesAway = TimeMaster.difference.Minutes;
+		// Every whole minute away counts, so 7 min away gives 7 * 3 = 21 energy.
+		int minutesAway = (int)TimeMaster.difference.TotalMinutes;
 		int energyGain = minutesAway * 3;
 		// A missing PetXP key is taken as a fresh save, and all stats are seeded together.
 		if(!PlayerPrefs.HasKey("PetXP"))
