@@ -208,6 +208,17 @@ public class TitleTests
 			Assert.InRange(Find("Slider_Loading").GetComponent<UISlider>().Value, 0.2f, 0.8f);
 			Play("wait 0.5");
 			Assert.Equal("Level_2-2", Application.loadedLevelName);
+
+			// A level list with three indicators: its end lights and selects the third.
+			LevelsController three = World.Make<LevelsController>("Scroll_Levels3", l =>
+			{
+				l.LevelSlider = l.gameObject.AddComponent<UIScrollList>();
+				l.Indicators = new[] { 0, 1, 2 }.Select(i => Scenes.Shape("Indicator" + i, l.gameObject, Vector3.zero, Vector3.one).renderer).ToArray();
+				l.IndicatorImage = Scenes.Texs(2);
+			});
+			Play("scroll Scroll_Levels3 0.9", "wait 0.1");
+			Assert.Equal(2, LevelsController.selection);
+			Assert.Same(three.IndicatorImage[1], three.Indicators[2].material.mainTexture);
 		}
 	}
 

@@ -19,15 +19,12 @@ public class LevelsController : MonoBehaviour {
 	public virtual void Update() {
       float scrollPosition = LevelSlider.ScrollPosition;
         ResetIndicators();
-        // Only the first two segments are checked, so past segment*2 every indicator stays reset
-        // and selection keeps its last value.
-        if(scrollPosition <= segment) {
-	    	Indicators[0].material.SetTexture("_MainTex", IndicatorImage[1]);
-            selection = 0;
+        // Each segment lights its own indicator and selects it, whatever the number of indicators.
+        for (int i=0;i<Indicators.Length; i++){
+        if((i == 0 || scrollPosition > segment*i) && scrollPosition <= segment*(i+1)) {
+            Indicators[i].material.SetTexture("_MainTex", IndicatorImage[1]);
+            selection = i;
         }
-        if(scrollPosition > segment && scrollPosition <= segment*2) {
-            Indicators[1].material.SetTexture("_MainTex", IndicatorImage[1]);
-            selection = 1;
         }
 	}
 		
