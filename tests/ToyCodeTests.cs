@@ -108,6 +108,9 @@ public class ToyCodeTests
 			GameObject logo = Find("Logo_RU");
 			Assert.True(logo.active && logo.renderer.enabled);
 			Assert.Equal("logo_ru", logo.renderer.material.mainTexture.name);
+			// Shown again, the label keeps its one copy.
+			Play("click Button_Quit", "click Button_QuitNo");
+			Assert.Single(Find("Panel_Main").transform.Cast<Transform>(), t => t.name == "RU_SpriteText(Clone)");
 			Play("click Button_Play", "click Button_Scan");
 			copy = GameObject.Find("RU_SpriteText(Clone)").GetComponent<SpriteText>();
 			Assert.Equal("ВВЕДИТЕ КОД ИГРУШКИ", copy.Text);

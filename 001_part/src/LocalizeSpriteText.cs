@@ -10,6 +10,7 @@ public class LocalizeSpriteText : MonoBehaviour
 	TextAsset RU_Text;
 	Material RU_Material;
 	GameObject RU_SpriteText;
+	GameObject RU_Copy;
 	
 	public virtual void OnEnable(){
 	NewText = Language.Get(TextField);
@@ -25,7 +26,11 @@ public class LocalizeSpriteText : MonoBehaviour
 		RU_SpriteText = (GameObject) Resources.Load("RU_SpriteText", typeof(GameObject));
 		// The original text is cleared so that only the spawned Russian copy is seen.
 		SpriteTextComp.Text = "";
-		GameObject spawnedSprite =(GameObject) Instantiate(RU_SpriteText, transform.position, transform.rotation);
+		// The copy is spawned on the first enable only and reused when the object is enabled again.
+		if(RU_Copy == null){
+		RU_Copy =(GameObject) Instantiate(RU_SpriteText, transform.position, transform.rotation);
+		}
+		GameObject spawnedSprite = RU_Copy;
 		spawnedSprite.transform.parent = transform.parent;
 		spawnedSprite.transform.localScale = transform.localScale;
 		SpriteTextComp = (SpriteText) spawnedSprite.GetComponent(typeof(SpriteText));
