@@ -167,6 +167,11 @@ public class CareTests
 		Assert.Equal("Panel_AR", Panel("PanelManager_Game"));
 		Assert.Equal(1, PetController.DamageMod);
 		Assert.Null(GameObject.Find("Ball(Clone)"));
+
+		// A timer left for its game to start shows its starting value from the start.
+		TextTimer timer = World.Make<TextTimer>("Text_Timer", t => { t.TextDisplay = t.gameObject.AddComponent<SpriteText>(); t.TimerLengthInSeconds = 30; });
+		Host.Run(1);
+		Assert.Equal("30", timer.TextDisplay.Text);
 	}
 
 	[Fact]

@@ -50,8 +50,7 @@ public class TextTimer : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// This shows the starting value. It only sets displayTime and does not write it to
-	/// TextDisplay.
+	/// This shows the starting value on TextDisplay.
 	/// </summary>
 	public void DisplayProperTime()
 	{
@@ -65,6 +64,7 @@ public class TextTimer : MonoBehaviour
 			currentTime = TimerLengthInSeconds;
 			break;			
 		}
+		Minutes = (int)(currentTime / 60);
 		
 		switch(display)
 		{
@@ -97,6 +97,7 @@ public class TextTimer : MonoBehaviour
 			displayTime = String.Format("{0}:{1:00.00}", Minutes, currentTime);
 			break;			
 		}
+		TextDisplay.Text = displayTime;
 	}
 
 	
