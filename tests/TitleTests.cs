@@ -21,8 +21,10 @@ public class TitleTests
 			Assert.Equal("SplashScreen", Application.loadedLevelName);
 			Assert.Equal(1f, image.color.a);
 			Play("wait 0.2");
-			Assert.Equal("TitleScreen", Application.loadedLevelName);
+			Assert.Equal("SplashScreen", Application.loadedLevelName);
 			Assert.InRange(image.color.a, 0.5f, 0.99f);
+			Play("wait 1");
+			Assert.Equal("TitleScreen", Application.loadedLevelName);
 		}
 	}
 

@@ -20,7 +20,7 @@ public class SplashScreen : MonoBehaviour
 	public void Start()
 	{
 		FadeMaterial.Do(Image1.renderer.material, EZAnimation.ANIM_MODE.FromTo, Solid, Alpha, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.Linear), FadeTime, DisplayTime, null, null );
-		Invoke("Screen2", DisplayTime);
+		Invoke("Screen2", DisplayTime + FadeTime);
 	}
 	
 	
