@@ -81,7 +81,8 @@ public class StoreItem : MonoBehaviour
 	
 	public virtual void SetLock()
 	{
-		Text_UnlockLevel.Text = string.Empty;
+		// A locked item shows the level that unlocks it.
+		Text_UnlockLevel.Text = string.Empty + ItemUnlockLevel;
 			
 	// Only ever removes the lock. An item that is already unlocked is never relocked.
 	if(PlayerPrefs.GetInt("ItemUnlocked" + ItemNumber) == 1)
