@@ -24,6 +24,8 @@ public class HelperLevel : MonoBehaviour {
 		print("Level_"+WorldNumber+"-"+LevelNumber);
 		print(TotalStars);
 		if(TotalStars>0){
+			Button.controlIsEnabled = true;
+			BackGround.active = true;
 			// Each star has its own key, the level key plus " Star1" to " Star3", and it shows
 			// only when its stored value is above zero.
 			int HasStar1 =PlayerPrefs.GetInt("Level_"+WorldNumber+"-"+LevelNumber+" Star1");
