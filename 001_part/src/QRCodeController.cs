@@ -419,9 +419,11 @@ public class QRCodeController : MonoBehaviour
 		
 		
 		
-		//Text feedback as to what the user unlocked
-		if (text.length == 1) Text_Title.Text = string.Empty + Language.Get("YOU_UNLOCKED") + text[0] + "!";
-		if (text.length == 2) Text_Title.Text = string.Empty + Language.Get("YOU_UNLOCKED") + text[0] + "\n" + Language.Get("AND") + "\n" + text[1] + "!";
+		//Text feedback as to what the user unlocked, on the label of the current language
+		SpriteText title = Text_Title;
+		if (Language.CurrentLanguage() == LanguageCode.RU) title = Text_Title_RU;
+		if (text.length == 1) title.Text = string.Empty + Language.Get("YOU_UNLOCKED") + text[0] + "!";
+		if (text.length == 2) title.Text = string.Empty + Language.Get("YOU_UNLOCKED") + text[0] + "\n" + Language.Get("AND") + "\n" + text[1] + "!";
 
 	}
 	
