@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -20,8 +21,10 @@ public class TitleTests
 			Assert.Equal("SplashScreen", Application.loadedLevelName);
 			Assert.Equal(1f, image.color.a);
 			Play("wait 0.2");
-			Assert.Equal("TitleScreen", Application.loadedLevelName);
+			Assert.Equal("SplashScreen", Application.loadedLevelName);
 			Assert.InRange(image.color.a, 0.5f, 0.99f);
+			Play("wait 1");
+			Assert.Equal("TitleScreen", Application.loadedLevelName);
 		}
 	}
 
@@ -48,7 +51,14 @@ public class TitleTests
 	{
 		using (World.Play("TitleScreen"))
 		{
-			Play("wait 1");
+			// A device set to a comma decimal separator reads the server's point decimals as sent.
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try { Play("wait 1"); }
+			finally { CultureInfo.CurrentCulture = culture; }
+			Assert.Equal(2.95f, PlayerPrefsX.GetFloatArray("SharaAttackRateX")[1]);
+			Assert.Equal(0.001f, PlayerPrefsX.GetFloatArray("SharaColossusChargeX")[0]);
+			Assert.Equal(2.9f, PlayerPrefsX.GetFloatArray("GoblinAttackRateX")[1]);
 			foreach (string hero in new[] { "Shara", "Snubbs", "Stig", "Gongo", "Tiko", "Zira" })
 				Assert.Equal(Enumerable.Range(1, 20), PlayerPrefsX.GetIntArray(hero + "LevelX"));
 			Assert.Equal(115, PlayerPrefsX.GetIntArray("ZiraMaxHitPointsX")[1]);
@@ -200,6 +210,17 @@ public class TitleTests
 			Assert.InRange(Find("Slider_Loading").GetComponent<UISlider>().Value, 0.2f, 0.8f);
 			Play("wait 0.5");
 			Assert.Equal("Level_2-2", Application.loadedLevelName);
+
+			// A level list with three indicators: its end lights and selects the third.
+			LevelsController three = World.Make<LevelsController>("Scroll_Levels3", l =>
+			{
+				l.LevelSlider = l.gameObject.AddComponent<UIScrollList>();
+				l.Indicators = new[] { 0, 1, 2 }.Select(i => Scenes.Shape("Indicator" + i, l.gameObject, Vector3.zero, Vector3.one).renderer).ToArray();
+				l.IndicatorImage = Scenes.Texs(2);
+			});
+			Play("scroll Scroll_Levels3 0.9", "wait 0.1");
+			Assert.Equal(2, LevelsController.selection);
+			Assert.Same(three.IndicatorImage[1], three.Indicators[2].material.mainTexture);
 		}
 	}
 
