@@ -125,5 +125,26 @@ public class PetRoomTests
 		Assert.True(top > 0.5f, "top " + top);
 		Host.Run(2);
 		Assert.Equal(0f, pet.position.y, 1);
+
+		// Standing on a raised spot right under the target, it hops again.
+		GameObject step = new GameObject("Step");
+		step.AddComponent<BoxCollider>();
+		step.tag = "Ground";
+		step.transform.position = new Vector3(pet.position.x, 0.5f, pet.position.z);
+		pet.position = new Vector3(pet.position.x, 1, pet.position.z);
+		pet.rotation = Quaternion.identity; // the walk toward the point above tilted it
+		PetTarget.MoveToTargetPosition = pet.position + Vector3.up * 1.5f;
+		EpicController.Mode = GameplayMode.Feed;
+		top = 0;
+		for (int i = 0; i < 120; i++) { Host.Run(1f / 60); top = Math.Max(top, pet.position.y); }
+		EpicController.Mode = GameplayMode.Normal;
+		Assert.True(top > 1.5f, "top " + top);
+
+		// Its hits go to the activity of its mode.
+		HitTriggers feed = GameObject.Find("Feed").AddComponent<HitTriggers>(), petting = GameObject.Find("Petting").AddComponent<HitTriggers>();
+		EpicController.Mode = GameplayMode.Petting;
+		pet.SendMessage("HitTrigger");
+		EpicController.Mode = GameplayMode.Normal;
+		Assert.Equal((0, 1), (feed.Count, petting.Count));
 	}
 }

@@ -51,3 +51,10 @@ static class World
 		return c;
 	}
 }
+
+// Counts the HitTrigger messages it takes, for the pet's activity objects, which no class of the game takes them on.
+class HitTriggers : MonoBehaviour
+{
+	public int Count;
+	void HitTrigger() => Count++;
+}

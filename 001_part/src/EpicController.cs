@@ -125,7 +125,7 @@ public class EpicController : MonoBehaviour
 			FeedActivity.SendMessage("HitTrigger");
 			break;
 		case GameplayMode.Petting:
-			FeedActivity.SendMessage("HitTrigger");
+			PettingActivity.SendMessage("HitTrigger");
 			break;}
 	}
 	
@@ -177,10 +177,10 @@ public class EpicController : MonoBehaviour
 	
 	public virtual void  JumpTowardsTarget()
 	{
-		// Flattening the target to y = 0 makes the approach a horizontal distance check, while the
-		// real height gap is tested separately below.
+		// Flattening the target and the pet to y = 0 makes the approach a horizontal distance
+		// check, while the real height gap is tested separately below.
 		Vector3 target = new Vector3(PetTarget.MoveToTargetPosition.x, (float)0, PetTarget.MoveToTargetPosition.z);
-		this.TargetDistance = Vector3.Distance(this.transform.position, target);
+		this.TargetDistance = Vector3.Distance(new Vector3(this.transform.position.x, (float)0, this.transform.position.z), target);
 		if (this.TargetDistance >= (float)0.25)
 		{
 			//rotate towards the target
