@@ -118,7 +118,7 @@ public static partial class Scenes
 			p.defaultJumpAmount = new[] { 300 };
 			p.jumpAmountVariation = new[] { 50 };
 			p.rotationDamping = 10;
-			p.attackRadius = new[] { 1f };
+			p.attackRadius = new[] { 1f, 1.2f };
 			p.attackDistance = new[] { 2.5f, 3f };
 			p.damageAmount = new[] { 10f, 20f };
 			p.TextHelper = Obj("TextHelper", g, Vector3.up * 2).transform;

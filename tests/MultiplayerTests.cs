@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -50,16 +51,35 @@ public class MultiplayerTests
 		Assert.True(Vector3.Distance(P2.transform.position, new Vector3(6, 0, 2)) < 1.5f);
 		Play("peer Adventure player2Action 20|0|0|Ground|20|0|0|Ground");
 		Assert.Equal(new Vector3(20, 0, 0), P2.transform.position);
-		Play("peer Adventure player2Action 3|0|0|Destructable|-4|1.5|6|Crate1");
-		Assert.Equal("Crate1", P2.TargetObject.name);
-		Assert.Equal(3.5f, P2.LookAtTarget.y);
-		Assert.Equal(1.5f, P2.TargetBounds);
+		// The numbers go and come with a decimal point whatever the device's language.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Play("peer Adventure player2Action 3|0|0|Destructable|-4|1.5|6|Crate1", "tap Crate2");
+			Assert.Equal("Crate1", P2.TargetObject.name);
+			Assert.Equal(3.5f, P2.LookAtTarget.y);
+			Assert.Equal(1.5f, P2.TargetBounds);
+			Assert.Matches(@"^GameKit send Adventure player2Action -3\|0\|0\|Destructable\|-?\d+(\.\d+)?\|\d+(\.\d+)?\|\d+(\.\d+)?\|Crate2$", Sent("Adventure player2Action"));
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 		Play("peer Adventure Player2AssignedNewTarget Nobody");
 		Assert.Equal("Crate1", P2.TargetObject.name);
 		Play("peer Adventure Player2AssignedNewTarget Guard");
 		Assert.Equal("Guard", P2.TargetObject.name);
 		Assert.Equal(0.5f, P2.TargetBounds);
 		Assert.Equal(GameObject.Find("Guard").transform, Object.FindObjectsOfType(typeof(Indicator)).Cast<Indicator>().Single(i => i.Pet == P2.gameObject).transform.parent);
+		// Targets gone here: Player2 walks to the tapped point.
+		Play("peer Adventure player2Action 3|0|0|Destructable|-4|1.5|6|Gone", "peer Adventure player2Action 3|0|0|Enemy|1|0|17|Gone");
+		Assert.False(Logged("Exception"));
+		Assert.Equal((null, new Vector3(1, 0, 17)), (P2.TargetObject, P2.MoveToTargetPosition));
+
+		// Its hits go to the activity of its mode.
+		HitTriggers feed = new GameObject("Feed").AddComponent<HitTriggers>(), petting = new GameObject("Petting").AddComponent<HitTriggers>();
+		(PetMultiplayerController.FeedActivity, PetMultiplayerController.PettingActivity) = (feed.gameObject, petting.gameObject);
+		P2.Mode = GameplayMode.Petting;
+		P2.HitTrigger();
+		Assert.Equal((0, 1), (feed.Count, petting.Count));
 	}
 
 	[Fact]
@@ -149,9 +169,14 @@ public class MultiplayerTests
 		Play("wait 0.3");
 		Assert.False(shot);
 
+		// Feed: standing on a raised spot right under its target, it jumps.
+		GameObject step = new GameObject("Step");
+		step.AddComponent<BoxCollider>().size = new Vector3(2, 3, 2);
+		step.transform.position = P2.transform.position;
+		P2.transform.position += Vector3.up * 1.5f;
 		P2.Mode = GameplayMode.Feed;
 		P2.MoveToTargetPosition = P2.transform.position + Vector3.up;
 		Play("wait 0.3");
-		Assert.True(P2.transform.position.y > 0.2f);
+		Assert.True(P2.transform.position.y > 1.7f);
 	}
 }

@@ -104,9 +104,10 @@ public class AdventureMultiplayerController : MonoBehaviour
 					string tag = raycastHit.transform.gameObject.tag;
 					string str = null;
 					// The wire format is eight '|'-separated fields: pet x, y, z, then tag, then
-					// hit point x, y, z, then object name. player2Action rejects any other count,
-					// so a name containing '|' breaks the message.
-					str = Pet.transform.position.x + "|" + Pet.transform.position.y + "|" + Pet.transform.position.z + "|" + tag + "|" + raycastHit.point.x + "|" + raycastHit.point.y + "|" + raycastHit.point.z + "|" + raycastHit.transform.gameObject.name;
+					// hit point x, y, z, then object name, the numbers with a decimal point whatever
+					// the device's language. player2Action rejects any other count, so a name
+					// containing '|' breaks the message.
+					str = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}", Pet.transform.position.x, Pet.transform.position.y, Pet.transform.position.z, tag, raycastHit.point.x, raycastHit.point.y, raycastHit.point.z, raycastHit.transform.gameObject.name);
                     // This is sent before the tag is handled, so the partner receives every tap,
                     // including pickups and interactive objects.
                     GameKitBinding.sendData("Adventure", "player2Action", str, true);
@@ -302,15 +303,16 @@ public class AdventureMultiplayerController : MonoBehaviour
 	    string tag;
 	    string targetName;  
 
-		// float.Parse throws on any field that is not a number.
-		location.x = float.Parse(paramList[0]);
-		location.y = float.Parse(paramList[1]);
-		location.z = float.Parse(paramList[2]);
+		// float.Parse throws on any field that is not a number; the numbers come with a decimal
+		// point, as Update sends them.
+		location.x = float.Parse(paramList[0], System.Globalization.CultureInfo.InvariantCulture);
+		location.y = float.Parse(paramList[1], System.Globalization.CultureInfo.InvariantCulture);
+		location.z = float.Parse(paramList[2], System.Globalization.CultureInfo.InvariantCulture);
 		tag = paramList[3];
 
-		targetLocation.x = float.Parse(paramList[4]);
-		targetLocation.y = float.Parse(paramList[5]);
-		targetLocation.z = float.Parse(paramList[6]);
+		targetLocation.x = float.Parse(paramList[4], System.Globalization.CultureInfo.InvariantCulture);
+		targetLocation.y = float.Parse(paramList[5], System.Globalization.CultureInfo.InvariantCulture);
+		targetLocation.z = float.Parse(paramList[6], System.Globalization.CultureInfo.InvariantCulture);
 		targetName = paramList[7];
 		
         // The partner pet is snapped to the sender's reported position only when it has drifted
@@ -332,9 +334,11 @@ public class AdventureMultiplayerController : MonoBehaviour
 		{
 			Player2Controller.LookAtTarget = targetLocation;
 			Player2Controller.LookAtTarget.y = Player2Controller.LookAtTarget.y + 2;
-			// The target is found by name, so names must be the same on both devices.
+			// The target is found by name, so names must be the same on both devices; one gone
+			// here already leaves the partner pet walking to the tapped point.
 			Player2Controller.TargetObject = GameObject.Find(targetName);
 			Player2Controller.MoveToTargetPosition = targetLocation;
+			if (Player2Controller.TargetObject == null) return;
 			PointerP2.position = targetLocation;
 			PointerP2.parent = Player2Controller.TargetObject.transform;
 			Player2Controller.TargetBounds = Player2Controller.TargetObject.renderer.bounds.size.x;
@@ -348,6 +352,7 @@ public class AdventureMultiplayerController : MonoBehaviour
 			PetP2.transform.LookAt(targetLocation);
 			Player2Controller.TargetObject = GameObject.Find(targetName);
 			Player2Controller.MoveToTargetPosition = targetLocation;
+			if (Player2Controller.TargetObject == null) return;
 			PointerP2.position = targetLocation;
 			PointerP2.parent = Player2Controller.TargetObject.transform;
 			Player2Controller.TargetBounds = ((EnemyControllerMP)Player2Controller.TargetObject.GetComponent(typeof(EnemyControllerMP))).RendererObj.bounds.size.x / 3;
@@ -362,7 +367,7 @@ public class AdventureMultiplayerController : MonoBehaviour
 		
 		else if (selectedTag == "Ground")
 		{
-			PetController.Mode = GameplayMode.Normal;
+			Player2Controller.Mode = GameplayMode.Normal;
 			PointerP2.parent = null;
 			Player2Controller.MoveToTargetPosition = targetLocation;
 			Player2Controller.LookAtTarget = targetLocation;

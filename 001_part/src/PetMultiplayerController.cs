@@ -244,7 +244,7 @@ public class PetMultiplayerController : MonoBehaviour
                 FeedActivity.SendMessage("HitTrigger");
                 break;            
             case GameplayMode.Petting:
-                FeedActivity.SendMessage("HitTrigger");
+                PettingActivity.SendMessage("HitTrigger");
                 break;    
                 
         }
@@ -326,12 +326,12 @@ public class PetMultiplayerController : MonoBehaviour
         if (TargetDistance <= attackDistance[Elder]+TargetBounds){
         
             //Calculate where the attack sphere will be based on the current heading
-            Vector3 meleeDirection = transform.TransformDirection(Vector3.forward) * attackDistance[0];
+            Vector3 meleeDirection = transform.TransformDirection(Vector3.forward) * attackDistance[Elder];
             attackPos = transform.position + meleeDirection;
             
             Transform meleeObj = (Transform) Instantiate( MeleeObj, attackPos, Quaternion.identity );
             MeleeTrigger meleeScript = (MeleeTrigger) meleeObj.gameObject.GetComponent ( typeof(MeleeTrigger) );
-	        meleeScript.size = attackRadius[0];	
+	        meleeScript.size = attackRadius[Elder];	
             
             // Damage is rolled between 0.5x and 1.5x the base and rounded up, so a base of 10
             // gives 5 to 15.
@@ -366,8 +366,9 @@ public class PetMultiplayerController : MonoBehaviour
     
     public void Heal (float healAmount) {
         HitPoints += healAmount;
-	    // Healing is clamped to 0..TotalHitPoints, and the health bar is not refreshed here.
+	    // Healing is clamped to 0..TotalHitPoints, and the health bar shows it.
 	    HitPoints = Mathf.Clamp (HitPoints, 0, TotalHitPoints);
+        HealthSlider.Value = (HitPoints/TotalHitPoints);
         Transform TextObj;
         TextObj = (Transform)Instantiate(TextHeal, TextHelper.position, Quaternion.identity);
         
@@ -456,7 +457,7 @@ public class PetMultiplayerController : MonoBehaviour
         // Y is flattened so only horizontal distance decides when to stop walking and start
         // jumping.
         Vector3 MoveToTargetPositionFlat = new Vector3(MoveToTargetPosition.x, 0 , MoveToTargetPosition.z);
-        TargetDistance = Vector3.Distance(transform.position, MoveToTargetPositionFlat);
+        TargetDistance = Vector3.Distance(new Vector3(transform.position.x, 0, transform.position.z), MoveToTargetPositionFlat);
         
         // check for fixed move distance
         if (TargetDistance >= 1) {        
