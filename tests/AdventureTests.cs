@@ -131,7 +131,7 @@ public class AdventureTests
 	[Fact]
 	public void InteractiveAndTriggerObjectsPlayAwardAndReload()
 	{
-		using (Level())
+		using (Level(() => PlayerPrefs.SetFloat("SoundVolume", 0.5f)))
 		{
 			Do("tap Statue", "wait 0.5");
 			Assert.True(Find("Statue").animation.IsPlaying("StatueTouch"));
@@ -154,6 +154,8 @@ public class AdventureTests
 			for (int i = 0; i < 50 && Int("Points") < 250; i++) Do("wait 0.1");
 			Assert.True(Find("Bush").animation.IsPlaying("BushShake"));
 			Assert.Equal(250, Int("Points"));
+			// Each touch's sound plays at the sound setting.
+			Assert.Equal(0.5f, Find("IndicatorSound").audio.volume);
 		}
 	}
 

@@ -47,6 +47,10 @@ public class CombatTests
 			Assert.Equal(("Goblin", "Level 2", 1f), (Text("Text_EnemyName"), Text("Text_EnemyLevel"), Slider("Slider_EnemyHealth")));
 			Play("wait 2");
 			Assert.InRange(Vector3.Distance(goblin.transform.position, Pet), 1, Math.Min(far - 1, 2.5f));
+			// A pickup taken in the fight, then the Goblin tapped again: the enemy stays on.
+			UnityEngine.Object.Instantiate(Find("Crate").GetComponent<DestructableObject>().PickUp[0], Pet + new Vector3(1, 1, -2), Quaternion.identity);
+			Play("wait 1.5", "tap Coin(Clone)", "tap Goblin(Clone)");
+			Assert.True(GameController.EnemyOn);
 			int points = PlayerPrefs.GetInt("Points");
 			TrailRenderer trail = goblin.MeshObject.GetComponent<AnimationEvents>().TrailFX[0];
 			bool shook = false, swept = false;

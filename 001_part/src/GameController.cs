@@ -213,7 +213,10 @@ public class GameController : MonoBehaviour
 				string HitTag = hit.transform.gameObject.tag;
 				
 				PetController.Mode = GameplayMode.Normal;
-				EnemyOn = false;
+				// Only a tap that takes a new target clears the enemy flag: a pickup, an interactive
+				// object or the targeted enemy itself leaves an enemy on.
+				if (HitTag == "Destructable" || (HitTag == "Ground" && Time.time >= NextGroundTouch))
+					EnemyOn = false;
 
 				// The pointer is created on the first world hit and then reused; CharacterNumber
 				// from PlayerPrefs must be a valid index into PointerMesh.
@@ -233,9 +236,8 @@ public class GameController : MonoBehaviour
 						
 						PetTarget.MoveToTargetPosition = hit.point;
 	
-						// This multiplies the current volume, so each selection scales it again;
-						// with SoundVolume 0.5 it goes 1, 0.5, 0.25 over three plays.
-						IndicatorSound.volume = (IndicatorSound.volume * PlayerPrefs.GetFloat("SoundVolume"));
+						// Each play takes the saved sound setting, e.g. SoundVolume 0.5 plays at 0.5.
+						IndicatorSound.volume = PlayerPrefs.GetFloat("SoundVolume");
 						IndicatorSound.Play();
 						
 						Pointer.position = hit.transform.position;
@@ -260,7 +262,7 @@ public class GameController : MonoBehaviour
 						var MessageNewTargetObj3 = new MessageNewTarget();
 						hit.transform.gameObject.SendMessage("TouchObject");
 	
-						IndicatorSound.volume = (IndicatorSound.volume * PlayerPrefs.GetFloat("SoundVolume"));
+						IndicatorSound.volume = PlayerPrefs.GetFloat("SoundVolume");
 						IndicatorSound.Play();
 					
 						LastSelected = hit.transform.gameObject;
@@ -280,7 +282,7 @@ public class GameController : MonoBehaviour
 							int rand = Random.Range(PlayerPrefs.GetInt("Coins_MinRandom"), PlayerPrefs.GetInt("Coins_MaxRandom"));
 							MessageAward messageAward = new MessageAward(rand, Award.Coin, "", "");  
 							
-							CoinSound.volume = (CoinSound.volume * PlayerPrefs.GetFloat("SoundVolume"));
+							CoinSound.volume = PlayerPrefs.GetFloat("SoundVolume");
 							CoinSound.Play();
 	
 							var textobj = (Transform)Instantiate(TextCoin, hit.transform.position, Quaternion.identity);
@@ -300,7 +302,7 @@ public class GameController : MonoBehaviour
 							int rand = Random.Range(PlayerPrefs.GetInt("Akodomite_MinRandom"), PlayerPrefs.GetInt("Akodomite_MaxRandom"));
 							MessageAward messageAward = new MessageAward(rand, Award.Akodomite, "", "");
 							
-							GemSound.volume = (GemSound.volume * PlayerPrefs.GetFloat("SoundVolume"));
+							GemSound.volume = PlayerPrefs.GetFloat("SoundVolume");
 							GemSound.Play();
 							
 							var textobj = (Transform)Instantiate(TextAkodomite, hit.transform.position, Quaternion.identity);
@@ -315,7 +317,7 @@ public class GameController : MonoBehaviour
 						
 						if (hit.transform.name == "HealOrb(Clone)")
 						{
-							GemSound.volume = (GemSound.volume * PlayerPrefs.GetFloat("SoundVolume"));
+							GemSound.volume = PlayerPrefs.GetFloat("SoundVolume");
 							GemSound.Play();
 							
 							int healAmount = Random.Range(PlayerPrefs.GetInt("Health_MinRandom"), PlayerPrefs.GetInt("Health_MaxRandom"));
@@ -324,7 +326,7 @@ public class GameController : MonoBehaviour
 						
 						if (hit.transform.name == "Key(Clone)")
 						{
-							GemSound.volume = (GemSound.volume * PlayerPrefs.GetFloat("SoundVolume"));
+							GemSound.volume = PlayerPrefs.GetFloat("SoundVolume");
 							GemSound.Play();
 							
 							Pet.SendMessage("AquireKey");
@@ -387,7 +389,7 @@ public class GameController : MonoBehaviour
 		PetTarget.MoveToTargetPosition = Enemy.transform.position;
 		
 		
-		IndicatorSound.volume = (IndicatorSound.volume * PlayerPrefs.GetFloat("SoundVolume"));
+		IndicatorSound.volume = PlayerPrefs.GetFloat("SoundVolume");
 		IndicatorSound.Play();
 
 		// If HitPoints and TotalHitPoints are integer fields this is integer division and gives 0
@@ -437,7 +439,7 @@ public class GameController : MonoBehaviour
 
 		EnemyOn = true;
 		
-		IndicatorSound.volume = (IndicatorSound.volume * PlayerPrefs.GetFloat("SoundVolume"));
+		IndicatorSound.volume = PlayerPrefs.GetFloat("SoundVolume");
 		IndicatorSound.Play();
 
 		new MessageEnemyOn(EnemyControllerObj.EnemyName, "Level "+EnemyControllerObj.EnemyLevel, (EnemyControllerObj.HitPoints/EnemyControllerObj.TotalHitPoints));
@@ -493,8 +495,7 @@ public class GameController : MonoBehaviour
 	
 	public void player2Sync(string @params)
 	{
-		// The payload is "x|y|z"; float.Parse uses the current culture, so both peers must format
-		// decimals the same way.
+		// The payload is "x|y|z", the numbers with a decimal point whatever the device's language.
 		var sync = @params.Split(char.Parse("|"));
 		Vector3 pos = new Vector3();
 		
@@ -503,9 +504,9 @@ public class GameController : MonoBehaviour
 			Debug.Log("ERROR>> Adventure.Player2Sync: Did not receieve enough params");
 		else
 		{
-			pos.x = float.Parse(sync[0]);
-			pos.y = float.Parse(sync[1]);
-			pos.z = float.Parse(sync[2]);
+			pos.x = float.Parse(sync[0], System.Globalization.CultureInfo.InvariantCulture);
+			pos.y = float.Parse(sync[1], System.Globalization.CultureInfo.InvariantCulture);
+			pos.z = float.Parse(sync[2], System.Globalization.CultureInfo.InvariantCulture);
 
 			PetP2.transform.position = pos;
 		}	
@@ -526,15 +527,15 @@ public class GameController : MonoBehaviour
 			Debug.Log("ERROR>> Adventure.player2Action: Did not receieve enough params");
 		else
 		{
-			pos.x = float.Parse(sync[0]);
-			pos.y = float.Parse(sync[1]);
-			pos.z = float.Parse(sync[2]);
+			pos.x = float.Parse(sync[0], System.Globalization.CultureInfo.InvariantCulture);
+			pos.y = float.Parse(sync[1], System.Globalization.CultureInfo.InvariantCulture);
+			pos.z = float.Parse(sync[2], System.Globalization.CultureInfo.InvariantCulture);
 			
 			clickedObject = sync[3];
 			
-			look.x = float.Parse(sync[4]);
-			look.y = float.Parse(sync[5]);
-			look.z = float.Parse(sync[6]);
+			look.x = float.Parse(sync[4], System.Globalization.CultureInfo.InvariantCulture);
+			look.y = float.Parse(sync[5], System.Globalization.CultureInfo.InvariantCulture);
+			look.z = float.Parse(sync[6], System.Globalization.CultureInfo.InvariantCulture);
 			
 			objName = sync[7];
 
@@ -560,9 +561,11 @@ public class GameController : MonoBehaviour
 					// the target rather than its base.
 					Player2Controller.LookAtTarget.y = Player2Controller.LookAtTarget.y + 2;
 					
-					// A missing name makes TargetObject null, and the lines after it then throw.
+					// A name missing here (the object already gone) leaves player 2's pet walking
+					// to the tapped point.
 					Player2Controller.TargetObject = GameObject.Find(objName);
 					Player2Controller.MoveToTargetPosition = look;
+					if (Player2Controller.TargetObject == null) break;
 
 					PointerP2.position = look;
 					PointerP2.parent = Player2Controller.TargetObject.transform;
@@ -578,6 +581,7 @@ public class GameController : MonoBehaviour
 					
 					Player2Controller.TargetObject = GameObject.Find(objName);
 					Player2Controller.MoveToTargetPosition = look;
+					if (Player2Controller.TargetObject == null) break;
 
 					PointerP2.position = look;
 					PointerP2.parent = Player2Controller.TargetObject.transform;
@@ -593,8 +597,7 @@ public class GameController : MonoBehaviour
 				
 				case "Ground":
 					
-					// This sets the local pet's mode, not player 2's.
-					PetController.Mode = GameplayMode.Normal;
+					Player2Controller.Mode = GameplayMode.Normal;
 					PointerP2.parent = null;
 					
 					Player2Controller.MoveToTargetPosition = look;
