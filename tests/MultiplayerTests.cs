@@ -37,7 +37,9 @@ public class MultiplayerTests
 		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 		Play("peer Crate2 TakeRemoteDamage 0.25", "peer SpawnPoint2 SpawnedByOtherPlayer Enemy77", "peer Adventure player2Action 3|0|0|Enemy|1|0|17|Enemy77", "wait 4");
 		Assert.Null(GameObject.Find("Crate2"));
-		Assert.NotNull(Sent("Enemy77 takeRemoteDamage "));
+		// The partner's pet hits Enemy77 here, but its damage comes from the partner's device alone.
+		Assert.Null(Sent("Enemy77 takeRemoteDamage "));
+		Assert.Equal(40, GameObject.Find("Enemy77").GetComponent<EnemyControllerMP>().HitPoints);
 		Assert.True(P2.transform.position.z > 5);
 		Play("peer Enemy77 takeRemoteDamage 100|95", "wait 0.1");
 		Assert.Null(GameObject.Find("Enemy77"));

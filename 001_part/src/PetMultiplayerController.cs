@@ -339,7 +339,10 @@ public class PetMultiplayerController : MonoBehaviour
             //Round Up
             d = Mathf.Ceil(d);
             
-            TargetObject.SendMessage("TakeDamage", d, UnityEngine.SendMessageOptions.DontRequireReceiver);
+            // Only this device's own pet deals the damage; the partner's pet here only shows its
+            // hit, which comes from the partner's device.
+            if (name == "Player")
+                TargetObject.SendMessage("TakeDamage", d, UnityEngine.SendMessageOptions.DontRequireReceiver);
         } else {
             Mode = GameplayMode.Normal;
         }
