@@ -20,11 +20,19 @@ public class LevelsController : MonoBehaviour {
       float scrollPosition = LevelSlider.ScrollPosition;
         ResetIndicators();
         // Each segment lights its own indicator and selects it, whatever the number of indicators.
-        for (int i=0;i<Indicators.Length; i++){
-        if((i == 0 || scrollPosition > segment*i) && scrollPosition <= segment*(i+1)) {
-            Indicators[i].material.SetTexture("_MainTex", IndicatorImage[1]);
-            selection = i;
+        if(scrollPosition <= segment) {
+	    	Indicators[0].material.SetTexture("_MainTex", IndicatorImage[1]);
+            selection = 0;
         }
+        if(scrollPosition > segment && scrollPosition <= segment*2) {
+            Indicators[1].material.SetTexture("_MainTex", IndicatorImage[1]);
+            selection = 1;
+        }
+        for (int i=2;i<Indicators.Length; i++){
+            if(scrollPosition > segment*i && scrollPosition <= segment*(i+1)) {
+                Indicators[i].material.SetTexture("_MainTex", IndicatorImage[1]);
+                selection = i;
+            }
         }
 	}
 		
