@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -25,16 +24,13 @@ public class MultiplayerTests
 		Assert.NotNull(Sent("Crate1 TakeRemoteDamage "));
 		Assert.Null(GameObject.Find("Crate1"));
 		// Both devices hit Crate2 (10) at once, this one with a decimal comma: each sends its own damage, and all count.
-		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
-		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-		try
+		World.WithDecimalComma(() =>
 		{
 			GameObject.Find("Crate2").SendMessage("TakeDamage", 2.5f);
 			Assert.Equal("GameKit send Crate2 TakeRemoteDamage 2.5", Sent("Crate2 TakeRemoteDamage "));
 			Play("peer Crate2 TakeRemoteDamage 7.25", "wait 0.1");
 			Assert.NotNull(GameObject.Find("Crate2"));
-		}
-		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		});
 		Play("peer Crate2 TakeRemoteDamage 0.25", "peer SpawnPoint2 SpawnedByOtherPlayer Enemy77", "peer Adventure player2Action 3|0|0|Enemy|1|0|17|Enemy77", "wait 4");
 		Assert.Null(GameObject.Find("Crate2"));
 		// The partner's pet hits Enemy77 here, but its damage comes from the partner's device alone.
@@ -65,17 +61,14 @@ public class MultiplayerTests
 		Play("peer Adventure player2Action 20|0|0|Ground|20|0|0|Ground");
 		Assert.Equal(new Vector3(20, 0, 0), P2.transform.position);
 		// The numbers go and come with a decimal point whatever the device's language.
-		CultureInfo culture = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		try
+		World.WithDecimalComma(() =>
 		{
 			Play("peer Adventure player2Action 3|0|0|Destructable|-4|1.5|6|Crate1", "tap Crate2");
 			Assert.Equal("Crate1", P2.TargetObject.name);
 			Assert.Equal(3.5f, P2.LookAtTarget.y);
 			Assert.Equal(1.5f, P2.TargetBounds);
 			Assert.Matches(@"^GameKit send Adventure player2Action -3\|0\|0\|Destructable\|-?\d+(\.\d+)?\|\d+(\.\d+)?\|\d+(\.\d+)?\|Crate2$", Sent("Adventure player2Action"));
-		}
-		finally { CultureInfo.CurrentCulture = culture; }
+		});
 		Play("peer Adventure Player2AssignedNewTarget Nobody");
 		Assert.Equal("Crate1", P2.TargetObject.name);
 		Play("peer Adventure Player2AssignedNewTarget Guard");
@@ -109,9 +102,7 @@ public class MultiplayerTests
 		Play("peer Guard SyncTheEnemy " + (at.x + 1) + "|0|" + at.z + "|Player");
 		Assert.True(Vector3.Distance(at, guard.transform.position) < 1);
 		// The numbers go with a point, whatever this device's locale.
-		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
-		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-		try
+		World.WithDecimalComma(() =>
 		{
 			Play("peer Guard SyncTheEnemy -3.5|0|3.5|Player2");
 			Assert.True(Vector3.Distance(new Vector3(-3.5f, 0, 3.5f), guard.transform.position) < 0.5f);
@@ -123,8 +114,7 @@ public class MultiplayerTests
 			Assert.Null(Sent("Guard takeRemoteDamage"));
 			guard.SendMessage("TakeDamage", 0.5f);
 			Assert.StartsWith("GameKit send Guard takeRemoteDamage 0.5|", Sent("Guard takeRemoteDamage"));
-		}
-		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		});
 		Play("peer Guard takeRemoteDamage 30|60", "wait 0.1");
 		Assert.Null(GameObject.Find("Guard"));
 		Assert.Single(Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>(), t => t.CompareTag("PickUp"));

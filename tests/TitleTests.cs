@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -52,10 +51,7 @@ public class TitleTests
 		using (World.Play("TitleScreen"))
 		{
 			// A device set to a comma decimal separator reads the server's point decimals as sent.
-			CultureInfo culture = CultureInfo.CurrentCulture;
-			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-			try { Play("wait 1"); }
-			finally { CultureInfo.CurrentCulture = culture; }
+			World.WithDecimalComma(() => Play("wait 1"));
 			Assert.Equal(2.95f, PlayerPrefsX.GetFloatArray("SharaAttackRateX")[1]);
 			Assert.Equal(0.001f, PlayerPrefsX.GetFloatArray("SharaColossusChargeX")[0]);
 			Assert.Equal(2.9f, PlayerPrefsX.GetFloatArray("GoblinAttackRateX")[1]);

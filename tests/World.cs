@@ -41,6 +41,15 @@ static class World
 		return server;
 	}
 
+	// Runs the steps on a device set to a decimal comma (German), then puts the culture back.
+	public static void WithDecimalComma(System.Action steps)
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { steps(); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
+
 	// Builds objects as a loaded scene would: Awake waits until the fields are set.
 	public static T Make<T>(string name, System.Action<T> setup = null) where T : Component
 	{

@@ -395,7 +395,7 @@ public class EnemyController : MonoBehaviour
 		if (UnityEngine.Random.Range(0, 250) == 0)
 		{
 			string tempStr = null;
-			tempStr = string.Concat(new object[] { transform.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture), "|", transform.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture), "|", transform.position.z.ToString(System.Globalization.CultureInfo.InvariantCulture), "|" });
+			tempStr = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1}|{2}|", transform.position.x, transform.position.y, transform.position.z);
 			foreach (Transform i in TargetList)
 			{
 				if (!(!((Vector3.Distance(i.position, transform.position) < TargetDistance))))

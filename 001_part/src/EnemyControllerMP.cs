@@ -83,7 +83,7 @@ public class EnemyControllerMP : MonoBehaviour {
 				
 				string message = null;
 				// Message is "x|y|z|targetName", the four tokens SyncTheEnemy requires.
-				message = transform.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "|" + transform.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "|" + transform.position.z.ToString(System.Globalization.CultureInfo.InvariantCulture) + "|";
+				message = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1}|{2}|", transform.position.x, transform.position.y, transform.position.z);
 				foreach (Transform o  in TargetList){
 					// TargetDistance still holds the distance from the last pick, so a switch
 					// happens only when another player is closer than that.
