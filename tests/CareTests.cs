@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 24-27: the AR gate and the care games, played in a level from the title's download.
+// The AR gate and the care games, played in a level from the title's download.
 public class CareTests
 {
 	static IDisposable Level()

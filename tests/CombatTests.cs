@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The combat jobs (15-18, 28) played in Level_1-1 after the title's download, with the spawn trigger left of the start.
+// Combat played in Level_1-1 after the title's download, with the spawn trigger left of the start.
 public class CombatTests
 {
 	static void Play(params string[] lines) { foreach (string l in lines) Assert.True(Host.Exec(l), l); }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 30: the Multiplayer scene played from the host, the other device's messages given as `peer` lines.
+// The Multiplayer scene played from the host, the other device's messages given as `peer` lines.
 public class MultiplayerTests
 {
 	static void Play(params string[] lines)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 22 (store) and 23 (offer wall), played through the host's title and level.
+// The store and the offer wall, played through the host's title and level.
 public class StoreTests
 {
 	// The title with the server (the catalogues download), the given balances, then the level when asked.

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The title jobs (1-7) played through the host's SplashScreen, TitleScreen and LoadingScreen.
+// The title played through the host's SplashScreen, TitleScreen and LoadingScreen.
 public class TitleTests
 {
 	internal static void Play(params string[] lines) { foreach (string l in lines) Assert.True(Host.Exec(l), l); }

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static TitleTests;
 
-// Toy codes (job 8) and localized labels (job 9) through the title's scan panel and labels.
+// Toy codes and localized labels through the title's scan panel and labels.
 public class ToyCodeTests
 {
 	static string Text(string name) => Find(name).GetComponent<SpriteText>().Text;
