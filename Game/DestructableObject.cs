@@ -39,13 +39,13 @@ public class DestructableObject : MonoBehaviour {
 			Instantiate(Explosion, transform.position, Quaternion.identity);
 			// The drop table gives 0 to 60 (61%) for index 0, 61 to 90 (30%) for index 1, and 91
 			// to 99 (9%) for index 2. PickUp needs 3 entries.
-			int randomSeed = Random.Range(0,100);
+			int roll = Random.Range(0,100);
 			int randomIndex = 0;
-			if(randomSeed <= 60)
+			if(roll <= 60)
 				randomIndex = 0;
-			if(randomSeed > 60 && randomSeed <= 90)
+			if(roll > 60 && roll <= 90)
 				randomIndex = 1;
-			if(randomSeed > 90)
+			if(roll > 90)
 				randomIndex = 2;
 			
 			Transform PickUpObject = (Transform)Instantiate(PickUp[randomIndex], transform.position, Quaternion.identity);
@@ -55,10 +55,10 @@ public class DestructableObject : MonoBehaviour {
 			PickUpObject.eulerAngles = new Vector3(-90f, 0f, 0f);
 			
 			// The indicator is unparented before Destroy so it survives, then told to Reset.
-			Transform tempObj = transform.Find("TargetIndicator(Clone)");
-			if(tempObj != null) {
-				tempObj.transform.parent = null;
-				tempObj.SendMessage("Reset");
+			Transform indicator = transform.Find("TargetIndicator(Clone)");
+			if(indicator != null) {
+				indicator.transform.parent = null;
+				indicator.SendMessage("Reset");
 			}
 			
 			MessageAward msgAward = new MessageAward(Points, 1, "","");

@@ -23,7 +23,7 @@ public class DestructableObjectMP : MonoBehaviour
 		HitPoints = TotalHitPoints;
 	}
 
-	public virtual void TakeRemoteDamage(string hp)
+	public virtual void TakeRemoteDamage(string damageAmount)
 	{
 	    // The value received is the other device's damage, so hits dealt on both devices at
 	    // nearly the same time all count.
@@ -31,7 +31,7 @@ public class DestructableObjectMP : MonoBehaviour
 	    {
 	        return;
 	    }
-	    HitPoints -= float.Parse(hp, System.Globalization.CultureInfo.InvariantCulture);
+	    HitPoints -= float.Parse(damageAmount, System.Globalization.CultureInfo.InvariantCulture);
 	    ResolveDamage();
 	}
 
@@ -42,22 +42,21 @@ public class DestructableObjectMP : MonoBehaviour
 			return;
 		}
 		HitPoints -= damageAmount;
-		GameKitBinding.sendData(((UnityEngine.Object)this).name, "TakeRemoteDamage", damageAmount.ToString(System.Globalization.CultureInfo.InvariantCulture), true);
+		GameKitBinding.sendData(name, "TakeRemoteDamage", damageAmount.ToString(System.Globalization.CultureInfo.InvariantCulture), true);
 		this.ResolveDamage();
 	}
 
 	public virtual void ResolveDamage()
 	{
-		((Component)this).BroadcastMessage("FlashObjectMaterial");
-		int roll;
-		int pickUpIndex = default(int);
+		BroadcastMessage("FlashObjectMaterial");
 		// Written as !(x > 0), so zero, negative values and NaN all destroy the object.
 		if (!(HitPoints > 0))
 		{
-			UnityEngine.Object.Instantiate(this.Explosion, ((Component)this).transform.position, Quaternion.identity);
+			UnityEngine.Object.Instantiate(this.Explosion, transform.position, Quaternion.identity);
 			// Range(0, 100) yields 0..99. Rolls 0–60 pick index 0 (61%), 61–90 index 1 (30%) and
 			// 91–99 index 2 (9%). PickUp needs at least three entries.
-			roll = UnityEngine.Random.Range(0, 100);
+			int roll = UnityEngine.Random.Range(0, 100);
+			int pickUpIndex = 0;
 			if (roll <= 60)
 			{
 				pickUpIndex = 0;
@@ -70,20 +69,19 @@ public class DestructableObjectMP : MonoBehaviour
 			{
 				pickUpIndex = 2;
 			}
-			Transform pickUp = (Transform)UnityEngine.Object.Instantiate(this.PickUp[pickUpIndex], ((Component)this).transform.position, Quaternion.identity);
-			Transform indicator;
+			Transform pickUp = (Transform)UnityEngine.Object.Instantiate(this.PickUp[pickUpIndex], transform.position, Quaternion.identity);
 			Vector3 position = pickUp.position;
 			position.y = position.y + 2;
 			pickUp.position = position;
 			// The pointer is detached and reset before Destroy so it survives the object's
 			// removal.
-			indicator = ((Component)this).transform.Find("TargetIndicator(Clone)");
+			Transform indicator = transform.Find("TargetIndicator(Clone)");
 			if (indicator != null)
 			{
-				((Component)indicator).transform.parent = null;
-				((Component)indicator).SendMessage("Reset");
+				indicator.transform.parent = null;
+				indicator.SendMessage("Reset");
 			}
-			UnityEngine.Object.Destroy(((Component)this).gameObject);
+			UnityEngine.Object.Destroy(gameObject);
 		}
 	}
 }

@@ -72,12 +72,12 @@ public class EnemyController : MonoBehaviour
 			// Large sentinel so the first player checked always becomes the target; the loop keeps
 			// whichever player is nearest.
 			TargetDistance = 9999999f;
-			foreach (Transform i in TargetList)
+			foreach (Transform player in TargetList)
 			{
-				if (!(!((Vector3.Distance(i.position, transform.position) < TargetDistance))))
+				if (!(!((Vector3.Distance(player.position, transform.position) < TargetDistance))))
 				{
-					Target = i;
-					TargetDistance = Vector3.Distance(i.position, transform.position);
+					Target = player;
+					TargetDistance = Vector3.Distance(player.position, transform.position);
 				}
 			}
 		}
@@ -177,27 +177,26 @@ public class EnemyController : MonoBehaviour
 	/// Expects "x|y|z|targetName". Position is corrected only when the local copy has drifted more
 	/// than 8 units, so small differences don't cause visible snapping.
 	/// </summary>
-	public virtual void SyncTheEnemy(string @params)
+	public virtual void SyncTheEnemy(string parameters)
 	{
-		string[] tempStr = @params.Split("|"[0]);
-		if (tempStr.Length != 4)
+		string[] parts = parameters.Split("|"[0]);
+		if (parts.Length != 4)
 		{
 			Debug.Log("ERROR> EnemyControllerMP.SyncTheEnemy did not recieve valid data");
 		}
 		else
 		{
-			Vector3 tempVec3;
-			tempVec3 = new Vector3();
-			tempVec3.x = float.Parse(tempStr[0], System.Globalization.CultureInfo.InvariantCulture);
-			tempVec3.y = float.Parse(tempStr[1], System.Globalization.CultureInfo.InvariantCulture);
-			tempVec3.z = float.Parse(tempStr[2], System.Globalization.CultureInfo.InvariantCulture);
+			Vector3 position = new Vector3();
+			position.x = float.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture);
+			position.y = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+			position.z = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
 			// Example: a 3-unit gap is ignored; a 10-unit gap teleports the enemy to the received
 			// position.
-			if (!(Vector3.Distance(tempVec3, transform.position) <= 8f))
+			if (!(Vector3.Distance(position, transform.position) <= 8f))
 			{
-				transform.position = tempVec3;
+				transform.position = position;
 			}
-			Target = GameObject.Find(tempStr[3]).transform;
+			Target = GameObject.Find(parts[3]).transform;
 			TargetDistance = Vector3.Distance(Target.position, transform.position);
 		}
 	}
@@ -261,13 +260,11 @@ public class EnemyController : MonoBehaviour
 		// LookAt can pitch and roll the enemy toward a target at another height; zeroing the x and
 		// z quaternion parts keeps it upright, turning only about y.
 		transform.LookAt(Target.position);
-		int tempFloat = 0;
 		Quaternion tempRot = transform.localRotation;
-		tempRot.x = tempFloat;
+		tempRot.x = 0;
 		transform.localRotation = tempRot;
-		int tempFloat2 = 0;
 		Quaternion tempRot2 = transform.localRotation;
-		tempRot2.z = tempFloat2;
+		tempRot2.z = 0;
 		transform.localRotation = tempRot2;
 	}
 
@@ -285,8 +282,7 @@ public class EnemyController : MonoBehaviour
 		chanceToHit -= targetDodge;
 		chanceToHit = Mathf.Min(chanceToHit, 100);
 		print(chanceToHit);
-		int chanceResults = 0;
-		chanceResults = UnityEngine.Random.Range(0, 100);
+		int chanceResults = UnityEngine.Random.Range(0, 100);
 		if (chanceResults < chanceToHit)
 		{
 			print("HIT");
@@ -316,8 +312,7 @@ public class EnemyController : MonoBehaviour
 		chanceToHit -= targetDodge;
 		chanceToHit = Mathf.Min(chanceToHit, 100);
 		print(chanceToHit);
-		int chanceResults = 0;
-		chanceResults = UnityEngine.Random.Range(0, 100);
+		int chanceResults = UnityEngine.Random.Range(0, 100);
 		if (chanceResults < chanceToHit)
 		{
 			print("HIT");
@@ -353,8 +348,7 @@ public class EnemyController : MonoBehaviour
 	public virtual void TakeMiss()
 	{
 		Transform tempUI = (Transform)Instantiate(HitPointText, TextHelper.position, Quaternion.identity);
-		string damString = "MISS";
-		tempUI.SendMessage("SetTextAmount", damString);
+		tempUI.SendMessage("SetTextAmount", "MISS");
 	}
 
 	public virtual void _AreaEffect(MessageAreaEffect msg)
@@ -382,8 +376,8 @@ public class EnemyController : MonoBehaviour
 		print("FIRE PROJECTILE");
 		Transform projInst = (Transform)Instantiate(Projectile, ProjectileEmit.position, Quaternion.identity);
 		projInst.transform.LookAt(Target.position);
-		((GameObject)projInst.gameObject).name = "Projectile" + UnityEngine.Random.Range(0, 32768);
-		projInst.BroadcastMessage("setOwner", ((Transform)transform).gameObject, SendMessageOptions.DontRequireReceiver);
+		projInst.gameObject.name = "Projectile" + UnityEngine.Random.Range(0, 32768);
+		projInst.BroadcastMessage("setOwner", transform.gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 
 	/// <summary>
@@ -394,14 +388,13 @@ public class EnemyController : MonoBehaviour
 	{
 		if (UnityEngine.Random.Range(0, 250) == 0)
 		{
-			string tempStr = null;
-			tempStr = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1}|{2}|", transform.position.x, transform.position.y, transform.position.z);
-			foreach (Transform i in TargetList)
+			string tempStr = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1}|{2}|", transform.position.x, transform.position.y, transform.position.z);
+			foreach (Transform player in TargetList)
 			{
-				if (!(!((Vector3.Distance(i.position, transform.position) < TargetDistance))))
+				if (!(!((Vector3.Distance(player.position, transform.position) < TargetDistance))))
 				{
-					Target = i;
-					TargetDistance = Vector3.Distance(i.position, transform.position);
+					Target = player;
+					TargetDistance = Vector3.Distance(player.position, transform.position);
 				}
 			}
 			if (Target.gameObject.name == "Player")
@@ -420,14 +413,10 @@ public class EnemyController : MonoBehaviour
 		}
 	}
 
-	public virtual void takeRemoteDamage(string @params)
+	public virtual void takeRemoteDamage(string parameters)
 	{
 		Debug.Log(this.name + "has taking remote damage!");
-		string[] tempChunk = @params.Split("|"[0]);
-		float tempDam;
-		tempDam = new float();
-		int tempChance;
-		tempChance = new int();
+		string[] tempChunk = parameters.Split("|"[0]);
 		// A duplicate or late message for an enemy already at 0 HP is ignored, so loot and XP are
 		// not granted twice.
 		if (!(HitPoints > 0))
@@ -440,20 +429,18 @@ public class EnemyController : MonoBehaviour
 		}
 		else
 		{
-			tempDam = float.Parse(tempChunk[0], System.Globalization.CultureInfo.InvariantCulture);
-			tempChance = int.Parse(tempChunk[1], System.Globalization.CultureInfo.InvariantCulture);
+			float tempDam = float.Parse(tempChunk[0], System.Globalization.CultureInfo.InvariantCulture);
+			int tempChance = int.Parse(tempChunk[1], System.Globalization.CultureInfo.InvariantCulture);
 			HitPoints -= tempDam;
 			Transform tempUI = (Transform)Instantiate(HitPointText, TextHelper.position, Quaternion.identity);
-			string damString = string.Empty + (-tempDam);
-			tempUI.SendMessage("SetTextAmount", damString);
+			tempUI.SendMessage("SetTextAmount", string.Empty + (-tempDam));
 			this.BroadcastMessage("FlashObjectMaterial");
 			Debug.Log(this.name + "Flashing");
 			if (!(HitPoints > 0))
 			{
 				Debug.Log(this.name + "is dying");
 				Instantiate(Explosion, transform.position, Quaternion.identity);
-				int tempDrop;
-				tempDrop = new int();
+				int tempDrop = 0;
 				// The loot roll comes from the sender, so both peers drop the same item; a key carrier
 				// drops the key on both. A roll at or below Loot1 leaves tempDrop at 0, the same item
 				// as the Loot1–Loot2 band.
@@ -476,15 +463,15 @@ public class EnemyController : MonoBehaviour
 				Instantiate(PickUp[tempDrop], transform.position, Quaternion.identity);
 				// The target indicator is unparented before Destroy so it is not destroyed along
 				// with the enemy, and reset as on a local kill.
-				Transform tempTarget = transform.Find("TargetIndicator(Clone)");
-				if ((tempTarget != null))
+				Transform targetIndicator = transform.Find("TargetIndicator(Clone)");
+				if ((targetIndicator != null))
 				{
-					((Transform)tempTarget.transform).parent = null;
-					tempTarget.SendMessage("Reset");
+					targetIndicator.transform.parent = null;
+					targetIndicator.SendMessage("Reset");
 				}
-				foreach (Transform i in TargetList)
+				foreach (Transform player in TargetList)
 				{
-					i.SendMessage("GainXP", 25f);
+					player.SendMessage("GainXP", 25f);
 				}
 				Destroy(gameObject);
 			}
@@ -516,8 +503,7 @@ public class EnemyController : MonoBehaviour
 		// Rolled before the network send so the remote peer receives the same value to pick loot.
 		int tempChance = UnityEngine.Random.Range(0, 100);
 		Transform tempUI = (Transform)Instantiate(HitPointText, TextHelper.position, Quaternion.identity);
-		string damString = string.Empty + (-damage);
-		tempUI.SendMessage("SetTextAmount", damString);
+		tempUI.SendMessage("SetTextAmount", string.Empty + (-damage));
 		MeshObject.animation.CrossFade(HitAnimation.name, 0);
 		if (multiplayer)
 		{
@@ -527,8 +513,7 @@ public class EnemyController : MonoBehaviour
 		if (!(HitPoints > 0))
 		{
 			Instantiate(Explosion, transform.position, Quaternion.identity);
-			int tempDrop;
-			tempDrop = new int();
+			int tempDrop = 0;
 			// A key-carrying enemy always drops PickUp[3], so PickUp needs four entries when
 			// HasKey can be set.
 			if (HasKey)
@@ -551,18 +536,17 @@ public class EnemyController : MonoBehaviour
 				}
 			}
 			Transform newPU = (Transform)Instantiate(PickUp[tempDrop], transform.position, Quaternion.identity);
-			Transform tempTarget;
 			// The pickup is raised 2 units and rotated -90 about x.
-			float temp__2 = newPU.position.y + 2;
-			Vector3 temp__3 = newPU.position;
-			temp__3.y = temp__2;
-			newPU.position = temp__3;
+			float newY = newPU.position.y + 2;
+			Vector3 newPos = newPU.position;
+			newPos.y = newY;
+			newPU.position = newPos;
 			newPU.eulerAngles = new Vector3(-90, 0, 0);
-			tempTarget = transform.Find("TargetIndicator(Clone)");
-			if ((tempTarget != null))
+			Transform targetIndicator = transform.Find("TargetIndicator(Clone)");
+			if ((targetIndicator != null))
 			{
-				((Transform)tempTarget.transform).parent = ((Transform)null);
-				tempTarget.SendMessage("Reset");
+				targetIndicator.transform.parent = null;
+				targetIndicator.SendMessage("Reset");
 			}
 			MessageAward tempMessage = new MessageAward(PointAmount, 1, string.Empty, string.Empty);
 			if (Target != null)

@@ -61,10 +61,10 @@ public class EnemyControllerMP : MonoBehaviour {
 		// Large start value so the first player checked always becomes the target. Start assumes
 		// objects named "Player" and "Player2" exist.
 		TargetDistance = 9999999.0f;
-		foreach (Transform o  in TargetList){
-			if(Vector3.Distance(o.position, transform.position) < TargetDistance){
-				Target = o;
-				TargetDistance = Vector3.Distance(o.position, transform.position);
+		foreach (Transform player  in TargetList){
+			if(Vector3.Distance(player.position, transform.position) < TargetDistance){
+				Target = player;
+				TargetDistance = Vector3.Distance(player.position, transform.position);
 			}
 		}
 		controller = (CharacterController) GetComponent(typeof(CharacterController));
@@ -81,15 +81,14 @@ public class EnemyControllerMP : MonoBehaviour {
 			// traffic low.
 			if(UnityEngine.Random.Range(0, 250) == 0){
 				
-				string message = null;
 				// Message is "x|y|z|targetName", the four tokens SyncTheEnemy requires.
-				message = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1}|{2}|", transform.position.x, transform.position.y, transform.position.z);
-				foreach (Transform o  in TargetList){
+				string message = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1}|{2}|", transform.position.x, transform.position.y, transform.position.z);
+				foreach (Transform player  in TargetList){
 					// TargetDistance still holds the distance from the last pick, so a switch
 					// happens only when another player is closer than that.
-					if(Vector3.Distance(o.position, transform.position) < TargetDistance){
-						Target = o;
-						TargetDistance = Vector3.Distance(o.position, transform.position);
+					if(Vector3.Distance(player.position, transform.position) < TargetDistance){
+						Target = player;
+						TargetDistance = Vector3.Distance(player.position, transform.position);
 					}
 				}
 				// The other device's own player is named "Player", so the names are swapped before
@@ -113,8 +112,8 @@ public class EnemyControllerMP : MonoBehaviour {
 		}
 	}
 	
-	public virtual  void SyncTheEnemy ( string @params  ){
-		string [] tokens = @params.Split( '|' );
+	public virtual  void SyncTheEnemy ( string parameters  ){
+		string [] tokens = parameters.Split( '|' );
 		if( tokens.Length != 4 )
 			Debug.Log("ERROR> EnemyControllerMP.SyncTheEnemy did not recieve valid data" );
 		else {
@@ -206,10 +205,10 @@ public class EnemyControllerMP : MonoBehaviour {
 			GameObject.Find("Adventure").SendMessage("AssignNewTarget", this.gameObject);
 	}
 	   
-	public virtual   void takeRemoteDamage( string @params  ){
+	public virtual   void takeRemoteDamage( string parameters  ){
 		Debug.Log( name + "has taking remote damage!" );
 
-		string [] tokens = @params.Split( '|' );
+		string [] tokens = parameters.Split( '|' );
 		float damage;
 		int randomChance;
 		// Guards against a second death when a remote hit arrives after HitPoints already reached
@@ -258,10 +257,10 @@ public class EnemyControllerMP : MonoBehaviour {
 					indicator.SendMessage("Reset");
 					Debug.Log(name + "Point H" );
 				}
-				foreach (Transform o  in TargetList){
+				foreach (Transform player  in TargetList){
 					// Every player in TargetList gains 25 XP, not only the one that landed the
 					// kill.
-					o.SendMessage("GainXP", 25.0f);
+					player.SendMessage("GainXP", 25.0f);
 				}	
 				Debug.Log(name + "Point J" );
 				
@@ -307,8 +306,8 @@ public class EnemyControllerMP : MonoBehaviour {
 				indicator.SendMessage("Reset");
 			}
 	
-			foreach (Transform o  in TargetList){
-				o.SendMessage("GainXP", 25.0f);
+			foreach (Transform player  in TargetList){
+				player.SendMessage("GainXP", 25.0f);
 			}
 			
 			Destroy(gameObject);

@@ -19,26 +19,24 @@ public class Explosion : MonoBehaviour
 		audio.Play();
 		Destroy(collider, 0.5f);
 		Destroy(gameObject, 3f);
-		Transform temp = null;
 		for (int i = 0; i < DeathObject.Length; i++)
 		{
-			temp = (Transform)Instantiate(DeathObject[i], transform.position, Quaternion.identity);
+			Transform debris = (Transform)Instantiate(DeathObject[i], transform.position, Quaternion.identity);
 			// Each debris piece is thrown upward at 20–30 units/s with up to ±6 sideways and a
 			// random spin. The integer Range overload excludes the maximum.
-			temp.rigidbody.velocity = new Vector3(UnityEngine.Random.Range(-3, 3), UnityEngine.Random.Range(10, 15), UnityEngine.Random.Range(-3, 3)) * 2;
-			temp.rigidbody.angularVelocity = new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), UnityEngine.Random.Range(-0.5f, 0.5f), UnityEngine.Random.Range(-0.5f, 0.5f)) * 10;
+			debris.rigidbody.velocity = new Vector3(UnityEngine.Random.Range(-3, 3), UnityEngine.Random.Range(10, 15), UnityEngine.Random.Range(-3, 3)) * 2;
+			debris.rigidbody.angularVelocity = new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), UnityEngine.Random.Range(-0.5f, 0.5f), UnityEngine.Random.Range(-0.5f, 0.5f)) * 10;
 		}
 	}
 
 	public virtual void MakeSparks()
 	{
-		Transform temp = null;
 		// Six sparks are thrown wider than debris and removed after 2–3 seconds.
 		for (int i = 0; i < 6; i++)
 		{
-			temp = (Transform)Instantiate(SparkFX, transform.position, Quaternion.identity);
-			temp.rigidbody.velocity = new Vector3(UnityEngine.Random.Range(-10, 10), UnityEngine.Random.Range(10, 15), UnityEngine.Random.Range(-10, 10)) * 2;
-			Destroy(((Transform)temp.transform).gameObject, UnityEngine.Random.Range(2f, 3f));
+			Transform spark = (Transform)Instantiate(SparkFX, transform.position, Quaternion.identity);
+			spark.rigidbody.velocity = new Vector3(UnityEngine.Random.Range(-10, 10), UnityEngine.Random.Range(10, 15), UnityEngine.Random.Range(-10, 10)) * 2;
+			Destroy(spark.transform.gameObject, UnityEngine.Random.Range(2f, 3f));
 		}
 	}
 }

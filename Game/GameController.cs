@@ -48,8 +48,7 @@ public class GameController : MonoBehaviour
 	
 	public void Awake()
 	{
-		int targetFramerate = 60;
-		Application.targetFrameRate = targetFramerate;
+		Application.targetFrameRate = 60;
 	}
 	
 	public void Start()
@@ -226,7 +225,7 @@ public class GameController : MonoBehaviour
 				switch (HitTag)
 				{
 					case "Destructable":
-						var MessageNewTargetObj = new MessageNewTarget();
+						new MessageNewTarget();
 						PetTarget.LookAtTarget = hit.transform.position;
 
 						Pet.transform.LookAt(hit.transform.position);
@@ -254,12 +253,12 @@ public class GameController : MonoBehaviour
 						break;
 			
 					case "Enemy":
-						var MessageNewTargetObj2 = new MessageNewTarget();
+						new MessageNewTarget();
 						TargetEnemy(hit.transform.gameObject);
 						break;
 						
 					case "Interactive":
-						var MessageNewTargetObj3 = new MessageNewTarget();
+						new MessageNewTarget();
 						hit.transform.gameObject.SendMessage("TouchObject");
 	
 						IndicatorSound.volume = PlayerPrefs.GetFloat("SoundVolume");
@@ -269,7 +268,7 @@ public class GameController : MonoBehaviour
 						break;
 					
 					case "PickUp":
-						var MessageNewTargetObj4 = new MessageNewTarget();
+						new MessageNewTarget();
 						hit.transform.gameObject.SendMessage("FlashObjectMaterial");
 						hit.transform.gameObject.SendMessage("PickUpSelected");
 						
@@ -293,8 +292,7 @@ public class GameController : MonoBehaviour
 							newPos.y = yOffset;
 							textobj.transform.position = newPos;
 							
-							var tantrumText = "+"+rand;
-							textobj.SendMessage("SetTextAmount", tantrumText);
+							textobj.SendMessage("SetTextAmount", "+"+rand);
 						}
 						
 						if (hit.transform.name == "Akodomite(Clone)")
@@ -310,9 +308,8 @@ public class GameController : MonoBehaviour
 							var newPos = textobj.transform.position;
 							newPos.y = yOffset;
 							textobj.transform.position = newPos;
-							var tantrumText = "+"+rand;
 
-							textobj.SendMessage("SetTextAmount", tantrumText);
+							textobj.SendMessage("SetTextAmount", "+"+rand);
 						}
 						
 						if (hit.transform.name == "HealOrb(Clone)")
@@ -461,16 +458,14 @@ public class GameController : MonoBehaviour
 		LastSelected = newTarget;
 	}
 	
-	public void Player2AssignedNewTarget(string @params)
+	public void Player2AssignedNewTarget(string targetName)
 	{
 		
-		Debug.Log("P2 Assigned New Target: "+@params);
-		
-		GameObject target = null;
+		Debug.Log("P2 Assigned New Target: "+targetName);
 		
 		// The peer identifies the target by object name, so both sides need the same unique names;
 		// an unknown name is ignored.
-		target = GameObject.Find(@params);
+		GameObject target = GameObject.Find(targetName);
 		
 		if (target == null)
 			return;
@@ -493,10 +488,10 @@ public class GameController : MonoBehaviour
 		target.BroadcastMessage("FlashObjectMaterial");
 	}
 	
-	public void player2Sync(string @params)
+	public void player2Sync(string parameters)
 	{
 		// The payload is "x|y|z", the numbers with a decimal point whatever the device's language.
-		var sync = @params.Split(char.Parse("|"));
+		var sync = parameters.Split('|');
 		Vector3 pos = new Vector3();
 		
 		// Any other field count is only logged, and the pet stays where it was.
@@ -512,11 +507,11 @@ public class GameController : MonoBehaviour
 		}	
 	}
 	
-	public void player2Action(string @params)
+	public void player2Action(string parameters)
 	{
 		// Layout: position x|y|z, clicked tag, look x|y|z, object name; eight fields in that
 		// order.
-		var sync = @params.Split(char.Parse("|"));
+		var sync = parameters.Split('|');
 		Vector3 pos = new Vector3();
 		Vector3 look = new Vector3();
 		string clickedObject = null;

@@ -51,21 +51,20 @@ public class InteractiveObject : MonoBehaviour
 				Instantiate(Explosion,transform.position,Quaternion.identity);
 				// Range(0,100) gives 0..99: 0-60 picks index 0 (61%), 61-90 index 1 (30%), 91-99
 				// index 2 (9%), so PickUp needs at least three entries.
-				int randomSeed = UnityEngine.Random.Range(0,100);
-				if(randomSeed <= 60)
+				int roll = UnityEngine.Random.Range(0,100);
+				if(roll <= 60)
 				{
 					randomPickUp = 0;
 				}
-				if(randomSeed > 60 && randomSeed <= 90)
+				if(roll > 60 && roll <= 90)
 				{
 					randomPickUp = 1;
 				}
-				if(randomSeed > 90)
+				if(roll > 90)
 				{
 					randomPickUp = 2;
 				}
-				Transform PickUpObject;
-				PickUpObject = (Transform)Instantiate(PickUp[randomPickUp],PickUpLocation.position,PickUpLocation.rotation);
+				Transform PickUpObject = (Transform)Instantiate(PickUp[randomPickUp],PickUpLocation.position,PickUpLocation.rotation);
 				// Constructing the message sends it on the bus; no reference is kept.
 				new MessageAward(Points,1,string.Empty,string.Empty);
 				Loaded = false;

@@ -111,7 +111,7 @@ public class PetController : MonoBehaviour
 	
 	//
 	
-	float AttackRandomSeed = 0f;
+	float AttackRateMultiplier = 0f;
 	float AttackRate = 0f;
 	float AttackRateRange = 0f;
 	
@@ -186,7 +186,7 @@ public class PetController : MonoBehaviour
 		
 		// Health is refilled to the saved maximum each time this object wakes, so damage does not
 		// carry over between scenes.
-		PlayerPrefs.SetFloat(CharacterName + "CurrentHitPoints", (float)(PlayerPrefs.GetInt(CharacterName + "MaxHitPoints")));
+		PlayerPrefs.SetFloat(CharacterName + "CurrentHitPoints", PlayerPrefs.GetInt(CharacterName + "MaxHitPoints"));
 		DodgePercentage = PlayerPrefs.GetInt(CharacterName + "Dodge");
 		AttackPercentage = PlayerPrefs.GetInt(CharacterName + "Attack");
 		
@@ -249,9 +249,9 @@ public class PetController : MonoBehaviour
 		// The spread is centred on AttackRateRange. For example, a range of 1 gives a multiplier
 		// between 0.5 and 1.5, so with AttackRate 2 the first attack comes 1 to 3 seconds after
 		// load.
-		AttackRandomSeed = Random.Range(AttackRateRange - (AttackRateRange/2), AttackRateRange + (AttackRateRange/2)); 
+		AttackRateMultiplier = Random.Range(AttackRateRange - (AttackRateRange/2), AttackRateRange + (AttackRateRange/2)); 
 		
-		nextFire = Time.time + ( AttackRate * AttackRandomSeed);
+		nextFire = Time.time + ( AttackRate * AttackRateMultiplier);
 		
 		AttackSlider.gameObject.SetActiveRecursively(false);
 		
@@ -422,20 +422,19 @@ public class PetController : MonoBehaviour
 			// This counts down from about 1 to 0 before an attack. For example, with an interval
 			// of 2 s, 0.5 s after reset the value is -(-1.5/2) = 0.75. Past nextFire it goes
 			// negative.
-			AttackSlider.Value = -1 * ((Time.time - nextFire)/(AttackRate * AttackRandomSeed));
+			AttackSlider.Value = -1 * ((Time.time - nextFire)/(AttackRate * AttackRateMultiplier));
 			
 			if (Time.time > nextFire)
             {
-            	float tempMaxAttackRateRange;
             	// The range is re-read from prefs on every attack, so a level-up takes effect on
             	// the next swing.
-            	tempMaxAttackRateRange = PlayerPrefs.GetFloat(CharacterName + "AttackRateRange");
+            	float tempMaxAttackRateRange = PlayerPrefs.GetFloat(CharacterName + "AttackRateRange");
   
-            	AttackRandomSeed = Random.Range(tempMaxAttackRateRange - (tempMaxAttackRateRange/2), tempMaxAttackRateRange + (tempMaxAttackRateRange/2)); 
+            	AttackRateMultiplier = Random.Range(tempMaxAttackRateRange - (tempMaxAttackRateRange/2), tempMaxAttackRateRange + (tempMaxAttackRateRange/2)); 
             	
             	print("AttackRate: " + AttackRate);
             	print("AttackRateRange: " + tempMaxAttackRateRange);
-            	nextFire = Time.time + ( AttackRate * AttackRandomSeed);
+            	nextFire = Time.time + ( AttackRate * AttackRateMultiplier);
             	
             	print("---ATTACK!!!---");
             	
@@ -513,9 +512,7 @@ public class PetController : MonoBehaviour
 		Pet.animation.CrossFade(MeleeAnimation[Elder].name, 0.05f);	
 		
 		//
-		Transform Boomerang = null;
-		
-		Boomerang = (Transform)Instantiate(ProjectileAttack);
+		Transform Boomerang = (Transform)Instantiate(ProjectileAttack);
  
 		Boomerang.parent = null;
 		
@@ -537,9 +534,7 @@ public class PetController : MonoBehaviour
 		Pet.animation.CrossFade(SpecialAttackAnimation[Elder].name, 0.05f);	
 		
 		//
-		Transform Boomerang = null;
-		
-		Boomerang = (Transform)Instantiate(ProjectileAttack);
+		Transform Boomerang = (Transform)Instantiate(ProjectileAttack);
  
 		Boomerang.parent = null;
 		
@@ -793,9 +788,7 @@ public class PetController : MonoBehaviour
 			//Melee Sound
 			gameObject.BroadcastMessage("HitSound");
 		    	
-		    	float tempDamage;
-		    	
-		    	tempDamage = Random.Range(PlayerPrefs.GetInt(CharacterName + "ProjectileDamage")-(PlayerPrefs.GetInt(CharacterName + "VarDamage")/2), PlayerPrefs.GetInt(CharacterName + "ProjectileDamage")+(PlayerPrefs.GetInt(CharacterName + "VarDamage")/2));
+		    	float tempDamage = Random.Range(PlayerPrefs.GetInt(CharacterName + "ProjectileDamage")-(PlayerPrefs.GetInt(CharacterName + "VarDamage")/2), PlayerPrefs.GetInt(CharacterName + "ProjectileDamage")+(PlayerPrefs.GetInt(CharacterName + "VarDamage")/2));
 
 		    	tempDamage = Mathf.Ceil(tempDamage) + DamageMod;
 				
@@ -819,10 +812,8 @@ public class PetController : MonoBehaviour
 	
     public virtual void TakeMiss()
     {
-        Transform textObj;
-        textObj = Instantiate(TextDamage, TextHelper.position, Quaternion.identity) as Transform;
-        string _string = "MISS";
-        textObj.SendMessage("SetTextAmount", _string);
+        Transform textObj = Instantiate(TextDamage, TextHelper.position, Quaternion.identity) as Transform;
+        textObj.SendMessage("SetTextAmount", "MISS");
     }
 	
 	//Damage, called from enemy or destructable
@@ -832,13 +823,12 @@ public class PetController : MonoBehaviour
 	   	if(Mode == GameplayMode.Dead)
 	   		return;
 	   	
-	   	float temp = PlayerPrefs.GetFloat(CharacterName + "CurrentHitPoints");
-	   	temp -= damage;
+	   	float currentHitPoints = PlayerPrefs.GetFloat(CharacterName + "CurrentHitPoints");
+	   	currentHitPoints -= damage;
 	   	
-	   	PlayerPrefs.SetFloat(CharacterName + "CurrentHitPoints", temp);
+	   	PlayerPrefs.SetFloat(CharacterName + "CurrentHitPoints", currentHitPoints);
 	   		
-	    Transform textObj;
-	    textObj = Instantiate(TextDamage, TextHelper.position, Quaternion.identity) as Transform;
+	    Transform textObj = Instantiate(TextDamage, TextHelper.position, Quaternion.identity) as Transform;
         textObj.SendMessage("SetTextAmount", "" + -damage);	
 	    	
 		//flash red or white
@@ -867,17 +857,15 @@ public class PetController : MonoBehaviour
 	
 	public virtual void Heal(float healAmount)
 	{
-		float temp = PlayerPrefs.GetFloat(CharacterName + "CurrentHitPoints");
-	   	temp += healAmount;
+		float currentHitPoints = PlayerPrefs.GetFloat(CharacterName + "CurrentHitPoints");
+	   	currentHitPoints += healAmount;
 	   	//Clamp
-		temp = Mathf.Clamp(temp, 0, (float)PlayerPrefs.GetInt(CharacterName + "MaxHitPoints"));
-	   	PlayerPrefs.SetFloat(CharacterName + "CurrentHitPoints", temp);
+		currentHitPoints = Mathf.Clamp(currentHitPoints, 0, PlayerPrefs.GetInt(CharacterName + "MaxHitPoints"));
+	   	PlayerPrefs.SetFloat(CharacterName + "CurrentHitPoints", currentHitPoints);
 		
 		
-		        Transform textObj;
-                textObj = Instantiate(TextHeal, TextHelper.position, Quaternion.identity) as Transform;
-                string _string = "+" + healAmount;
-                textObj.SendMessage("SetTextAmount", _string);
+                Transform textObj = Instantiate(TextHeal, TextHelper.position, Quaternion.identity) as Transform;
+                textObj.SendMessage("SetTextAmount", "+" + healAmount);
                 
                
 			//Update Text
@@ -894,10 +882,8 @@ public class PetController : MonoBehaviour
 		
 		print("---PLAYER XP---" + tempCurrXP);
 		
-	        Transform textObj;
-            textObj = Instantiate(TextXP, TextHelper.position, Quaternion.identity) as Transform;
-            string _string = "+" + XPAmount;
-            textObj.SendMessage("SetTextAmount", _string); 
+            Transform textObj = Instantiate(TextXP, TextHelper.position, Quaternion.identity) as Transform;
+            textObj.SendMessage("SetTextAmount", "+" + XPAmount); 
 		
 		//Level Up
 			if(tempCurrXP >= PlayerPrefs.GetInt(CharacterName + "MaxXP"))

@@ -8,10 +8,8 @@ public class SpawnPointMP : MonoBehaviour
     public Transform Enemy;
 
     public void Spawn () {
-        Transform newEnemy;
-        
         //Multiplayer
-        newEnemy = (Transform)Instantiate(Enemy, transform.position, Quaternion.identity);
+        Transform newEnemy = (Transform)Instantiate(Enemy, transform.position, Quaternion.identity);
         // The random name is sent to the other players so both sides name the enemy the same.
         newEnemy.name = "Enemy" + UnityEngine.Random.Range(0,20000);
         
@@ -20,10 +18,9 @@ public class SpawnPointMP : MonoBehaviour
         GameKitBinding.sendData(this.name, "SpawnedByOtherPlayer", newEnemy.name, true);
     }  
     
-    public void SpawnedByOtherPlayer (String param){
-        Transform newEnemy;
-        newEnemy = (Transform)Instantiate(Enemy, transform.position, Quaternion.identity);
+    public void SpawnedByOtherPlayer (String enemyName){
+        Transform newEnemy = (Transform)Instantiate(Enemy, transform.position, Quaternion.identity);
         // The name given by the peer is reused so later messages reach the same enemy.
-        newEnemy.name = param;
+        newEnemy.name = enemyName;
     }
 }

@@ -36,8 +36,8 @@ public class TriggerAnim : MonoBehaviour {
 			MessageAward msgAward = new MessageAward(Points, 1, "","");
 			
 			// The int range gives 0 to 99, so a Chance of 20 drops a pickup 20% of the time.
-			int randomSeed = Random.Range(0,100);
-			if(randomSeed < Chance) {
+			int roll = Random.Range(0,100);
+			if(roll < Chance) {
 				Transform PickUpObject = (Transform)Instantiate(PickUp, transform.position, transform.rotation);
 				Vector3 pickUpPosition = PickUpObject.position;
 				// The pickup appears 2 units above the object and is tipped -90 degrees on X.
