@@ -51,12 +51,12 @@ public class AdventureMultiplayerController : MonoBehaviour
 		EnemyLevelText = (SpriteText)GameObject.Find("Text_EnemyLevel").GetComponent(typeof(SpriteText));
 		MainCam = (Camera)GameObject.Find("Main Camera").GetComponent(typeof(Camera));
 		Pointer = (Transform)UnityEngine.Object.Instantiate(PointerMesh, Pet.transform.position, Quaternion.identity);
-		((Indicator)((Component)Pointer).GetComponent(typeof(Indicator))).Pet = Pet;
+		((Indicator)Pointer.GetComponent(typeof(Indicator))).Pet = Pet;
 		
 		// Each pet gets its own pointer, built from the same prefab, so the local and partner
 		// selections are shown separately.
 		PointerP2 = (Transform)UnityEngine.Object.Instantiate(PointerMesh, PetP2.transform.position, Quaternion.identity);
-		((Indicator)((Component)PointerP2).GetComponent(typeof(Indicator))).Pet = PetP2;
+		((Indicator)PointerP2.GetComponent(typeof(Indicator))).Pet = PetP2;
 		Player2Controller = (PetMultiplayerController)PetP2.GetComponent(typeof(PetMultiplayerController));
 		
 		// The enemy HUD stays hidden until an enemy is selected.
@@ -85,14 +85,14 @@ public class AdventureMultiplayerController : MonoBehaviour
 			// The tap is normalised to 0..1 across the screen, and taps in the outer tenth on
 			// either side are ignored. On a 1024-pixel-wide screen that means x below 102.4 or
 			// above 921.6.
-			float screenX = (float)Input.mousePosition.x * 1 / Screen.width;
-			float screenY = (float)Input.mousePosition.y * 1 / Screen.height;
+			float screenX = Input.mousePosition.x * 1 / Screen.width;
+			float screenY = Input.mousePosition.y * 1 / Screen.height;
 			if (screenX >= 0.1f && screenX <= 0.9f)
 			{
 				Ray ray = MainCam.ScreenPointToRay(Input.mousePosition);
 				RaycastHit raycastHit = default(RaycastHit);
 				Debug.DrawRay(ray.origin, ray.direction * 500, Color.green);
-				if (Physics.Raycast(ray.origin, ray.direction, out raycastHit, (float)500, layerMask))
+				if (Physics.Raycast(ray.origin, ray.direction, out raycastHit, 500, layerMask))
 				{
 					// Holding on an already selected object returns here, before anything is sent
 					// or played. Ground clears LastSelected, so holding on the ground resends
@@ -102,15 +102,14 @@ public class AdventureMultiplayerController : MonoBehaviour
 						return;
 					}
 					string tag = raycastHit.transform.gameObject.tag;
-					string str = null;
 					// The wire format is eight '|'-separated fields: pet x, y, z, then tag, then
 					// hit point x, y, z, then object name, the numbers with a decimal point whatever
 					// the device's language. player2Action rejects any other count, so a name
 					// containing '|' breaks the message.
-					str = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}", Pet.transform.position.x, Pet.transform.position.y, Pet.transform.position.z, tag, raycastHit.point.x, raycastHit.point.y, raycastHit.point.z, raycastHit.transform.gameObject.name);
+					string message = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}", Pet.transform.position.x, Pet.transform.position.y, Pet.transform.position.z, tag, raycastHit.point.x, raycastHit.point.y, raycastHit.point.z, raycastHit.transform.gameObject.name);
                     // This is sent before the tag is handled, so the partner receives every tap,
                     // including pickups and interactive objects.
-                    GameKitBinding.sendData("Adventure", "player2Action", str, true);
+                    GameKitBinding.sendData("Adventure", "player2Action", message, true);
 					// This covers every tag. Ground replaces it below, and it is what gets passed
 					// on at the end.
 					PetTarget.LookAtTarget = raycastHit.transform.position;
@@ -134,15 +133,15 @@ public class AdventureMultiplayerController : MonoBehaviour
 						// A breakable object uses its full renderer width. Enemies use a third of
 						// theirs.
 						PetTarget.TargetBounds = PetTarget.TargetObject.renderer.bounds.size.x;
-						((Indicator)((Component)Pointer).GetComponent(typeof(Indicator))).NewSize = PetTarget.TargetBounds;
-						((Component)Pointer).SendMessage("ChangeSize");
-						((Component)raycastHit.transform).gameObject.BroadcastMessage("SwitchSelectedMaterial");
-						LastSelected = ((Component)raycastHit.transform).gameObject;
+						((Indicator)Pointer.GetComponent(typeof(Indicator))).NewSize = PetTarget.TargetBounds;
+						Pointer.SendMessage("ChangeSize");
+						raycastHit.transform.gameObject.BroadcastMessage("SwitchSelectedMaterial");
+						LastSelected = raycastHit.transform.gameObject;
 					}
 					else if (selectedTag == "Enemy")
 					{
 						Pet.transform.LookAt(raycastHit.transform.position);
-						PetTarget.TargetObject = ((Component)raycastHit.transform).gameObject;
+						PetTarget.TargetObject = raycastHit.transform.gameObject;
 						EnemyControllerObj = (EnemyControllerMP)PetTarget.TargetObject.GetComponent(typeof(EnemyControllerMP));
 						EnemyHUD.SetActiveRecursively(true);
 						EnemyInfoText.Text = EnemyControllerObj.EnemyName;
@@ -151,22 +150,22 @@ public class AdventureMultiplayerController : MonoBehaviour
 						Pointer.position = raycastHit.transform.position;
 						Pointer.parent = PetTarget.TargetObject.transform;
 						PetTarget.TargetBounds = ((EnemyControllerMP)PetTarget.TargetObject.GetComponent(typeof(EnemyControllerMP))).RendererObj.bounds.size.x / 3;
-						((Indicator)((Component)Pointer).GetComponent(typeof(Indicator))).NewSize = PetTarget.TargetBounds;
-						((Component)Pointer).SendMessage("ChangeSize");
-						((Component)raycastHit.transform).gameObject.BroadcastMessage("SwitchSelectedMaterial");
-						LastSelected = ((Component)raycastHit.transform).gameObject;
+						((Indicator)Pointer.GetComponent(typeof(Indicator))).NewSize = PetTarget.TargetBounds;
+						Pointer.SendMessage("ChangeSize");
+						raycastHit.transform.gameObject.BroadcastMessage("SwitchSelectedMaterial");
+						LastSelected = raycastHit.transform.gameObject;
 					}
 					else if (selectedTag == "Interactive")
 					{
-						((Component)raycastHit.transform).gameObject.SendMessage("TouchObject");
+						raycastHit.transform.gameObject.SendMessage("TouchObject");
 					}
 					else if (selectedTag == "PickUp")
 					{
-						((Component)raycastHit.transform).gameObject.SendMessage("FlashObjectMaterial");
-						((Component)raycastHit.transform).gameObject.SendMessage("PickUpSelected");
+						raycastHit.transform.gameObject.SendMessage("FlashObjectMaterial");
+						raycastHit.transform.gameObject.SendMessage("PickUpSelected");
 						// Pickups are recognised by their clone name, so a pickup spawned or
 						// renamed differently awards nothing.
-						if (((UnityEngine.Object)raycastHit.transform).name == "Coin(Clone)")
+						if (raycastHit.transform.name == "Coin(Clone)")
 						{
 							int coins = PlayerPrefs.GetInt("Coins");
 							// The int Range maximum is exclusive, so this awards 5 to 15 coins.
@@ -179,10 +178,9 @@ public class AdventureMultiplayerController : MonoBehaviour
 							// The floating amount text appears 2 units above the pickup.
 							coinTextPosition.y = coinTextPosition.y + 2;
 							coinText.position = coinTextPosition;
-							string coinAmountText = "+" + coinAmount;
-							((Component)coinText).SendMessage("SetTextAmount", coinAmountText);
+							coinText.SendMessage("SetTextAmount", "+" + coinAmount);
 						}
-						if (((UnityEngine.Object)raycastHit.transform).name == "Akodomite(Clone)")
+						if (raycastHit.transform.name == "Akodomite(Clone)")
 						{
 							int akodomite = PlayerPrefs.GetInt("Akodomite");
 							// This awards 1 to 3.
@@ -194,14 +192,12 @@ public class AdventureMultiplayerController : MonoBehaviour
 							Vector3 akodomiteTextPosition = akodomiteText.position;
 							akodomiteTextPosition.y = akodomiteTextPosition.y + 2;
 							akodomiteText.position = akodomiteTextPosition;
-							string akodomiteAmountText = "+" + akodomiteAmount;
-							((Component)akodomiteText).SendMessage("SetTextAmount", akodomiteAmountText);
+							akodomiteText.SendMessage("SetTextAmount", "+" + akodomiteAmount);
 						}
-						if (((UnityEngine.Object)raycastHit.transform).name == "HealOrb(Clone)")
+						if (raycastHit.transform.name == "HealOrb(Clone)")
 						{
 							// This heals 5 to 19.
-							int value = UnityEngine.Random.Range(5, 20);
-							Pet.SendMessage("Heal", value);
+							Pet.SendMessage("Heal", UnityEngine.Random.Range(5, 20));
 						}
 					}
 					else if (selectedTag == "Ground")
@@ -217,7 +213,7 @@ public class AdventureMultiplayerController : MonoBehaviour
 						lookAt.y = lookAt.y + 2;
 						PetTarget.LookAtTarget = lookAt;
 						Pointer.position = raycastHit.point;
-						((Component)Pointer).SendMessage("ChangeSize");
+						Pointer.SendMessage("ChangeSize");
 						PetTarget.TargetObject = null;
 						LastSelected = null;
 						PetTarget.TargetBounds = 0;
@@ -235,7 +231,7 @@ public class AdventureMultiplayerController : MonoBehaviour
 	/// </summary>
 	public virtual void AssignNewTarget(GameObject newTarget)
 	{
-	    GameKitBinding.sendData("Adventure", "Player2AssignedNewTarget", ((UnityEngine.Object)newTarget).name, false);
+	    GameKitBinding.sendData("Adventure", "Player2AssignedNewTarget", newTarget.name, false);
 		PetController.Mode = GameplayMode.Normal;
 		PetTarget.LookAtTarget = newTarget.transform.position;
 		Pet.transform.LookAt(newTarget.transform.position);
@@ -248,8 +244,8 @@ public class AdventureMultiplayerController : MonoBehaviour
 		Pointer.position = newTarget.transform.position;
 		Pointer.parent = PetTarget.TargetObject.transform;
 		PetTarget.TargetBounds = ((EnemyControllerMP)PetTarget.TargetObject.GetComponent(typeof(EnemyControllerMP))).RendererObj.bounds.size.x / 3;
-		((Indicator)((Component)Pointer).GetComponent(typeof(Indicator))).NewSize = PetTarget.TargetBounds;
-		((Component)Pointer).SendMessage("ChangeSize");
+		((Indicator)Pointer.GetComponent(typeof(Indicator))).NewSize = PetTarget.TargetBounds;
+		Pointer.SendMessage("ChangeSize");
 		newTarget.BroadcastMessage("FlashObjectMaterial");
 		LastSelected = newTarget;
 		Pet.SendMessage("ChangeLookAtTransform", PetTarget.LookAtTarget);
@@ -261,8 +257,7 @@ public class AdventureMultiplayerController : MonoBehaviour
 	/// </summary>
 	public virtual void Player2AssignedNewTarget(string targetName)
 	{
-	    GameObject target = null;
-	    target = GameObject.Find(targetName);
+	    GameObject target = GameObject.Find(targetName);
 	    if(target == null) return;
 	    
 		Player2Controller.Mode = GameplayMode.Normal;
@@ -273,8 +268,8 @@ public class AdventureMultiplayerController : MonoBehaviour
 		PointerP2.position = target.transform.position;
 		PointerP2.parent = Player2Controller.TargetObject.transform;
 		Player2Controller.TargetBounds = ((EnemyControllerMP)Player2Controller.TargetObject.GetComponent(typeof(EnemyControllerMP))).RendererObj.bounds.size.x / 3;
-		((Indicator)((Component)PointerP2).GetComponent(typeof(Indicator))).NewSize = Player2Controller.TargetBounds;
-		((Component)PointerP2).SendMessage("ChangeSize");
+		((Indicator)PointerP2.GetComponent(typeof(Indicator))).NewSize = Player2Controller.TargetBounds;
+		PointerP2.SendMessage("ChangeSize");
 		target.BroadcastMessage("FlashObjectMaterial");
 	}
 
@@ -292,7 +287,7 @@ public class AdventureMultiplayerController : MonoBehaviour
 	    
 	    string[] paramList;
 	    // Splits on the '|' character, matching the format built in Update.
-	    paramList = parameters.Split(new[]{"|"[0]});
+	    paramList = parameters.Split('|');
 	    
 		if (paramList.Length != 8) 
 		{
@@ -342,8 +337,8 @@ public class AdventureMultiplayerController : MonoBehaviour
 			PointerP2.position = targetLocation;
 			PointerP2.parent = Player2Controller.TargetObject.transform;
 			Player2Controller.TargetBounds = Player2Controller.TargetObject.renderer.bounds.size.x;
-			((Indicator)((Component)PointerP2).GetComponent(typeof(Indicator))).NewSize = Player2Controller.TargetBounds;
-			((Component)PointerP2).SendMessage("ChangeSize");
+			((Indicator)PointerP2.GetComponent(typeof(Indicator))).NewSize = Player2Controller.TargetBounds;
+			PointerP2.SendMessage("ChangeSize");
 			Player2Controller.TargetObject.BroadcastMessage("FlashObjectMaterial");
 		}
 						
@@ -356,8 +351,8 @@ public class AdventureMultiplayerController : MonoBehaviour
 			PointerP2.position = targetLocation;
 			PointerP2.parent = Player2Controller.TargetObject.transform;
 			Player2Controller.TargetBounds = ((EnemyControllerMP)Player2Controller.TargetObject.GetComponent(typeof(EnemyControllerMP))).RendererObj.bounds.size.x / 3;
-			((Indicator)((Component)PointerP2).GetComponent(typeof(Indicator))).NewSize = Player2Controller.TargetBounds;
-			((Component)PointerP2).SendMessage("ChangeSize");
+			((Indicator)PointerP2.GetComponent(typeof(Indicator))).NewSize = Player2Controller.TargetBounds;
+			PointerP2.SendMessage("ChangeSize");
 			Player2Controller.TargetObject.BroadcastMessage("FlashObjectMaterial");
 			
 		}
@@ -373,7 +368,7 @@ public class AdventureMultiplayerController : MonoBehaviour
 			Player2Controller.LookAtTarget = targetLocation;
 			Player2Controller.LookAtTarget.y = Player2Controller.LookAtTarget.y + 2;
 			PointerP2.position = targetLocation;
-			((Component)PointerP2).SendMessage("ChangeSize");
+			PointerP2.SendMessage("ChangeSize");
 			Player2Controller.TargetObject = null;
 			Player2Controller.TargetBounds = 0;
 		}

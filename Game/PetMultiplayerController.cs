@@ -335,14 +335,14 @@ public class PetMultiplayerController : MonoBehaviour
             
             // Damage is rolled between 0.5x and 1.5x the base and rounded up, so a base of 10
             // gives 5 to 15.
-            var d = UnityEngine.Random.Range(damageAmount[Elder]/2, damageAmount[Elder]+(damageAmount[Elder]/2));
+            var damage = UnityEngine.Random.Range(damageAmount[Elder]/2, damageAmount[Elder]+(damageAmount[Elder]/2));
             //Round Up
-            d = Mathf.Ceil(d);
+            damage = Mathf.Ceil(damage);
             
             // Only this device's own pet deals the damage; the partner's pet here only shows its
             // hit, which comes from the partner's device.
             if (name == "Player")
-                TargetObject.SendMessage("TakeDamage", d, UnityEngine.SendMessageOptions.DontRequireReceiver);
+                TargetObject.SendMessage("TakeDamage", damage, UnityEngine.SendMessageOptions.DontRequireReceiver);
         } else {
             Mode = GameplayMode.Normal;
         }
@@ -355,8 +355,7 @@ public class PetMultiplayerController : MonoBehaviour
              
         Transform TextObj;
         TextObj = (Transform)Instantiate(TextDamage, TextHelper.position, Quaternion.identity);
-        string drainText = string.Empty + (-damage);
-        TextObj.SendMessage("SetTextAmount", drainText);  
+        TextObj.SendMessage("SetTextAmount", string.Empty + (-damage));  
        
         BroadcastMessage("FlashObjectMaterial");
         
@@ -375,8 +374,7 @@ public class PetMultiplayerController : MonoBehaviour
         Transform TextObj;
         TextObj = (Transform)Instantiate(TextHeal, TextHelper.position, Quaternion.identity);
         
-        string healText = "+" + healAmount;
-        TextObj.SendMessage("SetTextAmount", healText);
+        TextObj.SendMessage("SetTextAmount", "+" + healAmount);
     }
     
     public void GainXP (float XPAmount) {
