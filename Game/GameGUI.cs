@@ -151,15 +151,13 @@ public class GameGUI : MonoBehaviour {
 		// Screens narrower than 1000 pixels get a fully opaque background. Wider screens get 85%
 		// opacity.
 		if(Screen.width < 1000){
-			float alpha = 1f;
 			Color tempColor = BGMaterial.color;
-			tempColor.a = alpha;
+			tempColor.a = 1f;
 			BGMaterial.color = tempColor;
 		}
 		else{
-			float alpha = 0.85f;
 			Color tempColor = BGMaterial.color;
-			tempColor.a = alpha;
+			tempColor.a = 0.85f;
 			BGMaterial.color = tempColor;
 		}
 		
@@ -271,11 +269,11 @@ public class GameGUI : MonoBehaviour {
 		}
 		if (Input.GetKeyUp(KeyCode.T)) {
 			print("---DEBUG GET AKODOMITE---");
-			new MessageAward(100, 3, string.Empty, string.Empty);
+			new MessageAward(100, Award.Akodomite, string.Empty, string.Empty);
 		}
 		if (Input.GetKeyUp(KeyCode.N)) {
 			print("---DEBUG GET COINS---");
-			new MessageAward(100, 2, string.Empty, string.Empty);
+			new MessageAward(100, Award.Coin, string.Empty, string.Empty);
 		}
 		if (Input.GetKeyUp(KeyCode.P)) {
 			print("---DEBUG GET POINTS---");
@@ -324,10 +322,10 @@ public class GameGUI : MonoBehaviour {
 		if(PetController.RegenerateHealthAmount > 0){
 			// Regenerated health is written back to prefs and clamped to the max hit points, then
 			// shown as a 0..1 fraction of that max.
-			float temp = PlayerPrefs.GetFloat(PetController.CharacterName + "CurrentHitPoints");
-			temp += PetController.RegenerateHealthAmount;
-			temp = Mathf.Clamp(temp,0,PlayerPrefs.GetInt(PetController.CharacterName + "MaxHitPoints"));
-			PlayerPrefs.SetFloat(PetController.CharacterName + "CurrentHitPoints", temp);
+			float hitPoints = PlayerPrefs.GetFloat(PetController.CharacterName + "CurrentHitPoints");
+			hitPoints += PetController.RegenerateHealthAmount;
+			hitPoints = Mathf.Clamp(hitPoints,0,PlayerPrefs.GetInt(PetController.CharacterName + "MaxHitPoints"));
+			PlayerPrefs.SetFloat(PetController.CharacterName + "CurrentHitPoints", hitPoints);
 			// If max hit points is stored as 0, this fraction is a float division by zero and does
 			// not throw.
 			UpdatePlayerHealth( (PlayerPrefs.GetFloat( PetController.CharacterName + "CurrentHitPoints")) / (PlayerPrefs.GetInt( PetController.CharacterName + "MaxHitPoints")) );
@@ -723,17 +721,17 @@ public class GameGUI : MonoBehaviour {
 	public virtual void FinishStarTally(){
 		LevelComplete = false;
 		VictorySound.audio.Play();
-		string tempText=null;
+		string feedbackText=null;
 		// The feedback bands are separate from the star thresholds. For example, 55% of the total
 		// shows "VERY GOOD!" even though only star 1 has been earned.
-		if(StarScore < TotalPossibleScore*0.30f){ tempText = "ALRIGHT!";}
-		if(StarScore >= TotalPossibleScore*0.30f && StarScore < TotalPossibleScore*0.50f ){ tempText = "WAY TO GO!";}
-		if(StarScore >= TotalPossibleScore*0.50f && StarScore < TotalPossibleScore*0.60f ){ tempText = "VERY GOOD!";}
-		if(StarScore >= TotalPossibleScore*0.60f && StarScore < TotalPossibleScore*0.70f ){ tempText = "GREAT!";}
-		if(StarScore >= TotalPossibleScore*0.70f && StarScore < TotalPossibleScore*0.80f ){ tempText = "SUPER!";}
-		if(StarScore >= TotalPossibleScore*0.80f && StarScore < TotalPossibleScore*0.90f ){ tempText = "AWESOME!";}
-		if(StarScore >= TotalPossibleScore*0.90f){ tempText = "AMAZING!";}
-		Text_FinishFeedback.Text = tempText;
+		if(StarScore < TotalPossibleScore*0.30f){ feedbackText = "ALRIGHT!";}
+		if(StarScore >= TotalPossibleScore*0.30f && StarScore < TotalPossibleScore*0.50f ){ feedbackText = "WAY TO GO!";}
+		if(StarScore >= TotalPossibleScore*0.50f && StarScore < TotalPossibleScore*0.60f ){ feedbackText = "VERY GOOD!";}
+		if(StarScore >= TotalPossibleScore*0.60f && StarScore < TotalPossibleScore*0.70f ){ feedbackText = "GREAT!";}
+		if(StarScore >= TotalPossibleScore*0.70f && StarScore < TotalPossibleScore*0.80f ){ feedbackText = "SUPER!";}
+		if(StarScore >= TotalPossibleScore*0.80f && StarScore < TotalPossibleScore*0.90f ){ feedbackText = "AWESOME!";}
+		if(StarScore >= TotalPossibleScore*0.90f){ feedbackText = "AMAZING!";}
+		Text_FinishFeedback.Text = feedbackText;
 		AnimateScale.Do( Text_FinishFeedback.gameObject, EZAnimation.ANIM_MODE.PingPong, new Vector3(1.5f,1.5f,1.5f), new Vector3(1f,1f,1f), EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.SineInOut), .75f, 0);
 		FinishAddStats();
 	}
@@ -1061,7 +1059,7 @@ public class GameGUI : MonoBehaviour {
 			tempType = "Points";
 			print(Amount + " Points Awarded");
 		}
-		else if(msg.awardType == 2){
+		else if(msg.awardType == Award.Coin){
 			Amount = PlayerPrefs.GetInt("Coins");
 			Amount += msg.awardAmount;
 			CoinText.Text = string.Empty+Amount;
@@ -1070,7 +1068,7 @@ public class GameGUI : MonoBehaviour {
 			tempType = "Coins";
 			print(Amount + " Coins Awarded");
 		}
-		else if(msg.awardType == 3){
+		else if(msg.awardType == Award.Akodomite){
 			Amount = PlayerPrefs.GetInt("Akodomite");
 			Amount += msg.awardAmount;
 			AkodomiteText.Text = string.Empty+Amount;
@@ -1309,11 +1307,9 @@ public class GameGUI : MonoBehaviour {
 		
 		tempTransform.transform.parent = this.GUICam.transform;
 		
-		int tempX = 90;
-		
 		Vector3 tempRot = tempTransform.transform.localEulerAngles;
 		
-		tempRot.x = tempX;
+		tempRot.x = 90;
 		
 		tempTransform.transform.localEulerAngles = tempRot;
 		
@@ -1333,11 +1329,9 @@ public class GameGUI : MonoBehaviour {
 		
 		tempTransform.transform.parent = this.GUICam.transform;
 		
-		int tempX = 90;
-		
 		Vector3 tempRot = tempTransform.transform.localEulerAngles;
 		
-		tempRot.x = tempX;
+		tempRot.x = 90;
 		
 		tempTransform.transform.localEulerAngles = tempRot;
 		
@@ -1357,11 +1351,9 @@ public class GameGUI : MonoBehaviour {
 		
 		tempTransform.transform.parent = this.GUICam.transform;
 		
-		int tempX = 90;
-		
 		Vector3 tempRot = tempTransform.transform.localEulerAngles;
 		
-		tempRot.x = tempX;
+		tempRot.x = 90;
 		
 		tempTransform.transform.localEulerAngles = tempRot;
 		

@@ -17,9 +17,8 @@ public class HelperPref : MonoBehaviour {
 			ProfileText.Text = ""+PetController.CharacterName;
 		}
 		else if (Colossus){
-			int Integer = PlayerPrefs.GetInt (Pref);
 			// A stored value of exactly 1 hides this object and all its children.
-			if(Integer==1){
+			if(PlayerPrefs.GetInt (Pref)==1){
 			gameObject.SetActiveRecursively(false);
 			}	
 		}

@@ -18,8 +18,7 @@ public class HelperProfile : MonoBehaviour {
 	public virtual void ProfileSelected(){
 		// A value of 0, including a missing key, starts a new profile, and any other value
 		// continues the stored one.
-		int Type = PlayerPrefs.GetInt("PlayerContinue_"+ProfileNumber);
-		if(Type==0){
+		if(PlayerPrefs.GetInt("PlayerContinue_"+ProfileNumber)==0){
 		// RunTimeScripts is set in Start, so a selection made before Start has run has no target.
 		RunTimeScripts.SendMessage("NewProfile",ProfileNumber);
 		}

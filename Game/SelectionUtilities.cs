@@ -175,7 +175,7 @@ public class SelectionUtilities : MonoBehaviour
 	public virtual void AnimateScaleObject(GameObject obj, Vector3 ScaleStart, Vector3 ScaleEnd)
 	{
 		// Elastic ease over 0.75s with no delay or callbacks.
-		AnimateScale.Do(obj, EZAnimation.ANIM_MODE.To, ScaleStart, ScaleEnd, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.ElasticOut), 0.75f, 0f, (EZAnimation.CompletionDelegate)null, (EZAnimation.CompletionDelegate)null);
+		AnimateScale.Do(obj, EZAnimation.ANIM_MODE.To, ScaleStart, ScaleEnd, EZAnimation.GetInterpolator(EZAnimation.EASING_TYPE.ElasticOut), 0.75f, 0f, null, null);
 	}
 
 	public virtual void ChangeMoveToTargetPosition()

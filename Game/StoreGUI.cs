@@ -442,8 +442,7 @@ public class StoreGUI : MonoBehaviour
 	{
 		// Cases match on the item number. Any other number applies no effect but still resumes the
 		// game.
-		int _PowerUpSelected = StoreItemNumber;
-	switch (_PowerUpSelected)
+	switch (StoreItemNumber)
 		{
 		case 31: //Energy
 			Debug.Log("HEAL");
@@ -523,7 +522,7 @@ public class StoreGUI : MonoBehaviour
 	{
 		Debug.Log("--Facebook Like---");
 		//Add Akodomite	
-		MessageAward mymessageaward = new MessageAward(20, 3, string.Empty, string.Empty);
+		MessageAward mymessageaward = new MessageAward(20, Award.Akodomite, string.Empty, string.Empty);
 		
 		PlayerPrefs.SetInt("FacebookButton", 1);
         Application.OpenURL(FacebookURL);

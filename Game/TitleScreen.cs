@@ -44,8 +44,7 @@ public class TitleScreen : MonoBehaviour
     public void Start()
     {
         // Caps the frame rate at 60.
-        int num = 60;
-        Application.targetFrameRate = num;
+        Application.targetFrameRate = 60;
         GameCenter = GameObject.Find("GameCenter");
         InitializePlayerInfo();
         Tapjoy = GameObject.Find("TapJoy");
@@ -609,29 +608,29 @@ public class TitleScreen : MonoBehaviour
     /// </summary>
     public void _Award(MessageAward msg)
     {
-        int num = default(int);
+        int total;
 
         switch (msg.awardType)
         {
             case 1:
-                num = PlayerPrefs.GetInt("Points");
-                num += msg.awardAmount;
-                PlayerPrefs.SetInt("Points", num);
+                total = PlayerPrefs.GetInt("Points");
+                total += msg.awardAmount;
+                PlayerPrefs.SetInt("Points", total);
                 break;
-            case 2:
-                num = PlayerPrefs.GetInt("Coins");
-                num += msg.awardAmount;
-                PlayerPrefs.SetInt("Coins", num);
+            case Award.Coin:
+                total = PlayerPrefs.GetInt("Coins");
+                total += msg.awardAmount;
+                PlayerPrefs.SetInt("Coins", total);
                 break;
-            case 3:
-                num = PlayerPrefs.GetInt("Akodomite");
-                num += msg.awardAmount;
-                PlayerPrefs.SetInt("Akodomite", num);
+            case Award.Akodomite:
+                total = PlayerPrefs.GetInt("Akodomite");
+                total += msg.awardAmount;
+                PlayerPrefs.SetInt("Akodomite", total);
                 break;
             case 4:
-                num = PlayerPrefs.GetInt("Saves");
-                num += msg.awardAmount;
-                PlayerPrefs.SetInt("Saves", num);
+                total = PlayerPrefs.GetInt("Saves");
+                total += msg.awardAmount;
+                PlayerPrefs.SetInt("Saves", total);
                 break;
         }
     }

@@ -60,10 +60,9 @@ public class TitleWebCalls : MonoBehaviour {
 				DatabaseName = "CHAR_ZIRA";
 				break;
 		}
-		WWW info_get = null;
 		string url = TitleScreen.StoreURL + "GetCharData.php?char=" + DatabaseName;
 		print(url);
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		// On a failed request nothing is saved, so any stats stored by an earlier run stay in
 		// place.
@@ -171,10 +170,10 @@ public class TitleWebCalls : MonoBehaviour {
 	/// The response is "min:max", for example "5:20" stores 5 as _MinRandom and 20 as _MaxRandom
 	/// under the pick-up's name.
 	/// </summary>
-	public virtual IEnumerator GetPickUpInfo(string CharName)
+	public virtual IEnumerator GetPickUpInfo(string PickUpName)
 	{
 		string DatabaseName = null;
-		switch (CharName)
+		switch (PickUpName)
 		{
 			case "Akodomite":
 				DatabaseName = "PICKUP_AKODOMITE";
@@ -186,9 +185,8 @@ public class TitleWebCalls : MonoBehaviour {
 				DatabaseName = "PICKUP_HEALTH";
 				break;
 		}
-		WWW info_get = null;
 		string url = TitleScreen.StoreURL + "GetPickUpData.php?char=" + DatabaseName;
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		if (!string.IsNullOrEmpty(info_get.error))
 		{
@@ -199,8 +197,8 @@ public class TitleWebCalls : MonoBehaviour {
 			string info = string.Empty + info_get.text;
 			// Only the first two fields are read; any further fields are ignored.
 			string[] values = info.Split(':');
-			PlayerPrefs.SetInt(CharName + "_MinRandom", int.Parse(values[0]));
-			PlayerPrefs.SetInt(CharName + "_MaxRandom", int.Parse(values[1]));
+			PlayerPrefs.SetInt(PickUpName + "_MinRandom", int.Parse(values[0]));
+			PlayerPrefs.SetInt(PickUpName + "_MaxRandom", int.Parse(values[1]));
 		}
 	}
 
@@ -208,10 +206,10 @@ public class TitleWebCalls : MonoBehaviour {
 	/// Same row format as the character data, but each row has fourteen fields and at most 10 rows
 	/// are kept.
 	/// </summary>
-	public virtual IEnumerator GetEnemyInfo(string CharName)
+	public virtual IEnumerator GetEnemyInfo(string EnemyName)
 	{
 		string DatabaseName = null;
-		switch (CharName)
+		switch (EnemyName)
 		{
 			case "Goblin":
 				DatabaseName = "ENEMY_GOBLIN";
@@ -226,9 +224,8 @@ public class TitleWebCalls : MonoBehaviour {
 				DatabaseName = "ENEMY_PLANT";
 				break;
 		}
-		WWW info_get = null;
 		string url = TitleScreen.StoreURL + "GetEnemyData.php?char=" + DatabaseName;
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		if (!string.IsNullOrEmpty(info_get.error))
 		{
@@ -274,20 +271,20 @@ public class TitleWebCalls : MonoBehaviour {
         				PointAmountArray[i] = int.Parse(values[13]);
 				}
 				}
-				PlayerPrefsX.SetIntArray(CharName + "LevelX", LevelArray);
-        			PlayerPrefsX.SetIntArray(CharName + "HealthX", HealthArray);
-        			PlayerPrefsX.SetIntArray(CharName + "AttackX", AttackArray);
-        			PlayerPrefsX.SetIntArray(CharName + "DodgeX", DodgeArray);
-        			PlayerPrefsX.SetIntArray(CharName + "ArmorX", ArmorArray);
-        			PlayerPrefsX.SetIntArray(CharName + "DamageX", DamageArray);
-        			PlayerPrefsX.SetIntArray(CharName + "VarDamageX", VarDamageArray);
-        			PlayerPrefsX.SetFloatArray(CharName + "AttackRateX", AttackRateArray);
-        			PlayerPrefsX.SetFloatArray(CharName + "AttackRateRangeX", AttackRateRangeArray);
-        			PlayerPrefsX.SetIntArray(CharName + "Loot1X", Loot1Array);
-        			PlayerPrefsX.SetIntArray(CharName + "Loot2X", Loot2Array);
-        			PlayerPrefsX.SetIntArray(CharName + "Loot3X", Loot3Array);
-        			PlayerPrefsX.SetIntArray(CharName + "XPAmountX", XPAmountArray);
-        			PlayerPrefsX.SetIntArray(CharName + "PointAmountX", PointAmountArray);
+				PlayerPrefsX.SetIntArray(EnemyName + "LevelX", LevelArray);
+        			PlayerPrefsX.SetIntArray(EnemyName + "HealthX", HealthArray);
+        			PlayerPrefsX.SetIntArray(EnemyName + "AttackX", AttackArray);
+        			PlayerPrefsX.SetIntArray(EnemyName + "DodgeX", DodgeArray);
+        			PlayerPrefsX.SetIntArray(EnemyName + "ArmorX", ArmorArray);
+        			PlayerPrefsX.SetIntArray(EnemyName + "DamageX", DamageArray);
+        			PlayerPrefsX.SetIntArray(EnemyName + "VarDamageX", VarDamageArray);
+        			PlayerPrefsX.SetFloatArray(EnemyName + "AttackRateX", AttackRateArray);
+        			PlayerPrefsX.SetFloatArray(EnemyName + "AttackRateRangeX", AttackRateRangeArray);
+        			PlayerPrefsX.SetIntArray(EnemyName + "Loot1X", Loot1Array);
+        			PlayerPrefsX.SetIntArray(EnemyName + "Loot2X", Loot2Array);
+        			PlayerPrefsX.SetIntArray(EnemyName + "Loot3X", Loot3Array);
+        			PlayerPrefsX.SetIntArray(EnemyName + "XPAmountX", XPAmountArray);
+        			PlayerPrefsX.SetIntArray(EnemyName + "PointAmountX", PointAmountArray);
          	       }
         }
 
@@ -297,9 +294,8 @@ public class TitleWebCalls : MonoBehaviour {
 	/// </summary>
 	public virtual IEnumerator GetGameLevelInfo()
 	{
-		WWW info_get = null;
 		string url = TitleScreen.StoreURL + "GetGameLevelData.php";
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		if (!string.IsNullOrEmpty(info_get.error))
 		{
