@@ -15,6 +15,6 @@ public class AnimationDelay : MonoBehaviour
 	public virtual void Awake()
 	{
 		delay = UnityEngine.Random.Range(delayMin, delayMax);
-		((AnimationState)animation[string.Empty + animation.clip.name]).normalizedTime = delay;
+		animation[string.Empty + animation.clip.name].normalizedTime = delay;
 	}
 }

@@ -46,12 +46,10 @@ public class CleaningController : MonoBehaviour {
 	public virtual void StartActivity () {
 		Debug.Log("---Start Cleaning---");
 		
-		int[] intArray;
-		intArray = PlayerPrefsX.GetIntArray("BrushItemNumberX");
-		int OldIndex = intArray[0];
+		int firstItemNumber = PlayerPrefsX.GetIntArray("BrushItemNumberX")[0];
 		// The brush index is the store item number minus the first entry of BrushItemNumberX. Item
 		// 12 with a first entry of 10 selects Brush[2], so the result must lie within Brush.
-		BrushNumber = StoreGUI.StoreItemNumber - OldIndex;
+		BrushNumber = StoreGUI.StoreItemNumber - firstItemNumber;
 		print(BrushNumber);
 		GameOn = true;
 		

@@ -13,26 +13,26 @@ public class EpicController : MonoBehaviour
 	public AnimationClip RevealAnimation = null;
 	public AnimationClip SmashAnimation = null;
 	
-	public float inAirSpeed = (float)0;
-	public float onGroundSpeed = (float)0;
+	public float inAirSpeed = 0;
+	public float onGroundSpeed = 0;
 	
 	public int defaultJumpAmount = 0;
 	public int jumpAmountVariation = 0;
-	public float JumpDistance = (float)0;
+	public float JumpDistance = 0;
 	
-	private float animTimer = (float)0;
-	private float animIntervalRate = (float)0;
+	private float animTimer = 0;
+	private float animIntervalRate = 0;
 	private int randomAnim = 0;
 	private int randomAnimOld = 0;
 	public Transform HeadBone = null;
 	
 	private AnimationClip currentAnim = null;
-	private float blinkTimer = (float)0;
-	private float blinkIntervalRate = (float)0;
+	private float blinkTimer = 0;
+	private float blinkIntervalRate = 0;
 	private bool onGround = true;
 	private bool jumping = false;
-	private float landingTime = (float)0;
-	private float jumpInterval = (float)0;
+	private float landingTime = 0;
+	private float jumpInterval = 0;
 	
 	public Transform ReturnObject = null;
 	
@@ -46,7 +46,7 @@ public class EpicController : MonoBehaviour
 	public static GameObject PettingActivity = null;
 	public static GameplayMode Mode = GameplayMode.Normal;
 	
-	private float TargetDistance = (float)0;
+	private float TargetDistance = 0;
 	public static bool HitObject = false;
 	
 	public virtual void  Start()
@@ -92,13 +92,13 @@ public class EpicController : MonoBehaviour
 			this.randomAnim = UnityEngine.Random.Range(0, this.IdleAnimations.Length);
 			
 			this.currentAnim = this.IdleAnimations[this.randomAnim];
-			this.Pet.animation.CrossFade(this.currentAnim.name, (float)0.2);
+			this.Pet.animation.CrossFade(this.currentAnim.name, 0.2f);
 			
 			this.randomAnimOld = this.randomAnim;
 			
 			// Starting the next pick 0.2 s before the clip ends lets the 0.2 s crossfade overlap
 			// its tail, e.g. a 3 s clip schedules the next pick 2.8 s later.
-			this.animTimer = Time.time + this.currentAnim.length - (float)0.2;
+			this.animTimer = Time.time + this.currentAnim.length - 0.2f;
 		}
 	}
 	
@@ -133,7 +133,7 @@ public class EpicController : MonoBehaviour
 	{
 		this.TargetDistance = Vector3.Distance(this.transform.position, PetTarget.MoveToTargetPosition);
 		// Within 0.75 the pet counts as arrived and either smashes the target or idles.
-		if (this.TargetDistance > (float)0.75)
+		if (this.TargetDistance > 0.75f)
 		{
 			if (this.onGround)
 			{
@@ -141,7 +141,7 @@ public class EpicController : MonoBehaviour
 				Quaternion newRotation = Quaternion.Slerp(this.transform.rotation, lookAtRotation, Time.deltaTime * 10);
 				this.transform.rotation = newRotation;
 				this.transform.rigidbody.AddRelativeForce(Vector3.forward * this.onGroundSpeed);
-				this.Pet.animation.CrossFade(this.WalkAnimation.name, (float)0.2);
+				this.Pet.animation.CrossFade(this.WalkAnimation.name, 0.2f);
 			}
 			if (!this.onGround)
 			{
@@ -152,11 +152,11 @@ public class EpicController : MonoBehaviour
 		{
 			if (PetTarget.TargetObject != null)
 			{
-				this.Pet.animation.CrossFade(this.SmashAnimation.name, (float)0.2);
+				this.Pet.animation.CrossFade(this.SmashAnimation.name, 0.2f);
 				// The coroutine is started anew every FixedUpdate, so several copies can be
 				// waiting here at once; HitObject keeps the sound and effect to one play per hit,
 				// and it is never reset in this class.
-				yield return new WaitForSeconds((float)0.7);
+				yield return new WaitForSeconds(0.7f);
 				if (!HitObject)
 				{
 					this.crateSound.PlayOneShot(this.crateSound.clip);
@@ -170,7 +170,7 @@ public class EpicController : MonoBehaviour
 			}
 			else
 			{
-				this.Pet.animation.CrossFade(this.IdleAnimations[0].name, (float)0.7);
+				this.Pet.animation.CrossFade(this.IdleAnimations[0].name, 0.7f);
 			}
 		}
 	}
@@ -179,9 +179,9 @@ public class EpicController : MonoBehaviour
 	{
 		// Flattening the target and the pet to y = 0 makes the approach a horizontal distance
 		// check, while the real height gap is tested separately below.
-		Vector3 target = new Vector3(PetTarget.MoveToTargetPosition.x, (float)0, PetTarget.MoveToTargetPosition.z);
-		this.TargetDistance = Vector3.Distance(new Vector3(this.transform.position.x, (float)0, this.transform.position.z), target);
-		if (this.TargetDistance >= (float)0.25)
+		Vector3 target = new Vector3(PetTarget.MoveToTargetPosition.x, 0, PetTarget.MoveToTargetPosition.z);
+		this.TargetDistance = Vector3.Distance(new Vector3(this.transform.position.x, 0, this.transform.position.z), target);
+		if (this.TargetDistance >= 0.25f)
 		{
 			//rotate towards the target
 			Quaternion lookAtRotation = Quaternion.LookRotation(target - this.transform.position);
@@ -190,14 +190,14 @@ public class EpicController : MonoBehaviour
 			
 			this.transform.rigidbody.AddRelativeForce(Vector3.forward * this.onGroundSpeed);
 			
-			this.Pet.animation.CrossFade(this.WalkAnimation.name, (float)0.2);
+			this.Pet.animation.CrossFade(this.WalkAnimation.name, 0.2f);
 		}
 		else
 		{
 			float YPosDiff = PetTarget.MoveToTargetPosition.y - this.transform.position.y;
 			// The pet only hops when the target is more than 0.3 above it and it stands within
 			// 0.25 horizontally.
-			if (YPosDiff > (float)0.3)
+			if (YPosDiff > 0.3f)
 			{
 				if (this.onGround)
 				{
@@ -208,7 +208,7 @@ public class EpicController : MonoBehaviour
 						Jump();
 					}
 				}
-				this.Pet.animation.CrossFade(this.IdleAnimations[0].name, (float)0.2);
+				this.Pet.animation.CrossFade(this.IdleAnimations[0].name, 0.2f);
 			}
 		}
 	}
@@ -217,16 +217,14 @@ public class EpicController : MonoBehaviour
 	{
 		// Clearing the x and z quaternion components tilts the pet upright before a jump; the
 		// quaternion is not renormalized afterwards.
-		int zero = 0;
-		Quaternion tempV = this.transform.localRotation;
-		tempV.x = zero;
-		this.transform.localRotation = tempV;
+		Quaternion rotationX = this.transform.localRotation;
+		rotationX.x = 0;
+		this.transform.localRotation = rotationX;
 
 
-		zero = 0;
-		Quaternion tempZ = this.transform.localRotation;
-		tempZ.z = zero;
-		this.transform.localRotation = tempZ;
+		Quaternion rotationZ = this.transform.localRotation;
+		rotationZ.z = 0;
+		this.transform.localRotation = rotationZ;
 	}
 	
 	public virtual void  Jump()
@@ -248,7 +246,7 @@ public class EpicController : MonoBehaviour
 			// the pet on landing.
 			this.transform.rigidbody.velocity = Vector3.zero;
 			this.landingTime = Time.time;
-			this.jumpInterval = UnityEngine.Random.Range((float)0.1, (float)0.3);
+			this.jumpInterval = UnityEngine.Random.Range(0.1f, 0.3f);
 		}
 	}
 	
@@ -271,7 +269,7 @@ public static class PetTarget
 {
 	public static Vector3 MoveToTargetPosition;
 	public static GameObject TargetObject = null;
-	public static float TargetBounds = (float)0;
+	public static float TargetBounds = 0;
 	/// <summary>
 	/// Camera.main is read when the class is first touched, so a main-tagged camera must exist by
 	/// then.

@@ -23,10 +23,10 @@ public class FadeOutObject : MonoBehaviour
 		}
 		// Lerping toward 0 by a fraction each frame slows as alpha drops and never reaches 0, so
 		// the object is destroyed below 0.05 alpha.
-		float temp_a = Mathf.Lerp(renderer.material.color.a, 0, Time.deltaTime * FadeRate);
-		Color temp__11 = renderer.material.color;
-		temp__11.a = temp_a;
-		renderer.material.color = temp__11;
+		float alpha = Mathf.Lerp(renderer.material.color.a, 0, Time.deltaTime * FadeRate);
+		Color color = renderer.material.color;
+		color.a = alpha;
+		renderer.material.color = color;
 		if (!(renderer.material.color.a > 0.05f))
 		{
 			KillObject();

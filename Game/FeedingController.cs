@@ -41,19 +41,15 @@ public class FeedingController : MonoBehaviour {
 	}
 	
 	public virtual void StartActivity () {
-		int TargetValue = 0;
-		
 		print("---Start Feed Game---");
 		
-		int[] intArray;
-		intArray = PlayerPrefsX.GetIntArray("FoodItemNumberX");
-		int OldIndex = intArray[0];
+		int firstItemNumber = PlayerPrefsX.GetIntArray("FoodItemNumberX")[0];
 		// The food index is the store item number minus the first entry of FoodItemNumberX, and it
 		// must lie within FoodObject.
-		FoodNumber = StoreGUI.StoreItemNumber - OldIndex;
+		FoodNumber = StoreGUI.StoreItemNumber - firstItemNumber;
 		print(FoodNumber);
 		
-		TargetAmount = (int)TargetValue;
+		TargetAmount = 0;
 		Hunger = PlayerPrefs.GetFloat(PetController.CharacterName +"Hunger");
 		
 		GetDescription(Hunger);

@@ -82,7 +82,7 @@ public class GameController_old : MonoBehaviour
 		int newValue = PlayerPrefs.GetInt("PetEnergy") + amount;
 		newValue = Mathf.Clamp(newValue,0,100);
 		PlayerPrefs.SetInt("PetEnergy",newValue);
-		EnergyBar.Value = (float)newValue * 0.01f;
+		EnergyBar.Value = newValue * 0.01f;
 	}
 	
 	public virtual void  UpdateHealth( int amount  )
@@ -90,7 +90,7 @@ public class GameController_old : MonoBehaviour
 		int newValue = PlayerPrefs.GetInt("PetHealth") + amount;
 		newValue = Mathf.Clamp(newValue,0,100);
 		PlayerPrefs.SetInt("PetHealth",newValue);
-		HealthBar.Value = (float)newValue * 0.01f;
+		HealthBar.Value = newValue * 0.01f;
 	}
 	
 	public virtual void  UpdateExperience( int amount  )
@@ -98,7 +98,7 @@ public class GameController_old : MonoBehaviour
 		int newValue = PlayerPrefs.GetInt("PetXP") + amount;
 		newValue = Mathf.Clamp(newValue,0,100);
 		PlayerPrefs.SetInt("PetXP",newValue);
-		ExperienceBar.Value = (float)newValue * 0.01f;
+		ExperienceBar.Value = newValue * 0.01f;
 		// The level is only read here for display; nothing in this method changes PetLevel.
 		LevelNumber.Text = string.Empty + PlayerPrefs.GetInt("PetLevel");
 	}

@@ -15,8 +15,8 @@ public class Message
 		listenerType = type;
 		// The handler name is "_" plus the type name after its first 7 characters, so e.g.
 		// MessageAward calls _Award.
-		functionName = "_" + UnityRuntimeServices.GetTypeOf((object)this).ToString().Substring(7);
+		functionName = "_" + UnityRuntimeServices.GetTypeOf(this).ToString().Substring(7);
 		// Messages made while no Messenger instance exists are dropped silently.
-		if((bool)Messenger.instance) Messenger.instance.Send(this);
+		if(Messenger.instance) Messenger.instance.Send(this);
 	}
 }

@@ -60,19 +60,17 @@ public class PetControllerCleaning : MonoBehaviour
 	public virtual void  FixedUpdate()
 	{
 		// IdleAnimations must have an entry at index Elder.
-		Pet.animation.CrossFade(((AnimationClip)IdleAnimations[Elder]).name,0.2f);
+		Pet.animation.CrossFade(IdleAnimations[Elder].name,0.2f);
 		// Zeroes X and Z rotation every physics step so the pet only turns around the vertical
 		// axis.
-		int tiltX = 0;
 		Quaternion rotationX = transform.rotation;
 		Vector3 anglesX = rotationX.eulerAngles;
-		anglesX.x = (float)tiltX;
+		anglesX.x = 0;
 		rotationX.eulerAngles = anglesX;
 		transform.rotation = rotationX;
-		int tiltZ = 0;
 		Quaternion rotationZ = transform.rotation;
 		Vector3 anglesZ = rotationZ.eulerAngles;
-		anglesZ.z = (float)tiltZ;
+		anglesZ.z = 0;
 		rotationZ.eulerAngles = anglesZ;
 		transform.rotation = rotationZ;
 	}

@@ -501,14 +501,14 @@ public class QRCodeController : MonoBehaviour
 	public void FlashScreenWhiteOut()
 	{
 		
-		Transform obj = (Transform)Instantiate(ScreenWhiteOutFX, GUICam.transform.position, Quaternion.identity);
-		obj.transform.parent = GUICam.transform;
-		Vector3 angles = obj.transform.localEulerAngles;
+		Transform whiteOut = (Transform)Instantiate(ScreenWhiteOutFX, GUICam.transform.position, Quaternion.identity);
+		whiteOut.transform.parent = GUICam.transform;
+		Vector3 angles = whiteOut.transform.localEulerAngles;
 		angles.x = 90;
-		obj.transform.localEulerAngles = angles;
-		Vector3 position = obj.transform.localPosition;
-		position.z = obj.transform.localPosition.z+5;
-		obj.transform.localPosition = position;
+		whiteOut.transform.localEulerAngles = angles;
+		Vector3 position = whiteOut.transform.localPosition;
+		position.z = whiteOut.transform.localPosition.z+5;
+		whiteOut.transform.localPosition = position;
 		
 		
 	}

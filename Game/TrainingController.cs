@@ -31,8 +31,8 @@ public class TrainingController : MonoBehaviour
 		print("---Start Training---");
 		// The chosen collectable index is the store item number minus the first saved entry; it
 		// must fall inside CollectObject.
-		int retrieveInt = PlayerPrefsX.GetIntArray("TrainingItemNumberX")[0];
-		TrainingNumber = StoreGUI.StoreItemNumber - retrieveInt;
+		int firstItemNumber = PlayerPrefsX.GetIntArray("TrainingItemNumberX")[0];
+		TrainingNumber = StoreGUI.StoreItemNumber - firstItemNumber;
 		print(TrainingNumber);
 		InfoText.SendMessage("BeginTimer");
 		InfoSlider.Value = 0;
@@ -78,7 +78,7 @@ public class TrainingController : MonoBehaviour
 		targetThis = (Transform)Instantiate(CollectObject[TrainingNumber],pos,Quaternion.identity);
 		int tiltX = - 90;
 		Vector3 targetAngles = targetThis.transform.localEulerAngles;
-		targetAngles.x = (float)tiltX;
+		targetAngles.x = tiltX;
 		targetThis.transform.localEulerAngles = targetAngles;
 		// Raises the target by half its rendered height after the -90 degree tilt so it rests on
 		// the surface.

@@ -55,8 +55,7 @@ public class XML_ActivityConfig : MonoBehaviour{
 		// Only non-empty text is deserialized; a missing resource already fails earlier in
 		// LoadXML, since tex is null there.
 		if(_data.ToString() != string.Empty){
-				object o = DeserializeObject( _data );
-				Data = (GameTableData)o;
+				Data = (GameTableData)DeserializeObject( _data );
 		}
 	}
 	
