@@ -285,9 +285,8 @@ public class AdventureMultiplayerController : MonoBehaviour
 	    Vector3 location;
 	    Vector3 targetLocation;
 	    
-	    string[] paramList;
 	    // Splits on the '|' character, matching the format built in Update.
-	    paramList = parameters.Split('|');
+	    string[] paramList = parameters.Split('|');
 	    
 		if (paramList.Length != 8) 
 		{

@@ -227,10 +227,7 @@ public class EnemyControllerMP : MonoBehaviour {
 			HitPoints -= damage;
 			
 			Transform hitPointTextClone = Instantiate (HitPointText, TextHelper.position, Quaternion.identity) as Transform;
-			string damageString;
-			damageString = string.Empty + (-damage);
-
-			hitPointTextClone.SendMessage("SetTextAmount", damageString);
+			hitPointTextClone.SendMessage("SetTextAmount", string.Empty + (-damage));
 			BroadcastMessage("FlashObjectMaterial");
 			Debug.Log(name + "Flashing");
 			
@@ -238,8 +235,7 @@ public class EnemyControllerMP : MonoBehaviour {
 				Debug.Log(name + "is dying");
 				Instantiate (Explosion, transform.position, Quaternion.identity);
 				
-				int pickupIndex;
-				pickupIndex = 0;
+				int pickupIndex = 0;
 				// Same thresholds as TakeDamage so both devices drop the same pickup from the
 				// shared roll: 0..50 gives index 0, 51..90 index 1, above 90 index 2. PickUp needs
 				// at least three entries.
@@ -282,9 +278,7 @@ public class EnemyControllerMP : MonoBehaviour {
 		// of rolling its own.
 		int randomChance= UnityEngine.Random.Range(0,100);
 		Transform hitPointTextClone = Instantiate (HitPointText, TextHelper.position, Quaternion.identity) as Transform;
-		string damageString;
-		damageString = string.Empty + (-damage);
-		hitPointTextClone.SendMessage("SetTextAmount", damageString);
+		hitPointTextClone.SendMessage("SetTextAmount", string.Empty + (-damage));
 		// Message is "damage|roll", which takeRemoteDamage expects as exactly two tokens.
 		GameKitBinding.sendData(gameObject.name, "takeRemoteDamage", damage.ToString(System.Globalization.CultureInfo.InvariantCulture) + "|" + randomChance, true);
 
@@ -293,8 +287,7 @@ public class EnemyControllerMP : MonoBehaviour {
 		
 			
 			Instantiate (Explosion, transform.position, Quaternion.identity);
-			int pickupIndex;
-			pickupIndex = 0;
+			int pickupIndex = 0;
 			if(randomChance > 50 && randomChance <= 90)
 				pickupIndex = 1;
 			if(randomChance > 90)

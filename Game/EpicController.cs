@@ -252,8 +252,7 @@ public class EpicController : MonoBehaviour
 	
 	public virtual IEnumerator  PlayEffect(Vector3 hit)
 	{
-		Transform EffectObj;
-		EffectObj = (Transform)Instantiate(MagicEffect, hit, Quaternion.identity);
+		Transform EffectObj = (Transform)Instantiate(MagicEffect, hit, Quaternion.identity);
 		yield return new WaitForSeconds(0.5f);
 		EffectObj.gameObject.particleEmitter.emit = false;
 		foreach (Transform child in EffectObj)

@@ -287,9 +287,9 @@ public class GameController : MonoBehaviour
 							var textobj = (Transform)Instantiate(TextCoin, hit.transform.position, Quaternion.identity);
 							// The floating reward text is raised 2 units above the pickup so it is
 							// not hidden inside it.
-							var yOffset = textobj.transform.position.y+2;
+							var newY = textobj.transform.position.y+2;
 							var newPos = textobj.transform.position;
-							newPos.y = yOffset;
+							newPos.y = newY;
 							textobj.transform.position = newPos;
 							
 							textobj.SendMessage("SetTextAmount", "+"+rand);
@@ -304,9 +304,9 @@ public class GameController : MonoBehaviour
 							GemSound.Play();
 							
 							var textobj = (Transform)Instantiate(TextAkodomite, hit.transform.position, Quaternion.identity);
-							var yOffset = textobj.transform.position.y+2;
+							var newY = textobj.transform.position.y+2;
 							var newPos = textobj.transform.position;
-							newPos.y = yOffset;
+							newPos.y = newY;
 							textobj.transform.position = newPos;
 
 							textobj.SendMessage("SetTextAmount", "+"+rand);

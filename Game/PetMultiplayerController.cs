@@ -277,8 +277,7 @@ public class PetMultiplayerController : MonoBehaviour
                         // rotated by the pet's heading.
                         Pet.animation.CrossFade(MeleeAnimation[Elder].name, 0.05f);
 
-                        Transform ProjectileObj;
-                        ProjectileObj = (Transform)Instantiate(FireAttack);
+                        Transform ProjectileObj = (Transform)Instantiate(FireAttack);
                         ProjectileObj.parent = null;
                         ProjectileObj.transform.position = transform.position;
                         ProjectileObj.transform.rotation = ProjectileObj.transform.rotation * transform.rotation;
@@ -353,8 +352,7 @@ public class PetMultiplayerController : MonoBehaviour
         // Health is not clamped here; at zero or below the whole scene is reloaded.
         HitPoints -= damage;
              
-        Transform TextObj;
-        TextObj = (Transform)Instantiate(TextDamage, TextHelper.position, Quaternion.identity);
+        Transform TextObj = (Transform)Instantiate(TextDamage, TextHelper.position, Quaternion.identity);
         TextObj.SendMessage("SetTextAmount", string.Empty + (-damage));  
        
         BroadcastMessage("FlashObjectMaterial");
@@ -371,8 +369,7 @@ public class PetMultiplayerController : MonoBehaviour
 	    // Healing is clamped to 0..TotalHitPoints, and the health bar shows it.
 	    HitPoints = Mathf.Clamp (HitPoints, 0, TotalHitPoints);
         HealthSlider.Value = (HitPoints/TotalHitPoints);
-        Transform TextObj;
-        TextObj = (Transform)Instantiate(TextHeal, TextHelper.position, Quaternion.identity);
+        Transform TextObj = (Transform)Instantiate(TextHeal, TextHelper.position, Quaternion.identity);
         
         TextObj.SendMessage("SetTextAmount", "+" + healAmount);
     }
@@ -545,16 +542,15 @@ public class PetMultiplayerController : MonoBehaviour
         print("SPECIAL ATTACK!");
         AttackCharge -= 0.2f;
         
-        Transform SpellSphere;
-        SpellSphere = (Transform)Instantiate(SpellObj, transform.position, Quaternion.identity);
+        Transform SpellSphere = (Transform)Instantiate(SpellObj, transform.position, Quaternion.identity);
             
         float distance = 0;
         // Every enemy under EnemyContainer within 10 units takes a flat 50 damage.
         Component[] AllEnemyObj = EnemyContainer.GetComponentsInChildren(typeof(CharacterController));
         for (int i = 0, l = AllEnemyObj.Length; i < l; i++) {
-    	    distance = Vector3.Distance(transform.position, ((CharacterController)AllEnemyObj[i]).transform.position);
+    	    distance = Vector3.Distance(transform.position, AllEnemyObj[i].transform.position);
     	    if (distance < 10){
-                ((CharacterController)AllEnemyObj[i]).gameObject.SendMessage("TakeDamage", 50);
+                AllEnemyObj[i].gameObject.SendMessage("TakeDamage", 50);
             }
         }
     }

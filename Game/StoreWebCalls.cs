@@ -45,9 +45,8 @@ public class StoreWebCalls : MonoBehaviour
 			break;
  		}
 
-		WWW info_get;
 		string url = TitleScreen.StoreURL + "GetStoreItemData.php?char=" + DatabaseName;
-   		info_get = new WWW (url);
+   		WWW info_get = new WWW (url);
    		// On a request error nothing is written, so any previously saved arrays stay as they were.
    		yield return info_get;
    		
@@ -119,9 +118,8 @@ public class StoreWebCalls : MonoBehaviour
 	
 	public IEnumerator GetBankInfo()
 	{
-	WWW info_get;
 	string url = TitleScreen.StoreURL + "GetStoreBankData.php";
-   		info_get = new WWW (url);
+   		WWW info_get = new WWW (url);
    		yield return info_get;
    		
    		if (!String.IsNullOrEmpty (info_get.error)) 
