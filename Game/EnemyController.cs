@@ -74,7 +74,7 @@ public class EnemyController : MonoBehaviour
 			TargetDistance = 9999999f;
 			foreach (Transform player in TargetList)
 			{
-				if (!(!((Vector3.Distance(player.position, transform.position) < TargetDistance))))
+				if (Vector3.Distance(player.position, transform.position) < TargetDistance)
 				{
 					Target = player;
 					TargetDistance = Vector3.Distance(player.position, transform.position);
@@ -391,7 +391,7 @@ public class EnemyController : MonoBehaviour
 			string tempStr = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1}|{2}|", transform.position.x, transform.position.y, transform.position.z);
 			foreach (Transform player in TargetList)
 			{
-				if (!(!((Vector3.Distance(player.position, transform.position) < TargetDistance))))
+				if (Vector3.Distance(player.position, transform.position) < TargetDistance)
 				{
 					Target = player;
 					TargetDistance = Vector3.Distance(player.position, transform.position);
@@ -464,7 +464,7 @@ public class EnemyController : MonoBehaviour
 				// The target indicator is unparented before Destroy so it is not destroyed along
 				// with the enemy, and reset as on a local kill.
 				Transform targetIndicator = transform.Find("TargetIndicator(Clone)");
-				if ((targetIndicator != null))
+				if (targetIndicator != null)
 				{
 					targetIndicator.transform.parent = null;
 					targetIndicator.SendMessage("Reset");
@@ -543,7 +543,7 @@ public class EnemyController : MonoBehaviour
 			newPU.position = newPos;
 			newPU.eulerAngles = new Vector3(-90, 0, 0);
 			Transform targetIndicator = transform.Find("TargetIndicator(Clone)");
-			if ((targetIndicator != null))
+			if (targetIndicator != null)
 			{
 				targetIndicator.transform.parent = null;
 				targetIndicator.SendMessage("Reset");
